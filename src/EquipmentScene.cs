@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EquipmentScene : MonoBehaviour
+{
+    private void OnDestroy()
+    {
+        // Runs whenever this object is destroyed, including when its scene unloads.
+        Client.Close();
+    }
+}

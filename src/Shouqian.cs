@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+public class Shouqian : MonoBehaviour {
+
+    public Vitem vitem;
+    public void OnMouseDown()
+    {
+        // Any UI element under the pointer counts, so the click only goes through while the
+        // pointer is over UI.
+        if (IsClickUI() == 1)
+        {
+            vitem.Shouqian();
+        }
+    }
+    /// <summary>
+    /// Returns how many raycast hits are under the pointer, or 0 when there is no EventSystem.
+    /// </summary>
+    protected virtual int IsClickUI()
+    {
+        if (EventSystem.current != null)
+        {
+            PointerEventData eventData = new PointerEventData(EventSystem.current);
+            eventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            List<RaycastResult> result = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(eventData, result);
+            return result.Count;
+        }
+        return 0;
+    }
+}
