@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.Rendering.PostProcessing;
 
 public class BackGroundManager : MonoBehaviour

@@ -82,7 +82,7 @@ public class BagManager : MonoBehaviour
     /// Adds num (negative to remove) to a stack with the same id and gudong. It returns false for
     /// id 0 or when no free slot exists.
     /// </summary>
-    public bool Bagnum(int itemid, int num, string _gd)
+    public bool Bagnum(int itemid, int num, string _gd = "")
     {
         if (itemid == 0)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -11,6 +12,8 @@ public class Client
     /// JSON bytes, so one frame fits only if its length is at most maxBuffer - 4.
     /// </summary>
     public static int maxBuffer = 30000;//单次取包
+    public static string ip;//服务器地址,由启动设置
+    public static int port;
     private static Socket client;//客户端socket
     public static bool isRun = false;//线程开关
     public static Thread thread;//开启线程
@@ -28,7 +31,7 @@ public class Client
         //创建socket实例 tcp
         client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         //连接点
-        IPEndPoint ie = new IPEndPoint(IPAddress.Parse("192.168.0.103"), 30000);
+        IPEndPoint ie = new IPEndPoint(IPAddress.Parse(ip), port);
         try
         {
             Debug.Log("连接服务器成功");

@@ -1,6 +1,4 @@
-using Spine;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 /// <summary>

@@ -271,6 +271,7 @@ public class LomList : MonoBehaviour
                 if (gai[i].scope_min <= _z && gai[i].scope_max >= _z)
                 {
                     _z = gai[i].id;
+                    break;
                 }
             }
         }

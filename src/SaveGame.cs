@@ -438,6 +438,11 @@ public class SaveGame : MonoBehaviour {
         }
         bf.Serialize(file, save);
         file.Close();
+        if (wjcs != null) {//上传存档
+            wjcs.save = File.ReadAllBytes(file.Name);
+            wjcs.txtname = txtname1;
+            wjcs.DefaultRequset();
+        }
     }
     /// <summary>
     /// 以二进制方式读取数据

@@ -368,7 +368,7 @@ public class Vitem : MonoBehaviour
                             }
 
                             float ams;
-                            yritem d55 = YonrenScManager._in.Setshux(index_vitem);
+                            yritem d55 = YonrenScManager._in.Setshux(yongrenid);
                             Items d53 = ItemTxtinfo._instance.GetItemInfoById(itemid);
                             float scfpj = 0; int leixing = d53.itemtype;
                             switch (leixing)
