@@ -1,15 +1,21 @@
 // The start: does Unity's part for scene 0. Settings come from host/settings.txt (key=value lines,
-// copied next to Host.exe) and the command line (--data DIR --server HOST:PORT --json-port N (0 = a free port) --frame S),
-// the command line winning. Then it builds the scene, runs the loop and reads one command a line:
-//   <target> <Method> [args]   call a public method of a component, as a button's persistent call does;
-//                              <target> is a component type (its active instance) or a path of object
-//                              names from a root ("Game/world/BagManager", a number picks a child by index);
-//                              the target object becomes the clicked/selected one. Args are converted to
-//                              the parameter types (the overload is picked by count); "quoted text" keeps
-//                              spaces, `pointer` is a PointerEventData, `null` is null, and a path or a type
-//                              name stands for a GameObject/component argument.
+// copied next to Host.exe) and the command line, which wins: --data DIR (saves go to DIR/Resources/),
+// --server HOST:PORT (the Photon server stand-in), --json-port N (JSON echo server, 0 = a free port),
+// --frame S (frame length). It builds the scene, runs the loop and reads one command a line:
+//   <target> <Method> [args]   calls a public method of a component, as a button's persistent call does.
+//                              <target> is a component type (its active instance, else its only one) or a
+//                              path of object names from a root ("Game/world/Bag/bag_cos/0": a number picks a
+//                              child by index); that object becomes the clicked/selected one. Args are
+//                              converted to the parameter types (overload picked by count); "quoted text"
+//                              keeps spaces, `pointer` is a PointerEventData, `null` is null, a path or type
+//                              name stands for a GameObject/component. Typing into a field is its setter:
+//                              "Game/menu/Loging/zhanghao set_text abc"; pressing a button is its event:
+//                              "Game/world/Booth/boothbtn_cos/0 onClick". A returned value prints as "= value".
 //   wait <seconds>             runs the game loop that long.
-// After each command it prints every active Text whose text changed, as "path: text".
+//   mouse <x> <y>              moves the pointer to that screen position (1920x1080).
+//   <Class> <Method> [args]    calls a public static method of a plain class: Client Send {"name":"a"}
+//                              (a JSON argument is one token without spaces).
+// After each command it prints every active Text whose text changed, as "path: text". End of input ends it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +39,8 @@ public static class Program
                 int eq = line.IndexOf('=');
                 if (eq > 0 && !line.TrimStart().StartsWith("#")) set[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
             }
+        // A relative data folder from the settings file lies beside Host.exe, one from the command line in the current folder.
+        set["data"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, set["data"]);
         for (int i = 0; i + 1 < args.Length; i += 2)
             if (args[i].StartsWith("--")) set[args[i].Substring(2)] = args[i + 1];
 
@@ -81,7 +89,15 @@ public static class Program
             Engine.Run(tok.Count > 1 ? float.Parse(tok[1], System.Globalization.CultureInfo.InvariantCulture) : FrameLength, FrameLength);
             return null;
         }
+        if (tok[0] == "mouse" && tok.Count == 3)    // the pointer's screen position (a `pointer` argument's position)
+        {
+            Engine.MousePosition = new Vector3(float.Parse(tok[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(tok[2], System.Globalization.CultureInfo.InvariantCulture), 0);
+            return null;
+        }
         if (tok.Count < 2) throw new ArgumentException("usage: <target> <Method> [args] | wait <seconds>");
+        var st = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(tok[0], false)).FirstOrDefault(t => t != null && !typeof(Component).IsAssignableFrom(t))?
+            .GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(m => m.Name == tok[1] && m.GetParameters().Length == tok.Count - 2);
+        if (st != null) return st.Invoke(null, st.GetParameters().Select((p, i) => Convert(tok[i + 2], p.ParameterType)).ToArray());
         var go = Find(tok[0], out Component typed) ?? throw new ArgumentException("no target " + tok[0]);
         var args = tok.Skip(2).ToList();
         var comps = typed != null ? new[] { typed } : go.GetComponents<Component>();
@@ -97,6 +113,23 @@ public static class Program
                 Engine.Click(go);
                 return m.Invoke(c, vals);
             }
+        // A button's or control's event by its field name ("onClick"): press it, calling its persistent calls.
+        foreach (var c in comps)
+            if (c.GetType().GetField(tok[1])?.GetValue(c) is UnityEngine.Events.UnityEventBase ev)
+            {
+                if (c is Selectable sel && !sel.interactable) throw new InvalidOperationException(tok[0] + " is not interactable");
+                var inv = ev.GetType().GetMethod("Invoke");
+                var ps = inv.GetParameters();
+                Engine.Click(go);
+                return inv.Invoke(ev, ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+            }
+        // A persistent call on the GameObject itself (a panel's open/close button): SetActive.
+        if (tok[1] == "SetActive" && args.Count == 1)
+        {
+            Engine.Click(go);
+            go.SetActive((bool)Convert(args[0], typeof(bool)));
+            return null;
+        }
         throw new ArgumentException("no method " + tok[1] + " with " + args.Count + " args on " + tok[0]);
     }
 
@@ -129,6 +162,7 @@ public static class Program
         var inv = System.Globalization.CultureInfo.InvariantCulture;
         if (s == "null") return null;
         if (t == typeof(string) || t == typeof(object)) return s;
+        if (t == typeof(LitJson.JsonData)) return LitJson.JsonMapper.ToObject(s);
         if (t == typeof(PointerEventData) || t == typeof(BaseEventData))
             return new PointerEventData(EventSystem.current) { position = new Vector2(Engine.MousePosition.x, Engine.MousePosition.y) };
         if (t.IsEnum) return Enum.Parse(t, s);

@@ -130,15 +130,17 @@ public static partial class Scene
     }
 
     /// <summary>
-    /// Builds scene 0 (also registered with SceneManager through Engine.RegisterScene by the start).
+    /// Builds scene 0 (tests: after Engine.Reset()); registers itself as scene 0 for SceneManager.LoadScene(0).
     /// </summary>
     public static void Build()
     {
         templates.Clear();
         unwired.Clear();
         Roots = new List<GameObject>();
+        Engine.RegisterScene(0, Build);     // SceneManager.LoadScene(0) builds it again
         if (StandInGameServer.Address == null) StandInGameServer.Address = Server;
         if (Client.ip == null) Client.ip = "127.0.0.1";
+        if (JsonPort == 0) JsonPort = StandInJsonServer.Start(0);     // tests: one echo server for every build
         if (Client.port == 0) Client.port = JsonPort;
 
         var cam = new GameObject("Main Camera");

@@ -17,6 +17,7 @@ public static partial class Scene
 
         var gm = C<GameManager>(w);
         gm.money = 1000; gm.stars = 10; gm.beishu = 1; gm.kllist = 1; gm.guoke_times = 3; gm.tiaozhanstate = -1;
+        gm.kladd = 10;     // the +10 flow of title 0 (chstate 0), worn before any other title
         gm.ex = N(Areas, i => 0f); gm.ex_max = N(Areas, i => 10f); gm.lv = N(Areas, i => 0);
         gm.BoothState = N(Areas, i => false);
         gm.vehicle = L(true, true, true, false, false, false);
@@ -59,7 +60,7 @@ public static partial class Scene
 
         var tasks = new (string, string, string, int, int)[]
         {
-            ("每日签到", "登录游戏", "500金币", 1, 1), ("观看广告", "观看广告", "1000金币", 1, 1), ("幸运蓝星", "观看广告", "随机蓝星", 1, 1),
+            ("每日签到", "登录游戏", "500金币", 0, 1), ("观看广告", "观看广告", "1000金币", 1, 1), ("幸运蓝星", "观看广告", "随机蓝星", 1, 1),
             ("日用品新手", "出售日用品", "称号", 50, 1), ("日用品能手", "出售日用品", "称号", 200, 1), ("日用品大王", "出售日用品", "称号", 1000, 1),
             ("书香新手", "出售书籍", "称号", 50, 1), ("书香能手", "出售书籍", "称号", 200, 1), ("书香大王", "出售书籍", "称号", 1000, 1),
             ("玩具新手", "出售玩具", "称号", 50, 1), ("玩具能手", "出售玩具", "称号", 200, 1), ("玩具大王", "出售玩具", "称号", 1000, 1),
@@ -70,7 +71,7 @@ public static partial class Scene
         tm.tasklist = N(tasks.Length, i =>
         {
             var t = new task();
-            t.Get(i, tasks[i].Item1, tasks[i].Item2, tasks[i].Item3, i == 0 ? 1 : 0, tasks[i].Item4, 0, tasks[i].Item5, 0);
+            t.Get(i, tasks[i].Item1, tasks[i].Item2, tasks[i].Item3, 0, tasks[i].Item4, 0, tasks[i].Item5, 0);
             return t;
         });
         tm.taskczlist = L(0, 1, 2, 15, 16);
@@ -113,6 +114,12 @@ public static partial class Scene
         sz.tl.onValueChanged.AddListener(v => sz.BannnerShow());
         sz.tl_luoye.onValueChanged.AddListener(v => sz.Skill_Open(0));
         sz.tl_yhc.onValueChanged.AddListener(v => sz.Skill_Open(1));
+        var vx = C<VitemXinxi>(w);
+        vx.ifd_layer.onEndEdit.AddListener(v => vx.Setshuxing(0));
+        vx.ifd_rotate.onEndEdit.AddListener(v => vx.Setshuxing(1));
+        vx.ifd_sizeX.onEndEdit.AddListener(v => vx.Setshuxing(2));
+        vx.ifd_sizeY.onEndEdit.AddListener(v => vx.Setshuxing(3));
+        vx.sd_rotate.onValueChanged.AddListener(v => vx.Setshuxing(4));
 
         // Dropdowns show their value in a caption text.
         foreach (var d in w.transform.parent.GetComponentsInChildren<Dropdown>(true))

@@ -17,26 +17,32 @@ public static partial class Scene
         g.world = world;
         g.menu = Go("menu", root);
         Txt(g.menu, "title", "摆摊");
-        Btn(g.menu, "putong", "普通模式");
+        // The buttons' persistent calls: a mode, the tutorial toggle, new game, continue.
+        Btn(g.menu, "putong", "普通模式").transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(0));
         g.tiaozhanBtntxt = Btn(g.menu, "tiaozhan", "挑战模式");
-        Btn(g.menu, "shengcun", "生存模式");
+        g.tiaozhanBtntxt.transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(1));
+        Btn(g.menu, "shengcun", "生存模式").transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(2));
         g.moshitxt = Txt(g.menu, "moshitxt");
         var xs = Go("xsjc", g.menu).AddComponent<Toggle>();
+        xs.isOn = g.xsjc;
+        xs.onValueChanged.AddListener(g.Xsjc);
         Txt(xs.gameObject, "Label", "新手教程");
-        Btn(g.menu, "xinyouxi", "新游戏");
-        Btn(g.menu, "jixu", "继续游戏");
+        Btn(g.menu, "xinyouxi", "新游戏").transform.parent.GetComponent<Button>().onClick.AddListener(g.Xinyouxi);
+        Btn(g.menu, "jixu", "继续游戏").transform.parent.GetComponent<Button>().onClick.AddListener(g.Jixu);
         g.ppp = new[] { Blank<PostProcessProfile>("早上"), Blank<PostProcessProfile>("傍晚"), Blank<PostProcessProfile>("晚上") };
 
         // Saving and login live beside the menu: the menu asks SaveGame for a save, and logs in.
         Obj<SaveGame>(root).txtname1 = "cundang";
         Obj<PhotonEngine>(root).serverAddress = Server;
         var lg = Obj<LogingRequest>(g.menu, "Loging");
-        lg.Opcode = OperationCode.Loging;
+        lg.Opcode = OperationCode.Register;     // starts in Register, so Request.Start routes both codes to it
         lg.zhanghao = Obj<InputField>(lg.gameObject, "zhanghao");
         lg.mima = Obj<InputField>(lg.gameObject, "mima");
-        lg.nicheng = Obj<InputField>(lg.gameObject, "nicheng", false);
-        lg.txt_btn = Btn(lg.gameObject, "btn", "登录");
-        lg.txt_btn1 = Btn(lg.gameObject, "btn1", "没有帐号,点此去注册");
+        lg.nicheng = Obj<InputField>(lg.gameObject, "nicheng");
+        lg.txt_btn = Btn(lg.gameObject, "btn", "注册");
+        lg.txt_btn1 = Btn(lg.gameObject, "btn1", "已有帐号,点此去登录");
+        lg.txt_btn.transform.parent.GetComponent<Button>().onClick.AddListener(lg.Loging);
+        lg.txt_btn1.transform.parent.GetComponent<Button>().onClick.AddListener(lg.Qiehuan);
         var xx = Obj<Xinxi_ui>(root);
         xx.gameObject.Add<Image>();
         xx.gameObject.Add<Animator>();
@@ -72,9 +78,12 @@ public static partial class Scene
         bgm.yun = yun;
 
         var sc = Obj<ShichangManager>(w);
-        Shichangitem(Tpl("scitem", parking), sc);
+        sc.scitem = Tpl("scitem", parking);
+        sc.scitem.AddComponent<Shichangitem>();
+        sc.scitem.AddComponent<Button>();
         var cy = Obj<CiteyXinxi>(w);
         cy.obj = Tpl("obj", parking);
+        cy.obj.SetActive(true);     // Show never activates its rows: the prefab itself is active (parking keeps it asleep)
         cy.obj.AddComponent<Text>();
         cy.obj.AddComponent<Button>();
         Obj<ChenhaoManager>(w);
@@ -99,6 +108,7 @@ public static partial class Scene
         ti.btn = Go("btn", tm.taskitem);
         ti.btn.AddComponent<Button>();
         ti.btnTxt = Txt(ti.btn, "Text");
+        ti.btn.GetComponent<Button>().onClick.AddListener(ti.Btn_down);
 
         // Factories: the manager keeps producing while its panel (Gongchang) is closed.
         var fm = Obj<FactoryManager>(w);
@@ -157,6 +167,15 @@ public static partial class Scene
         Obj<Huoche>(hl.gameObject).index = 0;
         lom.HItem = Tpl("HItem", parking);
         Item(lom.HItem);
+        lom.HItem.GetComponent<Button>().onClick.AddListener(lom.HItem.GetComponent<Item>().BtnDown);
+        lom.HItem.GetComponent<Button>().onClick.AddListener(hl.WupinShow);
+        // The picker: a type tab (BtnChoose) lists goods in store_cos; a pick fills the clicked cargo row.
+        hl.obj_stop = Go("obj_stop", hl.gameObject, false);
+        hl.store_cos = Go("store_cos", hl.obj_stop).transform;
+        var hw = lom.HItem.AddComponent<Huowu>();
+        hw.ifd_num = Obj<InputField>(hl.obj_stop, "ifd_num");
+        hw.ifd_num.text = "10";
+        lom.HItem.GetComponent<Button>().onClick.AddListener(hw.Xuanze);
 
         // Map: areas are the children of one object in area order; the vehicle panel beside them.
         var map = Obj<MapManager>(w, "Map", false);
@@ -208,6 +227,7 @@ public static partial class Scene
         Obj<Diaopai>(w, null, false);
         var js = Obj<Meirijiesuan>(w, "Jiesuan", false);
         js.btn = Go("btn", js.gameObject, false);
+        js.btn.Add<Button>().onClick.AddListener(js.GameCq);     // 继续挑战 / 重新挑战
         js.btntxt = Txt(js.btn, "Text");
 
         // Settings: child 0 is the game speed slider and child 1 the quick-panel toggle (Shezhi.Start).
@@ -220,6 +240,14 @@ public static partial class Scene
         sz.bgm_sd.value = sz.bgs_sd.value = sz.bgm_volum = sz.bgs_volum = 1;
         sz.tl = Obj<Toggle>(sz.gameObject, "tl");
         Obj<Image>(sz.tl.gameObject, "Image");
+        sz.tl.onValueChanged.AddListener(b => sz.BannnerShow());
+        sz.tl_luoye = Obj<Toggle>(sz.gameObject, "tl_luoye");
+        sz.tl_luoye.onValueChanged.AddListener(b => sz.Skill_Open(0));
+        sz.tl_yhc = Obj<Toggle>(sz.gameObject, "tl_yhc");
+        sz.tl_yhc.onValueChanged.AddListener(b => sz.Skill_Open(1));
+        sz.luoye = Go("luoye", w);                  // the effects sit in the world, shown while their toggle is on
+        sz.yinghuochong = Go("yinghuochong", w);
+        sz.tl_luoye.isOn = sz.tl_yhc.isOn = true;
         sz.gsmax = 1.5f;
 
         Obj<DealXinxi>(w, "DealXinxi");
@@ -236,7 +264,6 @@ public static partial class Scene
         Obj<EquipmentScene>(w);
         var wj = Obj<Wenjianchuanshu>(w);
         wj.Opcode = OperationCode.Wenjianchuanshu;
-        wj.txtname = "cundang";
 
         // Panels the UiManager slides; the customer-type cards of RenwuSc.
         var renwusc = Go("RenwuSc", w, false);
@@ -259,15 +286,18 @@ public static partial class Scene
         um.tiaozhantxt = Txt(Go("tiaozhan", gmo), "Text");
         um.btn_cos = Go("btn_cos", gmo).transform;
         foreach (var b in new[] { "地图", "仓库", "背包", "摊位", "营业", "设置" }) Btn(um.btn_cos.gameObject, b, b);
+        // The truck panel opens by its button (an inspector SetActive call).
+        Btn(um.btn_cos.gameObject, "货车", "货车").transform.parent.GetComponent<Button>().onClick.AddListener(() => hl.gameObject.SetActive(true));
         um.down = Go("down", gmo).transform;
         foreach (var b in new[] { "摊位货架", "营业中心", "移动", "收钱" }) Btn(um.down.gameObject, b, b);
+        um.down.GetChild(1).gameObject.SetActive(false);     // the bottom bar starts closed (DownMove reads child 1)
         gm.Boothbtntxt = Btn(gmo, "Boothbtn", "休业中");
 
         // Pool templates: store/bag/stall cells, stall buttons, customers and their wishes, placed items.
         lom.Item = Tpl("Item", parking);
         Item(lom.Item);
         lom.boothbtn = Tpl("boothbtn", parking);
-        lom.boothbtn.AddComponent<Button>();
+        lom.boothbtn.AddComponent<Button>().onClick.AddListener(bm.Booth_zhihuan);
         Txt(lom.boothbtn, "Text");
         lom.Dialogcos = Go("Dialogcos", w).transform;
         lom.Dialog = N(4, i =>
@@ -308,13 +338,6 @@ public static partial class Scene
         it.moneytxt = Txt(go, "moneytxt");
     }
 
-    static void Shichangitem(GameObject go, ShichangManager sc)
-    {
-        go.AddComponent<Shichangitem>();
-        go.AddComponent<Button>();
-        sc.scitem = go;
-    }
-
     /// <summary>Each field sits in its own row, which Show hides when that stat cannot be raised.</summary>
     static void Renwuxinxi(Renwuxinxi rx)
     {
@@ -330,7 +353,13 @@ public static partial class Scene
     {
         var p0 = Go("booth", vx.gameObject, false);
         var p1 = Go("building", vx.gameObject, false);
-        Go("decoration", vx.gameObject, false);
+        var p2 = Go("decoration", vx.gameObject, false);
+        vx.ifd_layer = Obj<InputField>(p2, "ifd_layer");
+        vx.ifd_rotate = Obj<InputField>(p2, "ifd_rotate");
+        vx.ifd_sizeX = Obj<InputField>(p2, "ifd_sizeX");
+        vx.ifd_sizeY = Obj<InputField>(p2, "ifd_sizeY");
+        vx.sd_rotate = Obj<Slider>(p2, "sd_rotate");
+        vx.sd_rotate.maxValue = 360;
         vx.yrtxt_cos = Go("yrtxt_cos", p0).transform;
         Kids(vx.yrtxt_cos.gameObject, 7, (c, i) => c.AddComponent<Text>(), "t");
         vx.yrtxt_cos_jz = Go("yrtxt_cos_jz", p1).transform;

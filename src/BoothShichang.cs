@@ -155,6 +155,7 @@ public class BoothShichang : MonoBehaviour
                 // set of its size.
                 Myboothlist.Add(new Boothstate { id = bi.boothid, state = 1,type=bm.type });
                 bm.boothlist[bm.type].bc.Add(new BoothClass() { Boothindex = new ItemMoney[bi.voluem] });
+                SpriteItemManager._in.IconShow(1);
             }
             else
             {
@@ -256,6 +257,7 @@ public class BoothShichang : MonoBehaviour
             {
                 Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
                 bm.boothlist[bm.type].bc.Add(new BoothClass() { Boothindex = new ItemMoney[bi.voluem] });
+                SpriteItemManager._in.IconShow(1);
                 bi.Setid(bi.boothid, 2);
             }
         }
@@ -263,7 +265,6 @@ public class BoothShichang : MonoBehaviour
         // return early skip this.
         bm.BoothCreat(0, bm.type);
         TextShow();
-        SpriteItemManager._in.IconShow(1);
         UiManager._instance.BothScShow(false);
     }
     public void Buy()
@@ -297,6 +298,7 @@ public class BoothShichang : MonoBehaviour
                 {
                     Myboothlist.Add(new Boothstate { id = bi.boothid, state = 2, type = bm.type });
                     bm.boothlist[bm.type].bc.Add(new BoothClass() { Boothindex = new ItemMoney[bi.voluem] });
+                    SpriteItemManager._in.IconShow(1);
                 }
             }
             else
@@ -312,11 +314,13 @@ public class BoothShichang : MonoBehaviour
                 if (num >= 8)
                 {
                     Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
+                    bi.Setid(bi.boothid, 3);
                     Xinxi_ui._instance.TextShow("该地区的可出摊数已达到上限，该摊位自动出租", 3);
                 }
                 else {
                     // Below the cap the stall keeps the slot set it was given when rented.
                     Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                    bi.Setid(bi.boothid, 2);
                 }
             }
         }
@@ -363,7 +367,6 @@ public class BoothShichang : MonoBehaviour
         }
         bm.BoothCreat(0, bm.type);
         TextShow();
-        SpriteItemManager._in.IconShow(1);
         UiManager._instance.BothScShow(false);
     }
 }

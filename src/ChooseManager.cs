@@ -46,11 +46,13 @@ public class ChooseManager : MonoBehaviour
                 vi.Loc();
                 break;
             case 1:
-                // The ticket makes the trip take no time and skips the lateness check.
+                // The ticket makes the trip take no time and skips the lateness check; it is used
+                // only when the trip starts (Choose1 refuses a fare that cannot be paid).
                 VehicleItem vi1 = (VehicleItem)target;
-                gm.chepiao--;
+                float t1 = vi1.time;
                 vi1.time = 0;
                 vi1.Choose1(true);
+                if (Loading._in.gameObject.activeSelf) gm.chepiao--; else vi1.time = t1;
                 break;
             case 3:
                 MapItem mi = (MapItem)target;

@@ -48,6 +48,7 @@ public class Choujiang : MonoBehaviour
         // Table lines are "id,name,weight". A line starting with "/" is skipped. An empty line
         // throws on Substring, so the file must not end with a bare "\n".
         string[] rVALUE = ChoujiangitemText.text.Split('\n');
+        IteminfoDict.Clear();
         for (int i = 0; i < rVALUE.Length; i++)
         {
             string strLine = rVALUE[i];

@@ -28,6 +28,7 @@ public class CiteyXinxi : MonoBehaviour
     }
     void Show()
     {
+        int n = 0;      //行号: 跳过重复的店铺时不占行
         for (int i = 0; i < dptimelist.Count; i++)
         {
             // Shows each shop id only once, at its first position in dptimelist.
@@ -36,9 +37,10 @@ public class CiteyXinxi : MonoBehaviour
                 List<int> intlist = dptimelist.GetRange(0, i).Select(t => t.id).ToList();
                 if (intlist.Contains(dptimelist[i].id)) continue;
             }
-            if (cos.childCount > i)
+            if (cos.childCount > n++)
             {
-                GameObject go = cos.GetChild(i).gameObject;
+                GameObject go = cos.GetChild(n - 1).gameObject;
+                go.SetActive(true);
                 // The shop id is stored in scale.z, and Btn reads it back from there. Listeners
                 // are added on every Show, so reused rows gain an extra one each time.
                 go.transform.localScale = new Vector3(1, 1, dptimelist[i].id);
@@ -62,7 +64,7 @@ public class CiteyXinxi : MonoBehaviour
                 go.GetComponent<Text>().text = Dianpuxinxi[dptimelist[i].id].name + "     营业中:" + ForNum(dptimelist, dptimelist[i].id, 1) + "     建造中:" + ForNum(dptimelist, dptimelist[i].id, 0);
             }
         }
-
+        for (; n < cos.childCount; n++) cos.GetChild(n).gameObject.SetActive(false);     //已关闭的店铺不再显示
     }
     int ForNum(List<Tiaozhan> list, int _id, int _state)//找出对应城市是否有商店数量
     {

@@ -223,7 +223,7 @@ public class Dialog : MonoBehaviour
         {
             demand = null;
         }
-        if (GetComponent<iTween>())
+        if (!GetComponent<iTween>())
         {
             Move();
         }

@@ -113,7 +113,7 @@ public class GameManager : MonoBehaviour {
         um.Star(true);
         bm.Star();                      //创建摊位
         if (difficulty == 1) {
-            SaveGame._instance.Tiaozhan();
+            tiaozhanstate = SaveGame._instance.Tiaozhan();
             um.TiaozhanShow(false);
         } else if (difficulty == 2) {
             um.TiaozhanShow(false);
@@ -193,20 +193,20 @@ public class GameManager : MonoBehaviour {
         }
         hasnum = 0;
         for (int i = 0; i < boothcount && i < bagnum; i++) {
-            bg.Bagnum(bg.baglist[i].id, -1, bg.baglist[i].gudong);
-            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong };
+            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
             for (int a = 1; a <= SetVolume(bg.baglist[i].id) - 1; a++) {
                 hasnum++;
                 boothcount--;
                 // An item takes volume slots in a row. The extra slots hold the negated id and
                 // price 0 as occupied markers. Example: first empty slot 2, volumes 2 then 1: item
                 // A goes to 2, -A to 3, item B to 4.
-                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0, gudong = bg.baglist[i].gudong };
+                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0, gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
 
             }
+            bg.Bagnum(bg.baglist[i].id, -1, bg.baglist[i].gudong);
         }
 
-        bm.BoothCreat(0, 0);
+        bm.BoothCreat(0, bm.type);
     }
     private int SetVolume(int _id) {
         iteminfo = ItemTxtinfo._instance.GetItemInfoById(_id);

@@ -106,6 +106,7 @@ public class Goumai_Panel : MonoBehaviour
     }
     public void Queren()
     {
+        if (!gameObject.activeSelf) return;     //面板没有打开
         BagManager bg = BagManager._in;
         // Read before the bag changes: emptying a bag stack re-initialises its cell to id 0.
         int id = item.id;

@@ -32,7 +32,7 @@ public class GuanggaoManager : MonoBehaviour
     {
         if(state[0]>0)
         {
-            Guanggao(state[0],time[0]);
+            Guanggao();
         }
         else
         {
@@ -52,8 +52,7 @@ public class GuanggaoManager : MonoBehaviour
         txt_ads.text = cos.GetChild(state[BoothManager._in.type] - 1).GetComponent<GuanggaoItem>().name
             + "\n" + cos.GetChild(state[BoothManager._in.type] - 1).GetComponent<GuanggaoItem>().txt_adsbase.text
             + "\n" + time[BoothManager._in.type] + "天";
-        // Bonuses are added each call, and GG calls this again on every myAction with an ad
-        // active, so each call adds the bonus once more.
+        // Bonuses are added once, when the ad is bought (Toufang); GG only refreshes the label.
         GameManager._instance.kladd += cos.GetChild(state[BoothManager._in.type] - 1).GetComponent<GuanggaoItem>().add;
         GameManager._instance.klbs += cos.GetChild(state[BoothManager._in.type] - 1).GetComponent<GuanggaoItem>().bs;
         anim.SetBool("Jihuo", true);

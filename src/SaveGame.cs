@@ -176,6 +176,10 @@ public class SaveGame : MonoBehaviour {
     }
     public int Tiaozhan() {
         BinaryFormatter bf = new BinaryFormatter();
+        SurrogateSelector ss = new SurrogateSelector();
+        StreamingContext sc = new StreamingContext(StreamingContextStates.All);
+        ss.AddSurrogate(typeof(Vector2), sc, new Vector2SerializationSurrogate());
+        bf.SurrogateSelector = ss;//添加解析规则
         Save save;
         if (Application.platform == RuntimePlatform.Android) {
             if (File.Exists(Application.persistentDataPath + "/" + txtname1 +1+ ".txt")) {
@@ -438,11 +442,9 @@ public class SaveGame : MonoBehaviour {
         }
         bf.Serialize(file, save);
         file.Close();
-        if (wjcs != null) {//上传存档
-            wjcs.save = File.ReadAllBytes(file.Name);
-            wjcs.txtname = txtname1;
-            wjcs.DefaultRequset();
-        }
+        wjcs.save = File.ReadAllBytes(file.Name);//上传存档
+        wjcs.txtname = txtname1;
+        wjcs.DefaultRequset();
     }
     /// <summary>
     /// 以二进制方式读取数据

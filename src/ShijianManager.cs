@@ -248,7 +248,7 @@ public class ShijianManager : MonoBehaviour
                 // event.
                 tt.time = 0;
                 sjlist[sitem.index] = tt;
-                Shijian.SetActive(true);
+                Shijian.SetActive(false);
             }
             else
             {
@@ -281,10 +281,10 @@ public class ShijianManager : MonoBehaviour
             LomList._instance.sitemcos.GetChild(i).GetComponent<Sitem>().index--;
 
         }
-        for (int i = _index; i < stolist.Count; i++)
+        for (int i = 0; i < stolist.Count; i++)
         {
             ItemMoney1 t = stolist[i];
-            t.id--;
+            if (t.id > _index) t.id--;
             stolist[i] = t;
         }
         BtnTxtUpdate();

@@ -48,6 +48,7 @@ public class SpriteItemManager : MonoBehaviour
     /// </summary>
     public void Fangzhi(int _tu)
     {
+        if (!gameObject.activeSelf) return;     //只在放置模式下
         TudiBuju tb = TudiBuju._in;
         float[] v4;
         if (id < 56)
@@ -126,7 +127,7 @@ public class SpriteItemManager : MonoBehaviour
         vitem.gameObject.SetActive(true);
         if (id < 56)
         {
-            // Stalls and shops are found by their row, as VitemXinxi does, since the list order can change.
+            // Stalls and shops are found by their row, as VitemXinxi does.
             int k = vitem.index_booth >= 0 ? tb.vitemlist.FindIndex(c => c.index == vitem.index_booth) : vitem.index_vitem;
             Vitemx x = tb.vitemlist[k];
             Biaoji(x.v4, 0);

@@ -198,7 +198,7 @@ public class TudiBuju : MonoBehaviour
 
 	public void BoothOpen()
 	{
-		BoothManager._in.BoothCreat(this.vitem.index_booth, 0);
+		BoothManager._in.BoothCreat(this.vitem.index_booth + 1, 0);
 	}
 
 	public static TudiBuju _in;

@@ -109,7 +109,7 @@ public class UiManager : MonoBehaviour
     public void TimeShow()
     {
         // Minutes advance by frame time times both the base speed and the speed slider. Leftover
-        // fractions past 59 are dropped when minutes reset to 0.
+        // fractions past 59 are dropped; whole minutes past 60 (added by travel) carry over.
         minutes += Time.deltaTime * time_speed * SaveGame._instance.sz.gs_sd.value;
         if (minutes > 59)
         {
@@ -133,7 +133,7 @@ public class UiManager : MonoBehaviour
                 BackGroundManager._in.QieHuan(2);
                 gm.guoke_times = 9;
             }
-            minutes = 0f;
+            minutes = Mathf.Max(0f, minutes - 60f);
             // At 20:00 on booth type 5 the store and bag open on their own. Travel applies the
             // same rule in Chuxing.
             if (hours == 20)
@@ -158,20 +158,20 @@ public class UiManager : MonoBehaviour
                     // guards negative days. The same formula is repeated in TiaozhanShow and must
                     // stay in step with it.
                     scmoney = (60 + scday * 10) * ((scday + 2) / 2 == 0 ? 1 : (scday + 2) / 2);
-                    gm.Moneychange(-scmoney, false);
+                    if (!gm.Moneychange(-scmoney, false)) gm.Moneychange(-gm.money);  //交不起则钱清零, 结算时破产
                 }
                 // TiaozhanShow returns false once the challenge has expired and has shown its own
-                // result panel. The ordinary daily summary is then skipped.
+                // result panel, which waits for its button. The ordinary daily summary is then skipped.
                 if (TiaozhanShow())
                 {
                     Jiesuan.GetComponent<Meirijiesuan>().Show(0);
-                }
                 // While the loading screen is up, settlement waits 2 seconds so it is not hidden
                 // behind the screen.
                 if (Loading._in.gameObject.activeInHierarchy)
                     Invoke("Yanchi1", 2);
                 else
                     Yanchi1();
+                }
             }
         }
         // The calendar assumes 30-day months and 12-month years.
@@ -201,8 +201,8 @@ public class UiManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Advances one day: survival count, challenge countdown text, weekday, booth regeneration and
-    /// title expiry.
+    /// Advances one day: survival count, challenge countdown text, weekday, booth regeneration, the
+    /// town's shops and title expiry.
     /// </summary>
     public void TiJiesuan()
     {
@@ -213,6 +213,7 @@ public class UiManager : MonoBehaviour
         TiaozhanShow(false);
         xinqi++;
         gm.sm.BoothCreat();
+        CiteyXinxi._in.Creat();
 
         // Titles with a positive time lose one day. Any that reach 0 are removed, and i is stepped
         // back so the next entry is not skipped. A title already at 0 or below but not exactly 0

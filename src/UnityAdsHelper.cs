@@ -86,6 +86,7 @@ public class UnityAdsHelper : MonoBehaviour
                     sz.GsUp();
                     break;
                 case 0:
+                    rd.Ads();
                     break;
             }
             Xinxi_ui._instance.TextShow("感谢观看！您的观看就是对作者最大的支持！作者在此谢过！" + "("+androidGameID + ")",3);

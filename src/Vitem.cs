@@ -340,7 +340,8 @@ public class Vitem : MonoBehaviour
                             q = UnityEngine.Random.Range(0, wj.Count);
                             int itemid = 0;
                             // Empty slots are dropped until a stocked one is found. If none
-                            // remain, Range(0, 0) returns 0, the loop ends, and itemid stays 0.
+                            // remain, Range(0, 0) returns 0, the loop ends, itemid stays 0 and
+                            // the customer buys nothing more.
                             while (itemid == 0 && wj.Count > 0)
                             {
                                 if (wj[q].num > 0)
@@ -353,6 +354,7 @@ public class Vitem : MonoBehaviour
                                     q = UnityEngine.Random.Range(0, wj.Count);
                                 }
                             }
+                            if (itemid == 0) break;
                             if (ShichangManager._in.itemAddDic.ContainsKey(itemid))
                             {
                                 ShichangManager._in.SetValue(itemid, 1);
@@ -426,10 +428,10 @@ public class Vitem : MonoBehaviour
                                 {
                                     BoothManager._in.boothlist[0].bc[index_booth].Boothindex[j].num -= 1;
                                 }
-                                // Any slot at zero or below is topped up, at most 100 units, from
-                                // the first bag entry matching the item just sold. The slot's new
+                                // The sold item's slot, at zero or below, is topped up, at most 100
+                                // units, from the first bag entry of that item. The slot's new
                                 // count is then taken from the bag.
-                                if (BoothManager._in.boothlist[0].bc[index_booth].Boothindex[j].num <= 0)
+                                if (BoothManager._in.boothlist[0].bc[index_booth].Boothindex[j].itemid == itemid && BoothManager._in.boothlist[0].bc[index_booth].Boothindex[j].num <= 0)
                                 {
 
                                     for (int h = 0; h < BagManager._in.baglist.Count; h++)

@@ -175,18 +175,18 @@ public class VitemXinxi : MonoBehaviour
             return;
         }
         // Gold is checked before stars. If the gold charge succeeds but the star charge fails, the
-        // gold is not given back here.
+        // gold is given back.
         if (GameManager._instance.Moneychange(-boothLvlist[TudiBuju._in.vitem.id].booth[TudiBuju._in.vitem.lv].id, false))
         {
             if (GameManager._instance.Starschange(-boothLvlist[TudiBuju._in.vitem.id].booth[TudiBuju._in.vitem.lv].time))
             {
-                // The matching entry is found by index_booth. It is taken out and added again, so
-                // the stored copy holds the new level, but it moves to the end of the list.
+                // The matching entry is found by index_booth and written back at the same
+                // position, so the stored copy holds the new level and index_vitem stays right.
                 Vitemx temp = TudiBuju._in.vitemlist.Where(c => c.index == TudiBuju._in.vitem.index_booth).FirstOrDefault();
-                TudiBuju._in.vitemlist.Remove(temp);
+                int index_v = TudiBuju._in.vitemlist.IndexOf(temp);
                 temp.lv++;
                 TudiBuju._in.vitem.lv++;
-                TudiBuju._in.vitemlist.Add(temp);
+                TudiBuju._in.vitemlist[index_v] = temp;
                 // Each level adds six goods slots. The old slots are copied to the front so
                 // stocked goods keep their positions. This always uses boothlist[0], whatever the
                 // current type is.
@@ -198,6 +198,7 @@ public class VitemXinxi : MonoBehaviour
             }
             else
             {
+                GameManager._instance.Moneychange(boothLvlist[TudiBuju._in.vitem.id].booth[TudiBuju._in.vitem.lv].id);
                 Xinxi_ui._instance.TextShow("蓝星不足~");
             }
         }
@@ -218,8 +219,7 @@ public class VitemXinxi : MonoBehaviour
             if (GameManager._instance.Starschange(-TudiBuju._in.vitem.linenum * 10))
             {
                 Vitemx temp = TudiBuju._in.vitemlist.Where(c => c.index == TudiBuju._in.vitem.index_booth).FirstOrDefault();
-                // The entry is written back at the same position, so the list order stays the same
-                // here, unlike in LvUp and GridUp.
+                // The entry is written back at the same position, so the list order stays the same.
                 int index_v = TudiBuju._in.vitemlist.IndexOf(temp);
                 temp.Linenum++;
                 TudiBuju._in.vitem.linenum++;
@@ -301,10 +301,10 @@ public class VitemXinxi : MonoBehaviour
         if (GameManager._instance.Starschange(-(TudiBuju._in.vitem.gridnum - 20) * 3))
         {
             Vitemx temp = TudiBuju._in.vitemlist.Where(c => c.index == TudiBuju._in.vitem.index_booth).FirstOrDefault();
-            TudiBuju._in.vitemlist.Remove(temp);
+            int index_v = TudiBuju._in.vitemlist.IndexOf(temp);
             temp.gridnum += 10;
             TudiBuju._in.vitem.gridnum += 10;
-            TudiBuju._in.vitemlist.Add(temp);
+            TudiBuju._in.vitemlist[index_v] = temp;
             Show0();
         }
         else

@@ -117,7 +117,7 @@ public class YonrenScManager : MonoBehaviour
             Xinxi_ui._instance.TextShow("已解雇", 3);
         }
         v.yongrenid = k;
-        int iv = TudiBuju._in.vitemlist.FindIndex(c => c.index == v.index_booth);   //摊位/店铺按所在行找(升级会调整列表顺序)
+        int iv = TudiBuju._in.vitemlist.FindIndex(c => c.index == v.index_booth);   //摊位/店铺按所在行找, 同VitemXinxi
         Vitemx x = TudiBuju._in.vitemlist[iv];
         x.yongrenid = k;
         TudiBuju._in.vitemlist[iv] = x;

@@ -146,14 +146,14 @@ public class TaskItem : UnityEngine.MonoBehaviour
 				GameManager._instance.rladd += UnityEngine.Random.Range(1, 10);
 				break;
 			}
-			// Each claim adds one round to ab and clears ob; the task becomes state 2 only when ab
-			// was already at abmax before this claim.
+			// Each claim adds one round to ab and clears ob; the task becomes state 2 when ab
+			// reaches abmax.
 			task t = this.tm.tasklist[this.id];
 			if (this.tm.tasklist[this.id].ob >= this.tm.tasklist[this.id].obmax)
 			{
 				t.ab++;
 				t.ob = 0;
-				if (this.tm.tasklist[this.id].ab >= this.tm.tasklist[this.id].abmax)
+				if (t.ab >= this.tm.tasklist[this.id].abmax)
 				{
 					t.state = 2;
 				}

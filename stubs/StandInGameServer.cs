@@ -57,6 +57,7 @@ public static class StandInGameServer
                     Dictionary<string, byte[]> mine;
                     if (!Saves.TryGetValue(account, out mine)) Saves[account] = mine = new Dictionary<string, byte[]>();
                     mine[name] = (byte[])data.Clone();
+                    System.Console.WriteLine("server: stored save " + name + " of " + account + " (" + data.Length + " bytes)");
                 }
                 else r.ReturnCode = -1;
                 break;
