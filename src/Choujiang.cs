@@ -186,11 +186,9 @@ public class Choujiang : MonoBehaviour
             ItemMoney itemmoney = cjjllist[_index];
             itemmoney.money = 0;
             cjjllist[_index] = itemmoney;
-            state = 1;
         }
         else if (cjjllist[_index].itemid < 146)
         {
-            state = 1;
             if (cjjllist[_index].itemid < 140)
             {
                 string numstr1 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong, "[^0-9]+", "");
@@ -210,7 +208,6 @@ public class Choujiang : MonoBehaviour
         }
         else
         {
-            state = 1;
             if (cjjllist[_index].itemid < 162)
             {
                 string numstr1 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong, "[^0-9]+", "");

@@ -160,12 +160,12 @@ public class RenwuDate : MonoBehaviour
         chooseimg.SetActive(true);
     }
     /// <summary>
-    /// The price is read back from the label that Show filled in, so Show must run first. Gold is
-    /// always charged, even for a character whose level-up Show priced in stars.
+    /// The price is read back from the label that Show filled in, so Show must run first. It is
+    /// charged in the currency Show priced it in: stars for a star character, else gold.
     /// </summary>
     public void Shengji()
     {
-        if (GameManager._instance.Moneychange(-int.Parse(txt_lvmoney.text)))
+        if (mm.rdlist[BoothManager._in.type].renwuData[id].stars_num == 0 ? GameManager._instance.Moneychange(-int.Parse(txt_lvmoney.text)) : GameManager._instance.Starschange(-int.Parse(txt_lvmoney.text)))
         {
             renwuData rw = mm.rdlist[BoothManager._in.type].renwuData[id];
             if (rw.ex >= rw.ex_max && rw.lv < 10)

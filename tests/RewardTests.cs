@@ -81,7 +81,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void CustomerTypeRefusals()
+    public void CustomerTypeRefusalsAndStarPricedLevelUp()
     {
         World.Start(0);
         World.Do("UiManager RenwuScShow 1");
@@ -97,6 +97,17 @@ public class RewardTests
         Assert.Equal(1000, Gm.money);
         Assert.Equal(10, Gm.stars);
         Assert.Equal(0, Gm.mm.rwgllist[0].pos[2]);
+
+        Gm.stars = 100;                                                // a star-priced type levels up for stars
+        World.Do("Game/world/RenwuSc/renwu2 BtnDown_Money");
+        var r = Gm.mm.rdlist[0].renwuData[2]; r.ex = r.ex_max; Gm.mm.rdlist[0].renwuData[2] = r;
+        World.Do("UiManager RenwuScShow 0"); World.Wait(1);
+        World.Do("UiManager RenwuScShow 1"); World.Wait(1);
+        Assert.Equal("3", Obj("Game/world/RenwuSc/renwu2").GetComponent<RenwuDate>().txt_lvmoney.text);
+        World.Do("Game/world/RenwuSc/renwu2 Shengji");
+        Assert.Equal(67, Gm.stars);
+        Assert.Equal(1000, Gm.money);
+        Assert.Equal(1, Gm.mm.rdlist[0].renwuData[2].lv);
     }
 
     [Fact]
@@ -283,32 +294,45 @@ public class RewardTests
     public void LotteryBuysTicketsDrawsAndClaimsRecords()
     {
         string data = World.Start(0);
+        var cj = SaveGame._instance.cj;
         World.Do("Game/world/Choujiang SetActive 1");
         World.Do("Choujiang ButtonDown 1");
         Assert.Equal("花费<color=red>$1000</color>购买1张抽奖券?", World.Text("Game/world/ChooseManager/txt_base"));
         World.Do("ChooseManager Yes");
         Assert.Equal(0, Gm.money);
-        Assert.Equal(1, SaveGame._instance.cj.cjjuan);
+        Assert.Equal(1, cj.cjjuan);
         World.Do("Choujiang ButtonDown 10");
         World.Do("ChooseManager Yes");
         Assert.Equal("金币不足", Msg);
-        Assert.Equal(1, SaveGame._instance.cj.cjjuan);
+        Assert.Equal(1, cj.cjjuan);
         World.Do("Choujiang ButtonDown 1");
-        Assert.Equal(0, SaveGame._instance.cj.cjjuan);
+        Assert.Equal(0, cj.cjjuan);
         World.Wait(1);
         World.Do("Choujiang Lingqu 0");
         Assert.Equal("正在抽奖中,无法领取", Msg);
-        World.Do("GameManager SaveReturn");                            // leave mid-draw: the record stays unclaimed
+        World.Wait(8);
+        Assert.Equal(0, cj.state);
+        Assert.Equal(0, cj.cjjllist.Single().money);                   // paid when shown
+
+        Gm.money = 10000;
+        World.Do("Choujiang ButtonDown 10");
+        World.Do("ChooseManager Yes");
+        World.Do("Choujiang ButtonDown 10");
+        World.Wait(2);
+        World.Do("GameManager SaveReturn");                            // leave mid-draw: the records stay unclaimed
         World.Wait(1);
         World.Start(0, true, data);
+        cj = SaveGame._instance.cj;
         World.Do("Game/world/Choujiang SetActive 1");
         World.Do("Choujiang CjjlShow");
-        var rec = SaveGame._instance.cj.cjjllist.Single();
-        Assert.Equal(1, rec.money);
-        Assert.True(Obj("Game/world/Choujiang/Jilu/cos/jl9").transform.GetChild(1).gameObject.activeSelf);
-        World.Do("Choujiang Lingqu 0");
-        Assert.Equal(0, SaveGame._instance.cj.cjjllist[0].money);
-        Assert.False(Obj("Game/world/Choujiang/Jilu/cos/jl9").transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(10, cj.cjjllist.Count(r => r.money == 1));
+        for (int i = 0; i < 10; i++)
+        {
+            Assert.True(Obj("Game/world/Choujiang/Jilu/cos/jl" + (9 - i)).transform.GetChild(1).gameObject.activeSelf);
+            World.Do("Choujiang Lingqu " + i);
+            Assert.False(Obj("Game/world/Choujiang/Jilu/cos/jl" + (9 - i)).transform.GetChild(1).gameObject.activeSelf);
+        }
+        Assert.All(cj.cjjllist, r => Assert.Equal(0, r.money));
     }
 
     [Fact]
