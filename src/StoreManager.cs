@@ -72,15 +72,4 @@ public class StoreManager : MonoBehaviour
         }
         return null;
     }
-    public void OnPointerEnter()
-    {
-        if (store_cos.childCount > 0)
-        {
-            ItemIcon._instance.item = store_cos.GetChild(0).GetComponent<Item>();
-        }
-    }
-    public void OnPointerExit()
-    {
-        ItemIcon._instance.item = null;
-    }
 }

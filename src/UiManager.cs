@@ -165,12 +165,12 @@ public class UiManager : MonoBehaviour
                 if (TiaozhanShow())
                 {
                     Jiesuan.GetComponent<Meirijiesuan>().Show(0);
-                // While the loading screen is up, settlement waits 2 seconds so it is not hidden
-                // behind the screen.
-                if (Loading._in.gameObject.activeInHierarchy)
-                    Invoke("Yanchi1", 2);
-                else
-                    Yanchi1();
+                    // While the loading screen is up, settlement waits 2 seconds so it is not hidden
+                    // behind the screen.
+                    if (Loading._in.gameObject.activeInHierarchy)
+                        Invoke("Yanchi1", 2);
+                    else
+                        Yanchi1();
                 }
             }
         }
