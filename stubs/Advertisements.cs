@@ -6,7 +6,7 @@ namespace UnityEngine.Advertisements
 {
     public enum ShowResult { Failed, Skipped, Finished }
 
-    public enum BannerPosition { TOP_LEFT, TOP_CENTER, TOP_RIGHT, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT, CENTER }
+    public enum BannerPosition { BOTTOM_LEFT }
 
     public class ShowOptions
     {

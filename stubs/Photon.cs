@@ -6,9 +6,9 @@ using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol : byte { Udp = 0, Tcp = 1 }
+    public enum ConnectionProtocol : byte { Udp = 0 }
 
-    public enum DebugLevel : byte { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }
+    public enum DebugLevel : byte { }
 
     public enum StatusCode
     {
@@ -19,16 +19,10 @@ namespace ExitGames.Client.Photon
     public class OperationResponse
     {
         public byte OperationCode;
-        public short ReturnCode;
-        public string DebugMessage;
         public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
     }
 
-    public class EventData
-    {
-        public byte Code;
-        public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-    }
+    public class EventData { }
 
     public interface IPhotonPeerListener
     {
@@ -42,7 +36,7 @@ namespace ExitGames.Client.Photon
     {
         readonly IPhotonPeerListener listener;
         readonly Queue<System.Action> pending = new Queue<System.Action>();
-        public bool Connected { get; private set; }
+        bool Connected;
 
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType)
         {

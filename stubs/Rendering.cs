@@ -5,16 +5,15 @@ using System;
 
 namespace UnityEngine.Rendering
 {
-    public enum StencilOp { Keep, Zero, Replace, IncrementSaturate, DecrementSaturate, Invert, IncrementWrap, DecrementWrap }
-    public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
-    [Flags] public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
+    public enum StencilOp { Keep }
+    public enum CompareFunction { NotEqual = 6 }
+    [Flags] public enum ColorWriteMask { All = 15 }
 }
 
 namespace UnityEngine.Experimental.Rendering.Universal
 {
     public class Light2D : MonoBehaviour
     {
-        public float intensity = 1;
         public Color color = Color.white;
     }
 }
@@ -26,6 +25,5 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile profile;
-        public float weight = 1;
     }
 }

@@ -7,7 +7,7 @@ using ExitGames.Client.Photon;
 public static class StandInGameServer
 {
     // Mirror of BtjjAndServer.OperationCode in src (the stubs cannot reference the game assembly).
-    // Any other code (ShijianManager's test operation 1) gets ReturnCode -1 and no parameters.
+    // Any other code (ShijianManager's test operation 1) gets a reply with no parameters.
     public const byte Loging = 0, Register = 2, Wenjianchuanshu = 3;
 
     /// <summary>The address the peer must connect to, e.g. "127.0.0.1:5055".</summary>
@@ -59,10 +59,6 @@ public static class StandInGameServer
                     mine[name] = (byte[])data.Clone();
                     System.Console.WriteLine("server: stored save " + name + " of " + account + " (" + data.Length + " bytes)");
                 }
-                else r.ReturnCode = -1;
-                break;
-            default:
-                r.ReturnCode = -1;
                 break;
         }
         return r;

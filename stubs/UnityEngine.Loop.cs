@@ -25,7 +25,7 @@ namespace UnityEngine
         public static string DataPath = "", PersistentDataPath = "";
         public static GameObject PointerOver;
         public static Vector3 MousePosition;
-        public static IEnumerable<GameObject> AllObjects => s_Objects.Where(g => !g.m_Destroyed).ToList();
+        internal static IEnumerable<GameObject> AllObjects => s_Objects.Where(g => !g.m_Destroyed).ToList();
 
         public static void RegisterScene(int index, Action build) => s_Scenes[index] = build;
         public static void Click(GameObject go)

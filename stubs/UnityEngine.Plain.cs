@@ -86,11 +86,7 @@ namespace UnityEngine
         public Material(Material source) { name = source?.name ?? ""; color = source?.color ?? Color.white; }
     }
 
-    public class Sprite : Object
-    {
-        public Sprite() { }
-        public Sprite(string name) { this.name = name; }
-    }
+    public class Sprite : Object { }
 
     public class Renderer : Component
     {
@@ -124,48 +120,34 @@ namespace UnityEngine
             public bool enabled { get => m_System.m_Emission; set => m_System.m_Emission = value; }
         }
         public EmissionModule emission => new EmissionModule { m_System = this };
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
-    public class AudioClip : Object
-    {
-        public AudioClip() { }
-        public AudioClip(string name) { this.name = name; }
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1, spatialBlend;
         public bool loop;
-        public bool isPlaying { get; private set; }
         public AudioClip StandInOneShot; // stand-in state: the last clip given to PlayOneShot
-        public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip c) => StandInOneShot = c;
     }
 
     public class Animation : Behaviour
     {
-        public string playing;
-        public bool Play(string animation) { playing = animation; return true; }
+        public bool Play(string animation) => true;
     }
 
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1;
-        public string state;
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void Play(string stateName) => state = stateName;
     }
 
     public class Collider2D : Behaviour
@@ -248,8 +230,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke() { foreach (UnityAction c in m_Calls.ToArray()) c(); }
     }
 
@@ -257,8 +237,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in m_Calls.ToArray()) c(arg0); }
     }
 }

@@ -105,24 +105,10 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public Text textComponent;
         string m_Text = "";
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                value = value ?? "";
-                if (m_Text == value) return;
-                m_Text = value;
-                if (textComponent != null) textComponent.text = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
     public class Dropdown : Selectable
@@ -150,19 +136,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    // nothing starts a drag here, so the content follows the pointer
+    public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        Vector2 m_StartPointer, m_StartContent;
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            m_StartPointer = eventData.position;
-            m_StartContent = content != null ? content.anchoredPosition : Vector2.zero;
-        }
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (content == null) return;
-            SetContentAnchoredPosition(m_StartContent + (eventData.position - m_StartPointer));
+            if (content != null) SetContentAnchoredPosition(eventData.position);
         }
         public virtual void OnEndDrag(PointerEventData eventData) { }
         protected virtual void SetContentAnchoredPosition(Vector2 position) => content.anchoredPosition = position;

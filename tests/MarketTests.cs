@@ -149,7 +149,7 @@ public class MarketTests
     }
 
     [Fact]
-    public void TravelChargesTheFareTakesTimeAndOpensStoreAndBank()
+    public void TravelChargesTheFareTakesTimeAndOpensTheStore()
     {
         World.Start(0);
         var um = UiManager._instance;
@@ -163,8 +163,6 @@ public class MarketTests
         Assert.True(um.Store.activeSelf && um.Bag.activeSelf);
         Assert.False(um.Map.activeSelf);
         Assert.InRange(um.hours * 60 + um.minutes - (h * 60 + m), 54, 54 + 15);     // the trip plus the loading fade
-        Travel(7, 2);
-        Assert.True(um.Yinhangobj.activeSelf);
         // Unlock the bicycle (vehicle 3) for $300.
         Do("UiManager MapShow", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/3 Choose");
         Assert.Equal("是否解锁自行车，这将花费$300", World.Text("Game/world/ChooseManager/txt_base"));

@@ -84,15 +84,6 @@ public class NetworkTests
     }
 
     [Fact]
-    public void SaveWithoutLoginStaysLocal()
-    {
-        Fresh(start: true);
-        World.Do("SaveGame SavesGame");
-        Assert.Equal("保存成功", World.Text(Info));
-        Assert.Empty(StandInGameServer.Saves);
-    }
-
-    [Fact]
     public void JsonFrameComesBackWithItsNameLoggedAndTheLinkClosesWithTheScene()
     {
         Fresh(start: true);

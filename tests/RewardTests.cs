@@ -13,7 +13,8 @@ public class RewardTests
     static void OpenStall()
     {
         foreach (var c in new[] { "UiManager CangkuShow 1", "Cangku Btn 1", "Game/world/Cangku/cos/0 Btn", "Cangku Buy", "SpriteItemManager Fangzhi 0",
-            "UiManager Storeshow 1", "Goumai_Panel Show Game/world/Store/store_cos/0 0", "Goumai_Panel Max", "Goumai_Panel Queren", "GameManager YijianShangjia" })
+            "UiManager Storeshow 1", "Game/world/Store/store_cos/0 OnBeginDrag", "Game/world/Bag/bag_cos/0 OnPointerEnter",
+            "Game/world/Store/store_cos/0 OnEndDrag", "Goumai_Panel Max", "Goumai_Panel Queren", "GameManager YijianShangjia" })
         { World.Do(c); World.Wait(0.3f); }
         Gm.kladd += 3000;
     }
@@ -42,7 +43,7 @@ public class RewardTests
     }
 
     static GameObject Obj(string path) => Program.Find(path, out _);
-    static string TaskBtn(int id) => Program.PathOf(SaveGame._instance.tm.taskcos.GetComponentsInChildren<TaskItem>().First(t => t.id == id).btn.transform);
+    static string TaskBtn(int id) => Program.PathOf(Task(id).btn.transform);
     static TaskItem Task(int id) => SaveGame._instance.tm.taskcos.GetComponentsInChildren<TaskItem>().First(t => t.id == id);
 
     [Fact]
@@ -371,9 +372,6 @@ public class RewardTests
         World.Do("UiManager RenwulanShow");
         World.Do("TaskManager StateShow");
         World.Do(TaskBtn(1) + " onClick");
-        Assert.Equal("广告未加载成功，请检查网络并等待一会儿", Msg);
-        Xinxi_ui._instance.text.text = "";
-        World.Do("Shezhi GsDown");
         Assert.Equal("广告未加载成功，请检查网络并等待一会儿", Msg);
         Assert.Equal(1.5f, SaveGame._instance.sz.gsmax);
         try

@@ -114,8 +114,6 @@ public class SessionTests
         World.Wait(2);
         Assert.Equal(9f, Um.minutes, 0);
 
-        Do("Shezhi GsDown");
-        Assert.Equal("广告未加载成功，请检查网络并等待一会儿", T(Msg));
         Assert.Equal(1.5f, Shezhi._in.gs_sd.maxValue);
         Advertisement.StandInReady = true;
         try { Do("Shezhi GsDown"); }

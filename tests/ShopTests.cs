@@ -114,7 +114,7 @@ public class ShopTests
     {
         World.Start(0);
         Shop(100);
-        while (Ym.yrlist.All(y => y.nengli[1] == 0)) World.Do("YonrenScManager Shuax1");    // the nightly refresh
+        for (int i = 0; i < 50 && Ym.yrlist.All(y => y.nengli[1] == 0); i++) World.Do("YonrenScManager Shuax1");    // the nightly refresh
         int best = Enumerable.Range(0, Ym.yrlist.Count).OrderByDescending(i => Ym.yrlist[i].nengli[1]).First();
         int veg = Ym.yrlist[best].nengli[1];
         Assert.True(veg > 0);

@@ -18,7 +18,7 @@ public class TradeTests
     static void Market(string view, int row)
     {
         World.Do("UiManager BothScShow true");
-        while (World.Text("Game/world/BoothSc/typetxt") != view) World.Do("BoothShichang BoothitemCreat true");
+        for (int i = 0; i < 2 && World.Text("Game/world/BoothSc/typetxt") != view; i++) World.Do("BoothShichang BoothitemCreat true");
         World.Do("Game/world/BoothSc/boothitemcos/" + row + " Choose");
     }
 
