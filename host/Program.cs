@@ -52,7 +52,6 @@ public static class Program
         Scene.Server = set["server"];
         try { Scene.JsonPort = StandInJsonServer.Start(int.Parse(set["json-port"])); }
         catch (System.Net.Sockets.SocketException) { Scene.JsonPort = StandInJsonServer.Start(0); }   // port taken: any free one
-        StandInGameServer.Address = Scene.Server;
 
         Engine.RegisterScene(0, Scene.Build);
         Scene.Build();

@@ -42,12 +42,13 @@ public static partial class Scene
         t.text = text;
         return t;
     }
-    /// <summary>A button object with a label child (child 0).</summary>
-    static Text Btn(GameObject parent, string name, string label)
+    /// <summary>A button object with a label child (child 0) and its persistent call, if given.</summary>
+    static Text Btn(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click = null)
     {
         var b = Go(name, parent);
         b.Add<Image>();
-        b.Add<Button>();
+        var btn = b.Add<Button>();
+        if (click != null) btn.onClick.AddListener(click);
         return Txt(b, "Text", label);
     }
     /// <summary>An inactive template (pool prefab) under the parking object.</summary>

@@ -18,17 +18,16 @@ public static partial class Scene
         g.menu = Go("menu", root);
         Txt(g.menu, "title", "摆摊");
         // The buttons' persistent calls: a mode, the tutorial toggle, new game, continue.
-        Btn(g.menu, "putong", "普通模式").transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(0));
-        g.tiaozhanBtntxt = Btn(g.menu, "tiaozhan", "挑战模式");
-        g.tiaozhanBtntxt.transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(1));
-        Btn(g.menu, "shengcun", "生存模式").transform.parent.GetComponent<Button>().onClick.AddListener(() => g.Moshi(2));
+        Btn(g.menu, "putong", "普通模式", () => g.Moshi(0));
+        g.tiaozhanBtntxt = Btn(g.menu, "tiaozhan", "挑战模式", () => g.Moshi(1));
+        Btn(g.menu, "shengcun", "生存模式", () => g.Moshi(2));
         g.moshitxt = Txt(g.menu, "moshitxt");
         var xs = Go("xsjc", g.menu).AddComponent<Toggle>();
         xs.isOn = g.xsjc;
         xs.onValueChanged.AddListener(g.Xsjc);
         Txt(xs.gameObject, "Label", "新手教程");
-        Btn(g.menu, "xinyouxi", "新游戏").transform.parent.GetComponent<Button>().onClick.AddListener(g.Xinyouxi);
-        Btn(g.menu, "jixu", "继续游戏").transform.parent.GetComponent<Button>().onClick.AddListener(g.Jixu);
+        Btn(g.menu, "xinyouxi", "新游戏", g.Xinyouxi);
+        Btn(g.menu, "jixu", "继续游戏", g.Jixu);
         g.ppp = new[] { Blank<PostProcessProfile>("早上"), Blank<PostProcessProfile>("傍晚"), Blank<PostProcessProfile>("晚上") };
 
         // Saving and login live beside the menu: the menu asks SaveGame for a save, and logs in.
@@ -39,10 +38,8 @@ public static partial class Scene
         lg.zhanghao = Obj<InputField>(lg.gameObject, "zhanghao");
         lg.mima = Obj<InputField>(lg.gameObject, "mima");
         lg.nicheng = Obj<InputField>(lg.gameObject, "nicheng");
-        lg.txt_btn = Btn(lg.gameObject, "btn", "注册");
-        lg.txt_btn1 = Btn(lg.gameObject, "btn1", "已有帐号,点此去登录");
-        lg.txt_btn.transform.parent.GetComponent<Button>().onClick.AddListener(lg.Loging);
-        lg.txt_btn1.transform.parent.GetComponent<Button>().onClick.AddListener(lg.Qiehuan);
+        lg.txt_btn = Btn(lg.gameObject, "btn", "注册", lg.Loging);
+        lg.txt_btn1 = Btn(lg.gameObject, "btn1", "已有帐号,点此去登录", lg.Qiehuan);
         var xx = Obj<Xinxi_ui>(root);
         xx.gameObject.Add<Image>();
         xx.gameObject.Add<Animator>();
@@ -240,11 +237,8 @@ public static partial class Scene
         sz.bgm_sd.value = sz.bgs_sd.value = sz.bgm_volum = sz.bgs_volum = 1;
         sz.tl = Obj<Toggle>(sz.gameObject, "tl");
         Obj<Image>(sz.tl.gameObject, "Image");
-        sz.tl.onValueChanged.AddListener(b => sz.BannnerShow());
         sz.tl_luoye = Obj<Toggle>(sz.gameObject, "tl_luoye");
-        sz.tl_luoye.onValueChanged.AddListener(b => sz.Skill_Open(0));
         sz.tl_yhc = Obj<Toggle>(sz.gameObject, "tl_yhc");
-        sz.tl_yhc.onValueChanged.AddListener(b => sz.Skill_Open(1));
         sz.luoye = Go("luoye", w);                  // the effects sit in the world, shown while their toggle is on
         sz.yinghuochong = Go("yinghuochong", w);
         sz.tl_luoye.isOn = sz.tl_yhc.isOn = true;
@@ -287,7 +281,7 @@ public static partial class Scene
         um.btn_cos = Go("btn_cos", gmo).transform;
         foreach (var b in new[] { "地图", "仓库", "背包", "摊位", "营业", "设置" }) Btn(um.btn_cos.gameObject, b, b);
         // The truck panel opens by its button (an inspector SetActive call).
-        Btn(um.btn_cos.gameObject, "货车", "货车").transform.parent.GetComponent<Button>().onClick.AddListener(() => hl.gameObject.SetActive(true));
+        Btn(um.btn_cos.gameObject, "货车", "货车", () => hl.gameObject.SetActive(true));
         um.down = Go("down", gmo).transform;
         foreach (var b in new[] { "摊位货架", "营业中心", "移动", "收钱" }) Btn(um.down.gameObject, b, b);
         um.down.GetChild(1).gameObject.SetActive(false);     // the bottom bar starts closed (DownMove reads child 1)
@@ -325,7 +319,9 @@ public static partial class Scene
         vi.mons = Go("mons", lom.vitem);
         vi.mons.AddComponent<BoxCollider2D>();
         vi.mons.AddComponent<Shouqian>();
-        foreach (var t in new[] { "dian", "yritem", "money" }) lom.GetType().GetField(t).SetValue(lom, Tpl(t, parking));
+        lom.dian = Tpl("dian", parking);
+        lom.yritem = Tpl("yritem", parking);
+        lom.money = Tpl("money", parking);
         lom.maxCount = 100;
     }
 

@@ -85,10 +85,10 @@ public class ChooseManager : MonoBehaviour
                 // Same prices as the text TudiBuju.Kuozhang shows.
                 TudiBuju tb = (TudiBuju)target;
                 int c = tb.tu_cos.childCount;
-                bool ok = (c - 15) / 3 < 15 ? gm.Moneychange(-(c - 15) / 3 * 500) : gm.Starschange(-(c - 60) / 3 * 40);
-                if (!ok)
+                bool jinbi = (c - 15) / 3 < 15;
+                if (!(jinbi ? gm.Moneychange(-(c - 15) / 3 * 500) : gm.Starschange(-(c - 60) / 3 * 40)))
                 {
-                    Xinxi_ui._instance.TextShow((c - 15) / 3 < 15 ? "金币不足" : "蓝星不足", 3);
+                    Xinxi_ui._instance.TextShow(jinbi ? "金币不足" : "蓝星不足", 3);
                     return;
                 }
                 tb.Creat();

@@ -193,9 +193,10 @@ public class Goumai_Panel : MonoBehaviour
     /// </summary>
     bool Kongjian(ItemMoney[] cs, int _c, int _id, string _gd)
     {
-        if (_c < 0 || _c + Tiji(_id) > cs.Length) return false;
+        int v = Tiji(_id);
+        if (_c < 0 || _c + v > cs.Length) return false;
         if (!(cs[_c].itemid == 0 || (cs[_c].itemid == _id && cs[_c].gudong == _gd))) return false;
-        for (int i = _c + 1; i < _c + Tiji(_id); i++)
+        for (int i = _c + 1; i < _c + v; i++)
         {
             if (cs[i].itemid != 0 && !(cs[i].itemid == -_id && cs[_c].itemid == _id)) return false;
         }
@@ -207,7 +208,8 @@ public class Goumai_Panel : MonoBehaviour
     void Biaoji(ItemMoney[] cs, int _c)
     {
         int id = cs[_c].itemid;
-        for (int i = _c + 1; i < _c + Tiji(id) && i < cs.Length; i++)
+        int v = Tiji(id);
+        for (int i = _c + 1; i < _c + v && i < cs.Length; i++)
         {
             if (cs[_c].num > 0 && (cs[i].itemid == 0 || cs[i].itemid == -id))
                 cs[i] = new ItemMoney { itemid = -id, money = 0, gudong = cs[_c].gudong, num = cs[_c].num };

@@ -36,15 +36,9 @@ public class Mianban : MonoBehaviour
     /// <summary>刷新面板文字</summary>
     public void Show()
     {
-        float yinli = 0;
-        int shoue = 0;
-        for (int i = 0; i < ytlist.Count; i++)
-        {
-            yinli += ytlist[i].money;
-            shoue += ytlist[i].num;
-        }
+        Yltype jr = Jinri();
         lvtxt.text = "小镇等级:LV." + lv + (lv < lvmoney.Count ? "\n累计盈利:" + Zongyinli() + "/" + lvmoney[lv] : "");
-        jinritxt.text = "今日盈利:" + yinli + "\n今日售出:" + shoue + "\n今日营业额:" + yinlielist[yinlielist.Count - 1].id
+        jinritxt.text = "今日盈利:" + jr.money + "\n今日售出:" + jr.num + "\n今日营业额:" + yinlielist[yinlielist.Count - 1].id
             + "\n员工工资:" + Gongzi() + "/天";
         string s = "";
         for (int i = System.Math.Max(0, lsjllist.Count - 7); i < lsjllist.Count; i++)
@@ -52,6 +46,17 @@ public class Mianban : MonoBehaviour
             s += "第" + (i + 1) + "天  盈利:" + lsjllist[i][0] + "  售出:" + lsjllist[i][1] + "  工资:" + lsjllist[i][2] + "\n";
         }
         lishitxt.text = s;
+    }
+    /// <summary>各地区今日盈利与售出数之和</summary>
+    Yltype Jinri()
+    {
+        Yltype a = new Yltype();
+        for (int i = 0; i < ytlist.Count; i++)
+        {
+            a.money += ytlist[i].money;
+            a.num += ytlist[i].num;
+        }
+        return a;
     }
     float Zongyinli()
     {
@@ -74,19 +79,13 @@ public class Mianban : MonoBehaviour
     /// </summary>
     public List<float> Lishixinxi_Cunchu()
     {
-        float yinli = 0;
-        int shoue = 0;
-        for (int i = 0; i < ytlist.Count; i++)
-        {
-            yinli += ytlist[i].money;
-            shoue += ytlist[i].num;
-        }
+        Yltype jr = Jinri();
         float gz = Gongzi();
         GameManager._instance.Moneychange(-gz, false);
         Gailv yle = yinlielist[yinlielist.Count - 1];
-        List<float> lls = new List<float> { yinli, shoue, gz, yle.id, yle.num };
+        List<float> lls = new List<float> { jr.money, jr.num, gz, yle.id, yle.num };
         lsjllist.Add(lls);
-        yinlilist.Add(new Gailv { id = (int)yinli, num = shoue });
+        yinlilist.Add(new Gailv { id = (int)jr.money, num = jr.num });
         yinlielist.Add(new Gailv());
         while (lv < lvmoney.Count && Zongyinli() >= lvmoney[lv])
         {

@@ -85,9 +85,7 @@ public class SpriteItemManager : MonoBehaviour
             if (id < 27) x.index = Hang(x);
             tb.vitemlist.Add(x);
             Biaoji(v4, id);
-            Vitem c = LomList._instance.VitemPop().GetComponent<Vitem>();
-            c.Star(x.id, tb.vitemlist.Count - 1, x.index, x.v4, x.lv, x.gridnum, x.Linenum, x.yongrenid, x.money, x.stars, x.krid);
-            c.Star2(x.layer, x.rotate, x.size);
+            Xianshi(LomList._instance.VitemPop().GetComponent<Vitem>(), x, tb.vitemlist.Count - 1);
             // A shop adds to the demand weights (GameManager.Xuqiulv).
             if (id > 8) GameManager._instance.Tylist();
         }
@@ -95,9 +93,7 @@ public class SpriteItemManager : MonoBehaviour
         {
             TuVector t = new TuVector { id = id, index = -1, layer = 2, rotate = 0, v4 = v4, size = new Vector2(1, 1) };
             tb.garniturelist.Add(t);
-            Vitem c = LomList._instance.VitemPop().GetComponent<Vitem>();
-            c.Star(t.id, tb.garniturelist.Count - 1, t.index, t.v4, 0, 0, 0, -1, 0f, 0, new int[10]);
-            c.Star2(t.layer, t.rotate, t.size);
+            Xianshi(LomList._instance.VitemPop().GetComponent<Vitem>(), t, tb.garniturelist.Count - 1);
         }
         vitem = null;
         gameObject.SetActive(false);
@@ -134,17 +130,28 @@ public class SpriteItemManager : MonoBehaviour
             x.v4 = v4;
             tb.vitemlist[k] = x;
             Biaoji(v4, id);
-            vitem.Star(x.id, k, x.index, x.v4, x.lv, x.gridnum, x.Linenum, x.yongrenid, x.money, x.stars, x.krid);
-            vitem.Star2(x.layer, x.rotate, x.size);
+            Xianshi(vitem, x, k);
         }
         else
         {
             TuVector t = tb.garniturelist[vitem.index_vitem];
             t.v4 = v4;
             tb.garniturelist[vitem.index_vitem] = t;
-            vitem.Star(t.id, vitem.index_vitem, t.index, t.v4, 0, 0, 0, -1, 0f, 0, new int[10]);
-            vitem.Star2(t.layer, t.rotate, t.size);
+            Xianshi(vitem, t, vitem.index_vitem);
         }
+    }
+    /// <summary>
+    /// 按存档条目显示物品(_k 是它在 vitemlist/garniturelist 的下标), 同 TudiBuju.Star
+    /// </summary>
+    static void Xianshi(Vitem c, Vitemx x, int _k)
+    {
+        c.Star(x.id, _k, x.index, x.v4, x.lv, x.gridnum, x.Linenum, x.yongrenid, x.money, x.stars, x.krid);
+        c.Star2(x.layer, x.rotate, x.size);
+    }
+    static void Xianshi(Vitem c, TuVector t, int _k)
+    {
+        c.Star(t.id, _k, t.index, t.v4, 0, 0, 0, -1, 0f, 0, new int[10]);
+        c.Star2(t.layer, t.rotate, t.size);
     }
     bool Ziji(int p)
     {
