@@ -132,9 +132,10 @@ public static partial class Scene
         {
             var c = Go(camp[i].Item1, gg.cos);
             Txt(c, "name");
-            Obj<InputField>(c, "InputField");
+            var field = Obj<InputField>(c, "InputField");
             Txt(c, "adsbase"); Txt(c, "money"); Txt(c, "stars");
             var it = c.AddComponent<GuanggaoItem>();
+            field.onValueChanged.AddListener(_ => it.Num());     // the scene wires each day field to Num
             it.id = i + 1; it.money = camp[i].Item2; it.stars = camp[i].Item3; it.add = camp[i].Item4; it.bs = camp[i].Item5;
         }
 
@@ -279,11 +280,17 @@ public static partial class Scene
         um.Gongchang = gongchang; um.Cangku = ck.gameObject; um.CityXinxi = cy.gameObject; um.Shijian = sj.gameObject;
         um.tiaozhantxt = Txt(Go("tiaozhan", gmo), "Text");
         um.btn_cos = Go("btn_cos", gmo).transform;
-        foreach (var b in new[] { "地图", "仓库", "背包", "摊位", "营业", "设置" }) Btn(um.btn_cos.gameObject, b, b);
+        var main = new UnityEngine.Events.UnityAction[] { um.MapShow, um.CangkuShow, () => um.BagShow(true), () => um.Boothshow(true), gm.Boothup, () => um.ShezhiShow(true) };
+        var names = new[] { "地图", "仓库", "背包", "摊位", "营业", "设置" };
+        for (int i = 0; i < names.Length; i++) Btn(um.btn_cos.gameObject, names[i], names[i], main[i]);
         // The truck panel opens by its button (an inspector SetActive call).
         Btn(um.btn_cos.gameObject, "货车", "货车", () => hl.gameObject.SetActive(true));
         um.down = Go("down", gmo).transform;
-        foreach (var b in new[] { "摊位货架", "营业中心", "移动", "收钱" }) Btn(um.down.gameObject, b, b);
+        // The bottom bar acts on the selected placed item (TudiBuju.vitem).
+        var vx = w.transform.Find("VitemXinxi").GetComponent<VitemXinxi>();
+        var down = new UnityEngine.Events.UnityAction[] { um.Boothshow1, vx.Show, tb.VitemMove, vx.Shouqian };
+        names = new[] { "摊位货架", "营业中心", "移动", "收钱" };
+        for (int i = 0; i < names.Length; i++) Btn(um.down.gameObject, names[i], names[i], down[i]);
         um.down.GetChild(1).gameObject.SetActive(false);     // the bottom bar starts closed (DownMove reads child 1)
         gm.Boothbtntxt = Btn(gmo, "Boothbtn", "休业中");
 

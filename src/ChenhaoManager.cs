@@ -46,6 +46,7 @@ public class ChenhaoManager : MonoBehaviour
         for (int i = 0; i < chlist.Count; i++)
         {
             chdd.options.Add(new Dropdown.OptionData { text = SetChname(chlist[i].id) });
+            if (chlist[i].id == chstate) chdd.value = i;
         }
         ChenhaoShow(chstate, _bo);
 
@@ -105,7 +106,7 @@ public class ChenhaoManager : MonoBehaviour
             _id = SetChid(chdd.options[chdd.value].text);
         }
         chstate = _id;
-        chdd.captionText.text = chdd.options[chdd.value].text;
+        chdd.RefreshShownValue();
         UiManager._instance.chenhaotxt.text = SetChname(chstate);
         if (!_load)
         {

@@ -272,7 +272,7 @@ public class Choujiang : MonoBehaviour
             //常量二分查找法
             do
             {
-                if (itemid > gailvlist[((right - left) / 2) + left].min)
+                if (itemid >= gailvlist[((right - left) / 2) + left].min)
                 {
                     left = ((right - left) / 2) + left;
                 }
@@ -281,7 +281,7 @@ public class Choujiang : MonoBehaviour
                     right = ((right - left) / 2) + left;
                 }
             } while (right - left > 1);//间隔为1时退出查找
-            itemid = (int)gailvlist[left].typeid;
+            itemid = (int)gailvlist[itemid >= gailvlist[right].min ? right : left].typeid;
 
             //通过小于那个物品的数组来判断是否为时装/资源/特殊物品
             if (itemid < 116)//时装

@@ -106,7 +106,7 @@ public class CiteyXinxi : MonoBehaviour
                 //常量二分查找法
                 do
                 {
-                    if (itemid > tv[((right - left) / 2) + left].min)
+                    if (itemid >= tv[((right - left) / 2) + left].min)
                     {
                         left = ((right - left) / 2) + left;
                     }
@@ -115,7 +115,7 @@ public class CiteyXinxi : MonoBehaviour
                         right = ((right - left) / 2) + left;
                     }
                 } while (right - left > 1);//间隔为1时退出查找
-                itemid = (int)tv[left].typeid;
+                itemid = (int)tv[itemid >= tv[right].min ? right : left].typeid;
                 dptimelist.Add(new Tiaozhan { id = itemid, time = 3, money = 0 });
             }
         } while (random == 0);

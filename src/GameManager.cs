@@ -179,28 +179,32 @@ public class GameManager : MonoBehaviour {
             if (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[i].itemid == 0) {
                 boothcount++;
                 if (bagcount == -1) {
-                    // bagcount ends up as the index of the first empty slot. Writing starts there.
+                    // bagcount ends up as the index of the first empty slot. The search for each good starts there.
                     bagcount = i;
                 }
             }
         }
         for (int i = 0; i < bg.baglist.Count; i++) {
-            bagsj += SetVolume(bg.baglist[i].id);
+            bagsj += bg.baglist[i].id == 0 ? 0 : SetVolume(bg.baglist[i].id);
             // Stops at the first item whose volume would exceed the free space. Later, smaller
             // items are not tried.
             if (bagsj > boothcount) break;
             bagnum++;
         }
         hasnum = 0;
-        for (int i = 0; i < boothcount && i < bagnum; i++) {
-            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
+        for (int i = 0; i < bagnum; i++) {
+            if (bg.baglist[i].id == 0) continue;
+            int k = bagcount;          //volume个连续空格子之后的下标
+            for (hasnum = 0; hasnum < SetVolume(bg.baglist[i].id) && k < bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex.Length; k++) {
+                hasnum = bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[k].itemid == 0 ? hasnum + 1 : 0;
+            }
+            if (hasnum < SetVolume(bg.baglist[i].id)) continue;
+            bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[k - hasnum] = new ItemMoney { itemid = bg.baglist[i].id, money = SetMoney(bg.baglist[i].id, bg.baglist[i].gudong), gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
             for (int a = 1; a <= SetVolume(bg.baglist[i].id) - 1; a++) {
-                hasnum++;
-                boothcount--;
                 // An item takes volume slots in a row. The extra slots hold the negated id and
                 // price 0 as occupied markers. Example: first empty slot 2, volumes 2 then 1: item
                 // A goes to 2, -A to 3, item B to 4.
-                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[bagcount + i + hasnum] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0, gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
+                bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[k - hasnum + a] = new ItemMoney { itemid = -bg.baglist[i].id, money = 0, gudong = bg.baglist[i].gudong, num = Mathf.Min(1, bg.baglist[i].num) };
 
             }
             bg.Bagnum(bg.baglist[i].id, -1, bg.baglist[i].gudong);
@@ -623,17 +627,16 @@ public class GameManager : MonoBehaviour {
             low = 0;
             high = tl.Count - 1;
             rd = Random.Range(0, tl[tl.Count - 1].max);
-            // A binary search over the cumulative mins that keeps low. With mins 0, 5, 12: rd 7
-            // gives entry 1, but rd 5 gives entry 0, because a value equal to a min falls to the
-            // entry before it.
+            // A binary search over the cumulative mins: the entry whose [min, max) holds rd. With
+            // mins 0, 5, 12: rd 5 or 7 gives entry 1, rd 12 or more entry 2.
             do {
-                if (rd > tl[(high - low) / 2 + low].min) {
+                if (rd >= tl[(high - low) / 2 + low].min) {
                     low = (high - low) / 2 + low;
                 } else {
                     high = (high - low) / 2 + low;
                 }
             } while (high - low > 1);
-            rd = (int)tl[low].typeid;
+            rd = (int)tl[rd >= tl[high].min ? high : low].typeid;
         } while (SetType(rd) != type);
         return rd;
     }

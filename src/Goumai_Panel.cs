@@ -107,6 +107,7 @@ public class Goumai_Panel : MonoBehaviour
     public void Queren()
     {
         if (!gameObject.activeSelf) return;     //面板没有打开
+        if (mode == 6 && item.transform.parent != ShijianManager._in.cos) { gameObject.SetActive(false); return; }     //商人已离开, 库存无从扣减
         BagManager bg = BagManager._in;
         // Read before the bag changes: emptying a bag stack re-initialises its cell to id 0.
         int id = item.id;

@@ -94,6 +94,7 @@ public class Meirijiesuan : MonoBehaviour
         else 
         {
             btn.SetActive(true);
+            Time.timeScale = 0;
             Titiletxt.text = "";
             yinglitxt.text = "";
             shouetxt.text = "";

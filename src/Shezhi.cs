@@ -47,8 +47,9 @@ public class Shezhi : MonoBehaviour {
             bgm_volum = as_bgm.volume = bgm_sd.value;
             bgs_volum = as_bgs.volume = bgs_sd.value;
         } else {
+            float _bgs = bgs_volum;
             as_bgm.volume = bgm_sd.value = bgm_volum;
-            as_bgs.volume = bgs_sd.value = bgs_volum;
+            as_bgs.volume = bgs_sd.value = _bgs;
             GsUp();
         }
     }

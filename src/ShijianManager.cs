@@ -182,7 +182,7 @@ public class ShijianManager : MonoBehaviour
     /// </summary>
     public void Choose_true()
     {
-        for (int i = 0; i < cos.childCount; i++)
+        for (int i = cos.childCount-1; i >= 0; i--)
         {
             LomList._instance.HItemPush(cos.GetChild(i).gameObject);
         }

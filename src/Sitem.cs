@@ -56,6 +56,12 @@ public class Sitem : MonoBehaviour {
                                 // Drops the merchant's stock before sjlist shrinks, while the
                                 // stolist id still equals this index.
                                 ShijianManager._in.stolist.Remove(ShijianManager._in.stolist[i]);
+                                // Open cells of a later entry follow it down; this merchant's own dialog closes.
+                                for (int k = 0; k < ShijianManager._in.cos.childCount; k++)
+                                {
+                                    Item it = ShijianManager._in.cos.GetChild(k).GetComponent<Item>();
+                                    if (it.storeindex == i) ShijianManager._in.Choose_false(); else if (it.storeindex > i) it.storeindex--;
+                                }
                                 break;
                             }
                         }

@@ -170,8 +170,8 @@ public class SpriteItemManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// 摊位/店铺在 boothlist[0].bc 的排号: 摊位先用没有被占的排(摊位市场租来的), 没有就加一排;
-    /// 店铺加一排放它的商品. poslist 是每排的顾客队列.
+    /// 摊位/店铺在 boothlist[0].bc 的排号: 摊位先用没有被占的排(摊位市场租来/买来的), 没有时仓库买来的加一排,
+    /// 其余不占排(-1); 店铺加一排放它的商品. poslist 是每排的顾客队列.
     /// </summary>
     int Hang(Vitemx x)
     {
@@ -184,11 +184,12 @@ public class SpriteItemManager : MonoBehaviour
                 if (!TudiBuju._in.vitemlist.Exists(c => c.index == i && c.id > 0 && c.id < 27)) row = i;
             }
         }
-        if (row < 0)
+        if (row < 0 && (x.id > 8 || money_back > 0))
         {
             bc.Add(new BoothClass { Boothindex = new ItemMoney[x.id < 9 ? 6 : CiteyXinxi._in.Dianpuxinxi[x.id - 9].pos.Count] });
             row = bc.Count - 1;
         }
+        if (row < 0) return row;
         List<postype> pl = GameManager._instance.poslist;
         while (pl.Count <= row)
         {

@@ -217,7 +217,8 @@ public class UiManager : MonoBehaviour
 
         // Titles with a positive time lose one day. Any that reach 0 are removed, and i is stepped
         // back so the next entry is not skipped. A title already at 0 or below but not exactly 0
-        // stays in the list.
+        // stays in the list. Only a worn title that expired is changed, to the first one left (0 if
+        // none); the dropdown is then rebuilt with the days left.
         for (int i = 0; i < ChenhaoManager._in.chlist.Count; i++)
         {
             if (ChenhaoManager._in.chlist[i].time > 0)
@@ -229,10 +230,11 @@ public class UiManager : MonoBehaviour
             if (ChenhaoManager._in.chlist[i].time == 0)
             {
                 ChenhaoManager._in.chlist.RemoveAt(i);
-                ChenhaoManager._in.ChenhaoShow(0, false);
+                if (ChenhaoManager._in.SetChname(ChenhaoManager._in.chstate) == "") ChenhaoManager._in.ChenhaoShow(ChenhaoManager._in.chlist.Count > 0 ? ChenhaoManager._in.chlist[0].id : 0, false);
                 i--;
             }
         }
+        ChenhaoManager._in.Chstart(true);
         // Weekday cycles 1..7. The same mapping to Chinese weekday names appears again in Star.
         if (xinqi > 7) xinqi = 1;
         switch (xinqi)

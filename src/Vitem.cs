@@ -328,7 +328,7 @@ public class Vitem : MonoBehaviour
                         // stars.
                         int s = suiji(GameManager._instance.mm.rdlist[0].renwuData[d56.id].stars_gl) * cs;
                         int q = 0;
-                        // wj holds a copy of the slot counts taken once per customer. It is not
+                        // wj holds a copy of the slot counts taken once per customer. It is
                         // lowered as units are taken in the loop below.
                         List<ItemMoney> wj = new List<ItemMoney>();
                         for (int k = 0; k < BoothManager._in.boothlist[0].bc[index_booth].Boothindex.Length; k++)
@@ -355,6 +355,7 @@ public class Vitem : MonoBehaviour
                                 }
                             }
                             if (itemid == 0) break;
+                            wj[q] = new ItemMoney { itemid = itemid, num = wj[q].num - 1 };
                             if (ShichangManager._in.itemAddDic.ContainsKey(itemid))
                             {
                                 ShichangManager._in.SetValue(itemid, 1);

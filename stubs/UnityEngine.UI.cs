@@ -106,9 +106,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
         string m_Text = "";
-        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        public string text { get => m_Text; set { if (m_Text == (value ?? "")) return; m_Text = value ?? ""; onValueChanged.Invoke(m_Text); } }
     }
 
     public class Dropdown : Selectable

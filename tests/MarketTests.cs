@@ -15,7 +15,7 @@ public class MarketTests
     /// <summary>Map → area → vehicle, then waits out the loading fade.</summary>
     static void Travel(int area, int vehicle)
     {
-        Do("UiManager MapShow", "Game/world/Map/areas/" + area + " Type", "Game/world/Map/vehicles/" + vehicle + " Choose");
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/" + area + " Type", "Game/world/Map/vehicles/" + vehicle + " Choose");
         World.Wait(3);
     }
 
@@ -29,7 +29,7 @@ public class MarketTests
             Do("Game/world/Store/store_cos/" + i + " OnBeginDrag", "Game/world/Bag/bag_cos/" + i + " OnPointerEnter",
                 "Game/world/Store/store_cos/" + i + " OnEndDrag", "Goumai_Panel Max", "Goumai_Panel Queren");
         Travel(0, 1);
-        Do("UiManager Boothshow 1");
+        Do("Game/world/GameManager/btn_cos/摊位 onClick");
         World.Wait(1);
         for (int i = 0; i < 2; i++)
             Do("Game/world/Bag/bag_cos/" + i + " OnBeginDrag", "Game/world/Booth/booth_cos/" + i + " OnPointerEnter",
@@ -46,7 +46,7 @@ public class MarketTests
         int stock = Stock();
         Assert.True(stock > 0);
         // Customers already come from the start; the button closes, then opens again.
-        Do("GameManager Boothup");
+        Do("Game/world/GameManager/btn_cos/营业 onClick");
         World.Wait(0.1f);
         Assert.Equal("休业中", World.Text("Game/world/GameManager/Boothbtn/Text"));
         Do("GameManager Boothup");
@@ -65,13 +65,15 @@ public class MarketTests
         Do("UiManager DealXinxiShow 1");
         Assert.Contains(sold + "、你于", World.Text("Game/world/DealXinxi/xinxi_txt"));
         Assert.Equal(((int)Gm.money).ToString(), World.Text("Game/world/GameManager/moneytxt"));
+        var asked = Enumerable.Range(0, 20000).Select(k => Gm.Gailv1(Gm.tylist)).ToList();   // the last row of the goods table is asked for too
+        Assert.Contains((int)Gm.tylist.Last().typeid, asked);
     }
 
     [Fact]
     public void BagExpandsFiltersSwapsAndShowsTheCard()
     {
         World.Start(0);
-        Do("BagManager Bagnum 5 20", "BagManager Bagnum 30 7", "UiManager BagShow 1");
+        Do("BagManager Bagnum 5 20", "BagManager Bagnum 30 7", "Game/world/GameManager/btn_cos/背包 onClick");
         World.Wait(1);
         Assert.Equal("扩容$1000", World.Text("Game/world/Bag/Kuorongtxt"));
         Do("BagManager Kuorong");
@@ -141,8 +143,24 @@ public class MarketTests
         Assert.Equal(left - 1, sj.stolist[0].itemmoney[0].num);
         Assert.Contains(BagManager._in.baglist, b => b.id == cell.id && b.num == 1);
         Do("ShijianManager Choose_false");
+        // A later merchant's goods, opened twice, show once each; they are open when the antique merchant
+        // expires, and a purchase lowers this merchant's own stock.
+        Do("GameManager Moneychange 100000", "ShijianManager Creat 1");
+        for (int i = 0; i < 2; i++) Do("Game/world/ShijianManager/sitemcos/2 Chakan", "ShijianManager Choose_true");
+        Assert.Equal(sj.stolist[1].itemmoney.Count, sj.cos.childCount);
+        World.Wait(60);
+        Assert.Single(sj.stolist);
+        (cell, left, paid) = (sj.cos.GetChild(0).GetComponent<Item>(), sj.stolist[0].itemmoney[0].num, Gm.money);
+        Do("Game/world/ShijianManager/Shijian/cos/0 onClick", "Goumai_Panel Queren", "Game/world/ShijianManager/Shijian/cos/0 onClick");
+        Assert.Equal(left - 1, sj.stolist[0].itemmoney[0].num);
+        Assert.Equal(paid - cell.pifa_money, Gm.money, 1);
+        // His own expiry closes his dialog, and the purchase still open takes no money.
+        World.Wait(2);
+        Do("Goumai_Panel Queren");
+        Assert.Equal(paid - cell.pifa_money, Gm.money, 1);
+        Assert.False(sj.Shijian.activeSelf);
         // 180 minutes of event time at 3 per second: all gone after a minute.
-        World.Wait(61);
+        World.Wait(1);
         Assert.Empty(sj.sjlist);
         Assert.Empty(sj.stolist);
         Assert.Equal(0, LomList._instance.sitemcos.childCount);
@@ -154,7 +172,7 @@ public class MarketTests
         World.Start(0);
         var um = UiManager._instance;
         int h = um.hours, m = (int)um.minutes;
-        Do("UiManager MapShow", "Game/world/Map/areas/6 Type");
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/6 Type");
         Assert.Equal("54分", World.Text("Game/world/Map/vehicles/vehicle1/timetxt"));
         Assert.Equal("$28", World.Text("Game/world/Map/vehicles/vehicle1/moneytxt"));
         Do("Game/world/Map/vehicles/1 Choose");
@@ -164,7 +182,7 @@ public class MarketTests
         Assert.False(um.Map.activeSelf);
         Assert.InRange(um.hours * 60 + um.minutes - (h * 60 + m), 54, 54 + 15);     // the trip plus the loading fade
         // Unlock the bicycle (vehicle 3) for $300.
-        Do("UiManager MapShow", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/3 Choose");
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/3 Choose");
         Assert.Equal("是否解锁自行车，这将花费$300", World.Text("Game/world/ChooseManager/txt_base"));
         Do("ChooseManager Yes");
         Assert.True(Gm.vehicle[3]);
@@ -184,7 +202,7 @@ public class MarketTests
         // A plane ticket home: no travel time and no lateness check.
         Gm.chepiao = 1;
         um.hours = 21;
-        Do("UiManager MapShow", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/0 Choose");
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/0 Choose");
         Assert.Equal("是否使用1秒速到飞机票?", World.Text("Game/world/ChooseManager/txt_base"));
         Do("ChooseManager Yes");
         World.Wait(3);
@@ -210,7 +228,7 @@ public class MarketTests
         Assert.Equal("请先在此地租赁或购买一个摊位", World.Text(Msg));
         Assert.Same(cor, Gm.corlist[0]);
         // Locked areas cost more than we have.
-        Do("UiManager MapShow", "Game/world/Map/areas/3 Type", "ChooseManager Yes");
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/3 Type", "ChooseManager Yes");
         Assert.Equal("蓝星不足", World.Text(Msg));
         Do("Game/world/Map/areas/2 Type", "ChooseManager Yes");
         Assert.Equal("金币不足", World.Text(Msg));

@@ -193,6 +193,9 @@ public class RewardTests
             World.Do("UiManager CityShow 0");
         }
         Assert.True(built && open);
+        var kinds = new int[cy.Dianpuxinxi.Count];                     // each kind, the last (饭馆) too, built about as often
+        for (int k = 0; k < 1500; k++) { cy.dptimelist.Clear(); cy.Creat(); cy.dptimelist.ForEach(t => kinds[t.id]++); }
+        Assert.All(kinds, n => Assert.InRange(n, kinds.Sum() / 36, kinds.Sum() / 12));
     }
 
     [Fact]
@@ -284,11 +287,14 @@ public class RewardTests
         Assert.Equal(daily, Gm.itemtypegailvlist1[0]);
         Night(); Night();
         Assert.Contains(ch.chlist, c => c.id == 1 && c.time == 1);
-        Night();
+        Assert.Equal("新晋摊主(1天)", ch.chdd.options[0].text);
+        World.Do("Game/world/ChenhaoManager/chdd set_value 1");
+        Night();                                                       // 新晋摊主 expires; the worn 日用品新手 stays
         Assert.DoesNotContain(ch.chlist, c => c.id == 1);
         Assert.Contains(ch.chlist, c => c.id == 2);
-        Assert.Equal("", UiManager._instance.chenhaotxt.text);
-        Assert.Equal(10, Gm.kladd);
+        Assert.Equal("日用品新手", UiManager._instance.chenhaotxt.text);
+        Assert.Equal(0, Gm.kladd);
+        Assert.Equal(new[] { "日用品新手" }, ch.chdd.options.Select(o => o.text));
     }
 
     [Fact]
@@ -334,6 +340,9 @@ public class RewardTests
             Assert.False(Obj("Game/world/Choujiang/Jilu/cos/jl" + (9 - i)).transform.GetChild(1).gameObject.activeSelf);
         }
         Assert.All(cj.cjjllist, r => Assert.Equal(0, r.money));
+        int last = 0;                                                  // 7,000 draws: the last prize row (星箱) comes too
+        for (int k = 0; k < 700; k++) { cj.ButtonDown1(10); last += cj.cjjllist.Count(r => r.itemid == 165); }
+        Assert.True(last > 0);
     }
 
     [Fact]
@@ -343,7 +352,6 @@ public class RewardTests
         int kl = Gm.kladd;
         World.Do("Game/world/GuanggaoManager/obj SetActive 1");
         World.Do("Game/world/GuanggaoManager/obj/cos/传单 NumAdd 2");
-        World.Do("Game/world/GuanggaoManager/obj/cos/传单 Num");
         World.Do("Game/world/GuanggaoManager/obj/cos/传单 Toufang");
         Assert.Equal(800, Gm.money);
         Assert.Equal("传单\n客流量+10\n2天", World.Text("Game/world/GuanggaoManager/txt_ads"));
@@ -352,7 +360,6 @@ public class RewardTests
         World.Do("Game/world/GuanggaoManager/obj/cos/报纸 Toufang");
         Assert.Equal("投放天数不正确,请重新输入", Msg);
         World.Do("Game/world/GuanggaoManager/obj/cos/报纸 NumAdd 1");
-        World.Do("Game/world/GuanggaoManager/obj/cos/报纸 Num");
         World.Do("Game/world/GuanggaoManager/obj/cos/报纸 Toufang");
         Assert.Equal("当前地区已投放广告", Msg);
         Night();

@@ -107,7 +107,7 @@ public class SessionTests
     public void SettingsChangeVolumeSpeedEffectsAndRepairTheStalls()
     {
         var data = World.Start(0);
-        Do("UiManager ShezhiShow 1", "Game/world/Shezhi/bgm_sd set_value 0.3", "Shezhi SoundUpdate");
+        Do("Game/world/GameManager/btn_cos/设置 onClick", "Game/world/Shezhi/bgm_sd set_value 0.3", "Game/world/Shezhi/bgs_sd set_value 0.7", "Shezhi SoundUpdate");
         Assert.Equal(0.3f, Shezhi._in.as_bgm.volume);
         Do("Game/world/Shezhi/gs_sd set_value 1.5");
         Um.minutes = 0;
@@ -140,6 +140,7 @@ public class SessionTests
         Do("SaveGame SavesGame");
         World.Start(0, true, data);
         Assert.Equal(0.3f, Shezhi._in.bgm_sd.value);
+        Assert.Equal(0.7f, Shezhi._in.bgs_sd.value);
         Assert.Equal(2f, Shezhi._in.gs_sd.maxValue);
     }
 
@@ -206,6 +207,7 @@ public class SessionTests
         Assert.Equal("挑战成功！", T("Game/world/Jiesuan/Titiletxt"));
         World.Wait(2);
         Assert.True(Um.Jiesuan.activeSelf && Um.Jiesuan.transform.Find("btn").gameObject.activeSelf);    // waits for the player
+        Assert.StartsWith("24: 00", T(Clock));                          // the game is paused meanwhile
         Assert.Equal("继续挑战", T("Game/world/Jiesuan/btn/Text"));
         Do("Game/world/Jiesuan/btn onClick");
         World.Wait(0.5f);
@@ -218,6 +220,9 @@ public class SessionTests
         Gm.tiaozhanlist[1] = new Tiaozhan { id = 1, time = 1, money = 20000 };
         Before(24);
         Assert.Equal("挑战失败！", T("Game/world/Jiesuan/Titiletxt"));
+        Gm.Moneychange(20000);
+        World.Wait(20);
+        Assert.Equal("挑战失败！", T("Game/world/Jiesuan/Titiletxt"));   // not judged again
         Assert.Equal("重新挑战", T("Game/world/Jiesuan/btn/Text"));
         Do("Game/world/Jiesuan/btn onClick");
         World.Wait(0.5f);

@@ -18,7 +18,7 @@ public class ShopTests
     /// <summary>Buys warehouse item number `row` of tab `tab` and places it on the plot.</summary>
     static void Build(int tab, int row, int plot)
     {
-        World.Do("UiManager CangkuShow");
+        World.Do("Game/world/GameManager/btn_cos/仓库 onClick");
         World.Do("Cangku Btn " + tab);
         World.Do("Game/world/Cangku/cos/" + row + " Btn");
         World.Do("Cangku Buy");
@@ -28,7 +28,7 @@ public class ShopTests
     static void Select(int i)
     {
         World.Do("Game/world/vitemcos/" + i + " OnMouseDown");
-        World.Do("VitemXinxi Show");
+        World.Do("Game/world/GameManager/down/营业中心 onClick");
     }
 
     /// <summary>A noodle shop (id 9: goods 21, 22, 23) on plot 2, stocked with n of item 21 from the bag.</summary>
@@ -236,7 +236,8 @@ public class ShopTests
         World.Wait(200);
         Assert.True(V(1).money > 0);
         Assert.Equal((0f, V(1).money), (Entry(1).money, Entry(9).money));
-        World.Do("Game/world/vitemcos/1/mons OnMouseDown");
+        World.Do("Game/world/vitemcos/1 OnMouseDown");
+        World.Do("Game/world/GameManager/down/收钱 onClick");
         Assert.Equal(0, Entry(9).money);
     }
 
@@ -300,6 +301,9 @@ public class ShopTests
         World.Wait(300);
         float m = V(0).money;
         Assert.True(m > 0);
+        // Exactly the 2 goods stocked are sold ($2.4 each); the slot ends at 0.
+        Assert.Equal(0, Row(V(0))[0].num);
+        Assert.Equal(2 * 2.4f, m, 2);
         World.Do("BagManager Bagnum 21 10");
         World.Do("VitemXinxi BuChong");
         for (int i = 0; i < 60 && V(0).money == m; i++) World.Wait(10);

@@ -92,6 +92,12 @@ public class TradeTests
         Assert.Empty(Bm.bs.Myboothlist);
         Assert.Empty(Bm.boothlist[0].bc);
         Assert.False(Placing);
+
+        RentAndPlace(0, 5);                                 // the stall on plot 2 still holds row 0
+        Assert.Single(Bm.boothlist[0].bc);
+        Market("我的摊位", 0);
+        World.Do("BoothShichang Zuling");
+        Assert.Empty(Bm.boothlist[0].bc);
     }
 
     [Fact]
@@ -217,12 +223,25 @@ public class TradeTests
         Assert.Equal(10, Bag(a));
         Assert.Equal(10, Bag(b));
 
+        BuyFromStore(16, 1);                                  // volume 2, into bag slot 2
+        int c = BagManager._in.baglist[2].id;
+        World.Do("UiManager Boothshow true");
+        Drag("Game/world/Bag/bag_cos/0", "Game/world/Booth/booth_cos/2");
+        World.Do("Goumai_Panel Queren");                      // all of a: bag slot 0 empty
+        World.Do("GameManager YijianShangjia");               // empty cells only, 2 in a row for c
+        Assert.Equal($"{b}x1 0x0 {a}x10 {c}x1 {-c}x1 0x0", Cells(0));
+        World.Do("BoothManager XieHuo");
+        Assert.Equal(new[] { 10, 10, 1 }, new[] { Bag(a), Bag(b), Bag(c) });
+
         World.Do("Game/world/Booth/boothbtn_cos/1 onClick");
         Assert.Equal("通用摊位2", World.Text("Game/world/Booth/txt_boothName"));
         World.Do("Game/world/Booth/boothbtn_cos/0 onClick");
         World.Do("Game/world/vitemcos/1 OnMouseDown");     // the stall on plot 5
         World.Do("TudiBuju BoothOpen");
         Assert.Equal(1, Bm.Boothindex);
+        Assert.Equal("通用摊位2", World.Text("Game/world/Booth/txt_boothName"));
+        World.Do("Game/world/Booth/boothbtn_cos/0 onClick");
+        World.Do("Game/world/GameManager/down/摊位货架 onClick");
         Assert.Equal("通用摊位2", World.Text("Game/world/Booth/txt_boothName"));
     }
 
@@ -296,7 +315,7 @@ public class TradeTests
         World.Wait(2);
         Assert.Equal(1, Tb.vitem.id);
         Assert.True(UiManager._instance.down.GetChild(1).gameObject.activeSelf);
-        World.Do("TudiBuju VitemMove");
+        World.Do("Game/world/GameManager/down/移动 onClick");
         Assert.True(Placing);
         World.Do("SpriteItemManager Fangzhi 8");
         Assert.Equal(0, Tb.tulist[3]);
