@@ -212,7 +212,8 @@ public static partial class Scene
         lom.boothitem.AddComponent<BoothItem>();
         lom.boothitem.AddComponent<Button>();
 
-        VitemXinxi(Obj<VitemXinxi>(w));
+        var vx = Obj<VitemXinxi>(w);
+        VitemXinxi(vx);
         Obj<Goumai_Panel>(w);
         Obj<ChooseManager>(w);
         var cj = Obj<Choujiang>(w);
@@ -287,7 +288,6 @@ public static partial class Scene
         Btn(um.btn_cos.gameObject, "货车", "货车", () => hl.gameObject.SetActive(true));
         um.down = Go("down", gmo).transform;
         // The bottom bar acts on the selected placed item (TudiBuju.vitem).
-        var vx = w.transform.Find("VitemXinxi").GetComponent<VitemXinxi>();
         var down = new UnityEngine.Events.UnityAction[] { um.Boothshow1, vx.Show, tb.VitemMove, vx.Shouqian };
         names = new[] { "摊位货架", "营业中心", "移动", "收钱" };
         for (int i = 0; i < names.Length; i++) Btn(um.down.gameObject, names[i], names[i], down[i]);
