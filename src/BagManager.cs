@@ -59,8 +59,8 @@ public class BagManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Walks the shown children with a separate counter that skips inactive ones, so shown slot n
-    /// maps to bag entry n.
+    /// Walks the shown children with a separate counter that skips inactive ones, and each shown
+    /// slot is refreshed from the bag entry its own index names, since a filter shows only a subset.
     /// </summary>
     public void BagShuaxin()
     {
@@ -69,7 +69,8 @@ public class BagManager : MonoBehaviour
         {
             if (bag_cos.GetChild(i).gameObject.activeInHierarchy)
             {
-                bag_cos.GetChild(i).GetComponent<Item>().Initialize(baglist[n].id, baglist[n].gudong,-1,n);
+                Item it = bag_cos.GetChild(i).GetComponent<Item>();
+                it.Initialize(baglist[it.index].id, baglist[it.index].gudong,-1,it.index);
             }
             else
             {
@@ -106,7 +107,8 @@ public class BagManager : MonoBehaviour
                 }
             }
         }
-        // Falls back to searching the full list for stacks hidden by the current filter.
+        // Falls back to searching the full list for stacks hidden by the current filter, and empties
+        // one that drops to zero or below the same way.
         if (adde)
         {
             for (int i = 0; i < baglist.Count; i++)
@@ -114,6 +116,7 @@ public class BagManager : MonoBehaviour
                 if (baglist[i].id == itemid && baglist[i].gudong == _gd)
                 {
                     baglist[i] = baglist[i].SetValue(baglist[i].id, baglist[i].gudong, baglist[i].num + num);
+                    if (baglist[i].num <= 0) baglist[i] = baglist[i].SetValue(0, "", 0);
                     adde = false;
                     break;
                 }
@@ -133,10 +136,10 @@ public class BagManager : MonoBehaviour
                     baglist[i] = new BagClass { id = itemid, num = Mathf.Max(1, num), gudong = _gd };
                     if (dn.value == 0 || dn.value == Setid(itemid))
                     {
-                        // Reuses the child at the same position only when one exists there, which
-                        // assumes the children line up with list indices. Otherwise the whole view
-                        // is rebuilt.
-                        if (bag_cos.childCount > i)
+                        // Reuses the child at the same position only when no filter is set and one
+                        // exists there, since only then the children line up with list indices.
+                        // Otherwise the whole view is rebuilt.
+                        if (dn.value == 0 && bag_cos.childCount > i)
                         {
                             bag_cos.GetChild(i).GetComponent<Item>().Initialize(itemid, _gd, 1,i);
                             bag_cos.GetChild(i).GetComponent<Item>().moneytxt.text = baglist[i].num.ToString();

@@ -91,9 +91,12 @@ public class BoothShichang : MonoBehaviour
                 }
                 for (int i = 0; i < Myboothlist.Count; i++)
                 {
-                    GameObject bb = LomList._instance.BoothitemPop();
-                    bb.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
-                    bb.transform.SetParent(boothitemcos, false);
+                    if (Myboothlist[i].type == bm.type)
+                    {
+                        GameObject bb = LomList._instance.BoothitemPop();
+                        bb.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
+                        bb.transform.SetParent(boothitemcos, false);
+                    }
                 }
                 typetxt.text = "我的摊位";
                 txt.text = "摊位市场";
@@ -231,9 +234,8 @@ public class BoothShichang : MonoBehaviour
             if (indexs >= 0)
             {
                 bm.boothlist[bm.type].bc.RemoveAt(indexs);
-                // The row's sibling index is used as the Myboothlist index, so rows must sit in
-                // list order with one row per entry.
-                Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
+                // The entry is found by this stall's id, state and district, as Boothstate compares them.
+                Myboothlist[Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = 2, type = bm.type })] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
                 bi.Setid(bi.boothid, 3);
             }
             else if (indexs == -2)
@@ -255,7 +257,7 @@ public class BoothShichang : MonoBehaviour
             }
             else
             {
-                Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                Myboothlist[Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = 3, type = bm.type })] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
                 bm.boothlist[bm.type].bc.Add(new BoothClass() { Boothindex = new ItemMoney[bi.voluem] });
                 SpriteItemManager._in.IconShow(1);
                 bi.Setid(bi.boothid, 2);
@@ -311,15 +313,15 @@ public class BoothShichang : MonoBehaviour
             if (GameManager._instance.Moneychange(-bi.buymoney))
             {
                 // num already includes this rented stall.
-                if (num >= 8)
+                if (num > 8)
                 {
-                    Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
+                    Myboothlist[Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = 1, type = bm.type })] = new Boothstate { id = bi.boothid, state = 3, type = bm.type };
                     bi.Setid(bi.boothid, 3);
                     Xinxi_ui._instance.TextShow("该地区的可出摊数已达到上限，该摊位自动出租", 3);
                 }
                 else {
                     // Below the cap the stall keeps the slot set it was given when rented.
-                    Myboothlist[bi.transform.GetSiblingIndex()] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
+                    Myboothlist[Myboothlist.IndexOf(new Boothstate { id = bi.boothid, state = 1, type = bm.type })] = new Boothstate { id = bi.boothid, state = 2, type = bm.type };
                     bi.Setid(bi.boothid, 2);
                 }
             }

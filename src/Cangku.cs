@@ -105,11 +105,13 @@ public class Cangku : MonoBehaviour
             if (cangkuDict[key].type==type)
             {
                 // Reuses existing rows by position and appends new ones at index num, so
-                // GetChild(num) below always finds this item's row.
+                // GetChild(num) below always finds this item's row. A reused row's handler is
+                // taken off before it is added, so each row is subscribed once.
                 if (cos.childCount > num)
                 {
                     cos.GetChild(num).gameObject.SetActive(true);
                     cos.GetChild(num).GetComponent<Aitem>().Star(key,cangkuDict[key].money,cangkuDict[key].name);
+                    myAction -= cos.GetChild(num).GetComponent<Aitem>().Yingcang;
                     myAction += cos.GetChild(num).GetComponent<Aitem>().Yingcang;
                 }
                 else

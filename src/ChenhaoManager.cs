@@ -23,8 +23,9 @@ public class ChenhaoManager : MonoBehaviour
     //添加
     public void Chenhaoadd(int _id, int _time = -1, bool add = true)
     {
-        // Removal needs the same id and time as the stored entry. Chstart(false) then removes and
-        // re-applies the current title's bonus.
+        // Removal needs the same id and time as the stored entry. A worn title no longer owned is
+        // changed to the first one left (0 if none). Chstart(false) then removes and re-applies the
+        // current title's bonus.
         if (add)
         {
             chlist.Add(new chenhao1() { id = _id, time = _time });
@@ -32,6 +33,7 @@ public class ChenhaoManager : MonoBehaviour
         else
         {
             chlist.Remove(new chenhao1() { id = _id, time = _time });
+            if (_id == chstate && SetChname(_id) == "") ChenhaoShow(chlist.Count > 0 ? chlist[0].id : 0);
         }
         Chstart(false);
     }

@@ -173,15 +173,15 @@ public class Choujiang : MonoBehaviour
             {
                 // The amount is the digits left in the name after every non-digit is stripped. A
                 // name with no digits makes int.Parse throw.
-                string numstr0 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong + numtxt, "[^0-9]+", "");
+                string numstr0 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong, "[^0-9]+", "");
 
                 GameManager._instance.kladd += int.Parse(numstr0);
             }
             else
             {
-                string numstr1 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong + numtxt, "[^0-9]+", "");
+                string numstr1 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong, "[^0-9]+", "");
 
-                GameManager._instance.rladd += int.Parse(numstr1);
+                GameManager._instance.rladd += cjjllist[_index].itemid == 125 ? cjjllist[_index].num : int.Parse(numstr1);
             }
             ItemMoney itemmoney = cjjllist[_index];
             itemmoney.money = 0;
@@ -466,8 +466,7 @@ public class Choujiang : MonoBehaviour
         }
         else if (cjjllist[_index].itemid < 126)
         {
-            // The amount is parsed from the name alone, unlike Lingqu, which appends numtxt before
-            // parsing.
+            // The amount is parsed from the name, as in Lingqu; 125 pays its rolled amount in num.
             string numstr1 = Regex.Replace(IteminfoDict[cjjllist[_index].itemid].gudong, "[^0-9]+", "");
             if (cjjllist[_index].itemid < 121)
             {
@@ -478,7 +477,7 @@ public class Choujiang : MonoBehaviour
             }
             else
             {
-                GameManager._instance.rladd += int.Parse(numstr1);
+                GameManager._instance.rladd += cjjllist[_index].itemid == 125 ? cjjllist[_index].num : int.Parse(numstr1);
                 ItemMoney itemmoney = cjjllist[_index];
                 itemmoney.money = 0;
                 cjjllist[_index] = itemmoney;

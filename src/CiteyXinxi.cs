@@ -120,7 +120,7 @@ public class CiteyXinxi : MonoBehaviour
             }
         } while (random == 0);
         // Each call counts building shops down by one and opens them at 0. An open shop closes
-        // with chance 1/3, and after a RemoveAt the shifted entry at j is skipped this pass.
+        // with chance 1/3, and after a RemoveAt the shifted entry at j is visited next.
         for (int j = 0; j < dptimelist.Count; j++)
         {
 
@@ -141,7 +141,7 @@ public class CiteyXinxi : MonoBehaviour
                 random = Random.Range(0, 3);
                 if (random == 0)
                 {
-                    dptimelist.RemoveAt(j);
+                    dptimelist.RemoveAt(j--);
                 }
 
             }

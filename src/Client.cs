@@ -121,6 +121,9 @@ public class Client
                 dispose();
             }
         }
+        // A zero count means the server closed the link or the receive failed, so receiving stops.
+        if (count == 0)
+            return;
         // The next read appends after the bytes already held, so a partial frame is completed in
         // place.
         client.BeginReceive(readBuffer,

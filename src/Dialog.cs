@@ -111,12 +111,14 @@ public class Dialog : MonoBehaviour
             transform.localScale = new Vector3(1.6f, 1.6f, 1);
             transform.position = new Vector2(10, y);
             iTween.MoveTo(gameObject, iTween.Hash("position", transform.parent.TransformPoint(new Vector2(-10, y)), "time", UnityEngine.Random.Range(8, 14), "oncomplete", "OnMoveEnd1", "onCompleteTarget", gameObject, "EaseType", "linear"));
+            pos = transform.parent.TransformPoint(new Vector2(-10, y));
         }
         else
         {
             transform.localScale = new Vector3(-1.6f, 1.6f, 1);
             transform.position = new Vector2(-10, y);
             iTween.MoveTo(gameObject, iTween.Hash("position", transform.parent.TransformPoint(new Vector2(10, y)), "time", UnityEngine.Random.Range(8, 14), "oncomplete", "OnMoveEnd1", "onCompleteTarget", gameObject, "EaseType", "linear"));
+            pos = transform.parent.TransformPoint(new Vector2(10, y));
         }
     }
     private void Update()
@@ -127,11 +129,11 @@ public class Dialog : MonoBehaviour
         {
             if (transform.position.x < pos.x)
             {
-                transform.localScale = new Vector3(-1, 1, 1);
+                transform.localScale = new Vector3(-transform.localScale.y, transform.localScale.y, 1);
             }
             else
             {
-                transform.localScale = new Vector3(1, 1, 1);
+                transform.localScale = new Vector3(transform.localScale.y, transform.localScale.y, 1);
             }
         }
         if (state == 1)
@@ -209,6 +211,7 @@ public class Dialog : MonoBehaviour
     {
         StopAllCoroutines();
         state = 2;
+        time = 0;
         // demand.v2 holds (booth index, slot index), as set when the demand is created.
         gm.poslist[(int)demand.v2.x].pos[(int)demand.v2.y] = 0;
         anim.SetBool("Move", true);

@@ -97,7 +97,8 @@ public class FactoryManager : MonoBehaviour
                         if (newlist.Contains(new chenhao1 { id = LomList._instance.factorycos.GetChild(i).GetComponent<Factory>().id,
                             time = LomList._instance.factorycos.GetChild(i).GetComponent<Factory>().lv }))
                         {
-                            newlist.Remove(list_Myfactory[i]);
+                            newlist.Remove(new chenhao1 { id = LomList._instance.factorycos.GetChild(i).GetComponent<Factory>().id,
+                                time = LomList._instance.factorycos.GetChild(i).GetComponent<Factory>().lv });
                         }
                         else
                         {
@@ -241,8 +242,7 @@ public class FactoryManager : MonoBehaviour
         fy.Shenji();
     }
     /// <summary>
-    /// Ticks once per second. Time.deltaTime is the duration of the frame that resumed the
-    /// coroutine, not the one-second wait.
+    /// Ticks once per second, so each tick advances production by that whole second.
     /// </summary>
     IEnumerator CitemUpdate()
     {
@@ -261,7 +261,7 @@ public class FactoryManager : MonoBehaviour
                             LeiCitem newlist = list_citem[i].citem[j];
                             // The level bonus is 1 + (lv+1)×0.2, so lv 0 gives ×1.2 and lv 3 gives
                             // ×1.8. The value is also scaled by gs_sd.
-                            newlist.time[0] += 2 * Time.deltaTime * Shezhi._in.gs_sd.value * (1 + (list_Myfactory[i].time + 1) * 0.2f);
+                            newlist.time[0] += 2 * Shezhi._in.gs_sd.value * (1 + (list_Myfactory[i].time + 1) * 0.2f);
                             // Written back through the indexer so the change holds whether
                             // LeiCitem is a value or reference type.
                             list_citem[i].citem[j] = newlist;

@@ -545,7 +545,7 @@ public class GameManager : MonoBehaviour {
             }
             bm.boothlist[bmtype].bc[i].Boothindex[n] = im;
         }
-        poslist[bmtype].pos[posy] = 0;  //顾客位置消除
+        poslist[i].pos[posy] = 0;  //顾客位置消除
 
     }
     public void suiji(float b) {
@@ -568,7 +568,6 @@ public class GameManager : MonoBehaviour {
         foreach (Transform t in tflist) {
             System.Console.WriteLine((bool)t);
         }
-        System.Console.ReadKey();
         return tflist.IndexOf(tf);
     }
 

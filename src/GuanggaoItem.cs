@@ -53,20 +53,22 @@ public class GuanggaoItem : MonoBehaviour
 
     public void NumAdd(int _num)
     {
-        infd.text = (int.Parse(infd.text) + _num).ToString();
+        int.TryParse(infd.text, out int n);
+        infd.text = (n + _num).ToString();
     }
 
     public void Num()
     {
-        txt_money.text = (int.Parse(infd.text) * money).ToString();
-        txt_stars.text = (int.Parse(infd.text) * stars).ToString();
+        int.TryParse(infd.text, out int n);
+        txt_money.text = (n * money).ToString();
+        txt_stars.text = (n * stars).ToString();
     }
 
     public void Toufang()
     {
-        // int.Parse throws on empty or non-numeric input, so the field must hold an integer
-        // string; zero and negative day counts are rejected here before any charge.
-        if (int.Parse(infd.text) <= 0)
+        // Empty or non-numeric input and zero or negative day counts are rejected here before
+        // any charge.
+        if (!int.TryParse(infd.text, out int days) || days <= 0)
         {
             Xinxi_ui._instance.TextShow("投放天数不正确,请重新输入");
         }

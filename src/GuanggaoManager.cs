@@ -30,7 +30,7 @@ public class GuanggaoManager : MonoBehaviour
 
     public void GG()
     {
-        if(state[0]>0)
+        if(state[BoothManager._in.type]>0)
         {
             Guanggao();
         }
@@ -43,10 +43,9 @@ public class GuanggaoManager : MonoBehaviour
     //坑位广告
     public void Guanggao(int _state,float _time)
     {
-        // Writes slot 0 while the lookups below use BoothManager._in.type, so the two agree only
-        // when type is 0.
-        state[0] = _state;
-        time[0] = _time;
+        // Writes the slot of the current area (BoothManager._in.type), the one the lookups below read.
+        state[BoothManager._in.type] = _state;
+        time[BoothManager._in.type] = _time;
         // state holds the chosen item's id, and id N maps to child N-1 of cos, so ids must start
         // at 1 and follow the child order.
         txt_ads.text = cos.GetChild(state[BoothManager._in.type] - 1).GetComponent<GuanggaoItem>().name

@@ -53,8 +53,12 @@ public class Huoche : MonoBehaviour
     public void ShouHuo()
     {
         XinxiShow();
-        // The fixed 1000-coin fee is charged first, and its result is ignored.
-        GameManager._instance.Moneychange(-1000);
+        // The fixed 1000-coin fee is charged first; without it nothing is bought.
+        if (!GameManager._instance.Moneychange(-1000))
+        {
+            xinxi.text += "金币不足";
+            return;
+        }
 
         for (int i = 0; i < hl.list_huoche[index].huowu.Count; i++)
         {
@@ -82,7 +86,11 @@ public class Huoche : MonoBehaviour
                         xinxi.text += "\n";
                         xinxi.text += "仓库已满！请清理仓库";
                         // Stops at once: the goods already bought stay bought, and the charge for
-                        // this item has already been taken.
+                        // this item is given back.
+                        if (SetStars(hl.list_huoche[index].huowu[i].id) > 0)
+                            GameManager._instance.Starschange(SetStars(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
+                        else
+                            GameManager._instance.Moneychange(SetMoney(hl.list_huoche[index].huowu[i].id) * hl.list_huoche[index].huowu[i].time);
                         return;
                     }
                 }

@@ -141,20 +141,19 @@ public class Item : MonoBehaviour
                     gd = Random.Range(0, 9);
                     if (gd < 6) { gd = -0.8f; gudong = "(假)"; break; }
                     gd = Random.Range(0, 16);
-                    if (gd < 6) { gd = 0.1f; gudong = "(碎片)"; break; }
+                    if (gd < 6) { gd = -0.3f; gudong = "(碎片)"; break; }
                     if (gd >= 6 && gd < 10) { gd = 0.5f; gudong = "(残缺)"; break; }
                     if (gd >= 10 && gd < 13) { gd = 1.5f; gudong = "(瑕疵)"; break; }
                     if (gd >= 13 && gd < 15) { gd = 3f; gudong = "(姣好)"; break; }
-                    if (gd == 15) { gd = 10f; gudong = "(完美)"; break; }
+                    if (gd == 15) { gd = 6f; gudong = "(完美)"; break; }
                     break;
                 default: break;
             }
         }
         else
         {
-            // A grade that is already set maps to fixed bonuses, and these differ from the rolled
-            // ones for fragment (-0.3 against 0.1) and perfect (6 against 10). The same item can
-            // therefore price differently once reloaded.
+            // A grade that is already set maps to the same bonuses the roll gives, so the same item
+            // prices the same once reloaded.
             switch (gudong)
             {
                 case ("(假)"): gd = -0.8f; break;
@@ -252,7 +251,7 @@ public class Item : MonoBehaviour
     public void OnPointerExit()
     {
         Item_xinxi._instance.gameObject.SetActive(false);
-        if (ItemIcon._instance.item_bf)
+        if (ItemIcon._instance.gameObject.activeInHierarchy && ItemIcon._instance.item == this)
         {
             ItemIcon._instance.item = ItemIcon._instance.item_bf;
         }

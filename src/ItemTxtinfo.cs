@@ -60,7 +60,7 @@ public class ItemTxtinfo : MonoBehaviour
                 // gailv is read as an integer, so a decimal value in that column makes the row
                 // fail.
                 item.gailv = int.Parse(info[7]);
-                item.ratio= int.Parse(info[8]);
+                item.ratio= float.Parse(info[8]);
                 item.enable = int.Parse(info[9]);
                 IteminfoDict.Add(item.id, item);//将物品对象存储至字典中
             }

@@ -63,8 +63,8 @@ public class Loading : MonoBehaviour
     /// </summary>
     private IEnumerator Chixing()
     {
-        // Exceptions thrown by the action are swallowed, so the fade still finishes and myAction
-        // is cleared only when it returns normally.
+        // Exceptions thrown by the action are logged and the action is cleared, so the fade still
+        // finishes and a failed action does not run again on the next fade.
         try //查看有没有动作  执行动作
         {
             if (myAction != null)
@@ -73,8 +73,10 @@ public class Loading : MonoBehaviour
                 myAction = null;
             }
         }
-        catch//挂上方法小于一帧 一帧过后才执行的情况  所以会报错根本不会接收到动作
+        catch (Exception e)//挂上方法小于一帧 一帧过后才执行的情况  所以会报错根本不会接收到动作
         {
+            myAction = null;
+            Debug.LogException(e);
         }
        yield return new WaitForSeconds(0.5f);
         state = 2;

@@ -299,6 +299,7 @@ public class LomList : MonoBehaviour
                     else 
                     {
                         dialoglist.RemoveAt(i);
+                        i--;
                     }
                 }
 
@@ -414,6 +415,7 @@ public class LomList : MonoBehaviour
         {
             GameObject _order = dianlist[0];
             _order.SetActive(true);
+            _order.transform.SetParent(Diancos, false);
             dianlist.RemoveAt(0);
             return _order;
         }
@@ -485,6 +487,7 @@ public class LomList : MonoBehaviour
         {
             GameObject _order = moneylist[0];
             _order.SetActive(true);
+            _order.transform.SetParent(moneycos, false);
             moneylist.RemoveAt(0);
             return _order;
         }

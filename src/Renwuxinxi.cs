@@ -96,6 +96,8 @@ public class Renwuxinxi : MonoBehaviour
                         // the two lines must stay in this order.
                         rw.speed += rw.speed_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind]);
                         lvpos.pos[_ind] = lv[_ind];
+                        txt_speed_money.text = "0";
+                        txt_speed_stars.text = "0";
                     }
                     else
                     {
@@ -115,6 +117,8 @@ public class Renwuxinxi : MonoBehaviour
                     {
                         rw.money_multiple += rw.money_multiple_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind]);
                         lvpos.pos[_ind] = lv[_ind];
+                        txt_multiple_money.text = "0";
+                        txt_multiple_stars.text = "0";
                     }
                     else
                     {
@@ -134,6 +138,8 @@ public class Renwuxinxi : MonoBehaviour
                     {
                         rw.money_add += rw.money_add_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind]);
                         lvpos.pos[_ind] = lv[_ind];
+                        txt_add_money.text = "0";
+                        txt_add_stars.text = "0";
                     }
                     else
                     {
@@ -153,6 +159,8 @@ public class Renwuxinxi : MonoBehaviour
                     {
                         rw.stars_gl += rw.stars_gl_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind]);
                         lvpos.pos[_ind] = lv[_ind];
+                        txt_stars_money.text = "0";
+                        txt_stars_stars.text = "0";
                     }
                     else
                     {
@@ -187,23 +195,24 @@ public class Renwuxinxi : MonoBehaviour
                     // entry n-1. Its id field holds the gold cost and num holds the star cost.
                     txt_speed_money.text = (int.Parse(txt_speed_money.text)+rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]-1].id).ToString();
                     txt_speed_stars.text = (int.Parse(txt_speed_stars.text)+rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]-1].num).ToString();
-                    // The preview shows the base value plus step times the previewed level.
-                    txt_speed.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed_up * lv[_ind]).ToString();
+                    // The preview shows the stored value, which already holds the bought levels,
+                    // plus step times the levels previewed beyond them.
+                    txt_speed.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 1:
                     txt_multiple_money.text = (int.Parse(txt_multiple_money.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].id).ToString();
                     txt_multiple_stars.text = (int.Parse(txt_multiple_stars.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].num).ToString();
-                    txt_multiple.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple_up * lv[_ind]).ToString();
+                    txt_multiple.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 2:
                     txt_add_money.text = (int.Parse(txt_add_money.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].id).ToString();
                     txt_add_stars.text = (int.Parse(txt_add_stars.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].num).ToString();
-                    txt_add.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add_up * lv[_ind]).ToString();
+                    txt_add.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 3:
                     txt_stars_money.text = (int.Parse(txt_stars_money.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].id).ToString();
                     txt_stars_stars.text = (int.Parse(txt_stars_stars.text) + rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind] - 1].num).ToString();
-                    txt_stars.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl_up * lv[_ind]).ToString();
+                    txt_stars.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
             }
         }
@@ -227,22 +236,22 @@ public class Renwuxinxi : MonoBehaviour
                     // that Add charged for, so the running total comes back to its earlier value.
                     txt_speed_money.text = (int.Parse(txt_speed_money.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].id).ToString();
                     txt_speed_stars.text = (int.Parse(txt_speed_stars.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].num).ToString();
-                    txt_speed.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed_up * lv[_ind]).ToString();
+                    txt_speed.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].speed_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 1:
                     txt_multiple_money.text = (int.Parse(txt_multiple_money.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].id).ToString();
                     txt_multiple_stars.text = (int.Parse(txt_multiple_stars.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].num).ToString();
-                    txt_multiple.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple_up * lv[_ind]).ToString();
+                    txt_multiple.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_multiple_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 2:
                     txt_add_money.text = (int.Parse(txt_add_money.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].id).ToString();
                     txt_add_stars.text = (int.Parse(txt_add_stars.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].num).ToString();
-                    txt_add.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add_up * lv[_ind]).ToString();
+                    txt_add.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].money_add_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
                 case 3:
                     txt_stars_money.text = (int.Parse(txt_stars_money.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].id).ToString();
                     txt_stars_stars.text = (int.Parse(txt_stars_stars.text) - rd.mm.lvmoney[rd.id].pos[_ind].pos[lv[_ind]].num).ToString();
-                    txt_stars.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl_up * lv[_ind]).ToString();
+                    txt_stars.text = (rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl + rd.mm.rdlist[BoothManager._in.type].renwuData[rd.id].stars_gl_up * (lv[_ind] - rd.mm.lvlist[rd.id].pos[_ind])).ToString();
                     break;
             }
         }

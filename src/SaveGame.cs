@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -180,6 +182,7 @@ public class SaveGame : MonoBehaviour {
         StreamingContext sc = new StreamingContext(StreamingContextStates.All);
         ss.AddSurrogate(typeof(Vector2), sc, new Vector2SerializationSurrogate());
         bf.SurrogateSelector = ss;//添加解析规则
+        bf.Binder = new SaveBinder();
         Save save;
         if (Application.platform == RuntimePlatform.Android) {
             if (File.Exists(Application.persistentDataPath + "/" + txtname1 +1+ ".txt")) {
@@ -193,6 +196,7 @@ public class SaveGame : MonoBehaviour {
                     } 
                     Game._in.tiaozhanBtntxt.text = "挑战模式";
                 } catch {
+                    file.Close();
                     File.Delete(Application.persistentDataPath + "/" + txtname1 + 1 + ".txt");
                 }
             }
@@ -201,7 +205,12 @@ public class SaveGame : MonoBehaviour {
 
 
                 FileStream file = File.Open(Application.dataPath + "/Resources/" + txtname1 + 1 + ".txt", FileMode.Open);
-                save = (Save)bf.Deserialize(file);
+                try {
+                    save = (Save)bf.Deserialize(file);
+                } catch {
+                    file.Close();
+                    return 0;
+                }
                 file.Close();
                 if (save.tiaozhanstate >= 0) {
                     Game._in.tiaozhanBtntxt.text = "挑战模式 :" + save.tiaozhanstate;
@@ -299,6 +308,7 @@ public class SaveGame : MonoBehaviour {
             gm.ex_max = save.ex_max;
         }
         gm.vehicle = save.vehicle;
+        gm.poslist.Clear();
         for (int i = 0; i < save.poslist.Count; i++) {
             gm.poslist.Add(new postype { pos = new int[save.poslist[i].pos.Length], time = new int[save.poslist[i].pos.Length] });
         }
@@ -455,17 +465,19 @@ public class SaveGame : MonoBehaviour {
         StreamingContext sc = new StreamingContext(StreamingContextStates.All);
         ss.AddSurrogate(typeof(Vector2), sc, new Vector2SerializationSurrogate());
         bf.SurrogateSelector = ss;//添加解析规则
+        bf.Binder = new SaveBinder();
         FileStream file;
         if (Application.platform == RuntimePlatform.Android) {
             file = File.Open(Application.persistentDataPath + "/" + name, FileMode.Open);
         } else {
             file = File.Open(Application.dataPath + "/Resources/" + name, FileMode.Open);
         }
-        Save save = (Save)bf.Deserialize(file);
-        file.Close();
         try {
+            Save save = (Save)bf.Deserialize(file);
+            file.Close();
             SetGame(save);
         } catch (Exception e) {
+            file.Close();
             Xinxi_ui._instance.gameObject.SetActive(true);
             Xinxi_ui._instance.text.text = "读档时出错:" + e.Message;
         }
@@ -478,6 +490,39 @@ public class SaveGame : MonoBehaviour {
         return bytes;
     }
 
+}
+
+/// <summary>
+/// Lets the save reader make only the save's own types (those reachable from Save's fields) and the
+/// System lists, dictionaries and comparers that hold them; any other type in the file is refused.
+/// </summary>
+public sealed class SaveBinder : SerializationBinder {
+    static readonly HashSet<Type> types = Walk(typeof(Save), new HashSet<Type>());
+
+    static HashSet<Type> Walk(Type t, HashSet<Type> set) {
+        if (!set.Add(t)) return set;
+        if (t.IsArray) Walk(t.GetElementType(), set);
+        if (t.IsGenericType) foreach (Type a in t.GetGenericArguments()) Walk(a, set);
+        if (t.Assembly == typeof(Save).Assembly)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) Walk(f.FieldType, set);
+        return set;
+    }
+
+    static bool Allowed(Type t) {
+        if (t.IsArray) return Allowed(t.GetElementType());
+        if (types.Contains(t)) return true;
+        if (!t.IsGenericType) return false;
+        Type d = t.GetGenericTypeDefinition();
+        if (d != typeof(List<>) && d != typeof(Dictionary<,>) && d != typeof(KeyValuePair<,>) && !(d.Namespace == "System.Collections.Generic" && d.Name.EndsWith("EqualityComparer`1"))) return false;
+        foreach (Type a in t.GetGenericArguments()) if (!Allowed(a)) return false;
+        return true;
+    }
+
+    public override Type BindToType(string assemblyName, string typeName) {
+        Type t = Assembly.Load(assemblyName).GetType(typeName);
+        if (t == null || !Allowed(t)) throw new SerializationException("存档含有不允许的类型: " + typeName);
+        return t;
+    }
 }
 
 /// <summary>

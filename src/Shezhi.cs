@@ -64,7 +64,7 @@ public class Shezhi : MonoBehaviour {
 
         gs_sd.maxValue = gsmax >= 1.5 ? gsmax : 1.5f;
 
-        txt_gsmax.text = gsmax.ToString();
+        txt_gsmax.text = gs_sd.maxValue.ToString();
     }
     /// <summary>
     /// banner开关

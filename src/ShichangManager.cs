@@ -56,7 +56,7 @@ public class ShichangManager : MonoBehaviour {
                     itemAddDic.Add(int.Parse(str[0]), 0);
                 }
                 catch {
-                    Debug.Log(int.Parse(str[0]));
+                    Debug.Log(str[0]);
                 }
             }
         }

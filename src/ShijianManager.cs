@@ -235,8 +235,8 @@ public class ShijianManager : MonoBehaviour
             }
         } else if (id == 2)
         {
-            // FirstOrDefault returns null when the warehouse has no entry for itemid, and reading
-            // num then throws.
+            // BagClass is a struct, so when the warehouse has no entry for itemid FirstOrDefault
+            // gives num 0 and the sale is refused as short of goods.
             if (BagManager._in.baglist.Where(c=>c.id== itemid).FirstOrDefault().num>= itemnum)
             {
                 BagManager._in.Bagnum(itemid,-itemnum,"");

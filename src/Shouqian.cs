@@ -6,8 +6,8 @@ public class Shouqian : MonoBehaviour {
     public Vitem vitem;
     public void OnMouseDown()
     {
-        // Any UI element under the pointer counts, so the click only goes through while the
-        // pointer is over UI.
+        // As in Vitem.OnMouseDown: acts only when the pointer ray hits exactly one event-system
+        // target, this object; with UI over it there are more hits and the click is ignored.
         if (IsClickUI() == 1)
         {
             vitem.Shouqian();

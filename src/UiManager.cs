@@ -279,8 +279,9 @@ public class UiManager : MonoBehaviour
                 // frame.
                 hours += (int)(vi.time / 60);
                 minutes += vi.time % 60;
-                // Arrival is capped at 21:59 so a trip never crosses into the midnight settlement.
-                if (hours >= 22)
+                // A trip that would arrive at 22:00 or later arrives at 21:59, so it never crosses into
+                // the midnight settlement. A clock already at 22:00 or later is not moved back.
+                if (hours >= 22 && hours - (int)(vi.time / 60) < 22)
                 {
                     hours = 21;
                     minutes = 59;

@@ -69,8 +69,7 @@ public class UnityAdsHelper : MonoBehaviour
         }
     }
     /// <summary>
-    /// The interstitial also lands here with the last rewarded state, so a finished interstitial
-    /// can repeat the previous reward.
+    /// The interstitial also lands here; ChayeShow clears state first, so it grants no reward.
     /// </summary>
     public void OnUnityAdsDidFinish(ShowResult showResult)
     {
@@ -111,20 +110,22 @@ public class UnityAdsHelper : MonoBehaviour
     {
         if (Advertisement.IsReady(myChaye))
         {
+            state = -1;
             var options = new ShowOptions { resultCallback = OnUnityAdsDidFinish };
             Advertisement.Show(myChaye, options);
         }
     }
     /// <summary>
-    /// Grants 2 money every 1.4 s while a banner is loaded. It is started once in Start, so if no
-    /// banner is loaded at that moment the loop ends immediately and never restarts.
+    /// Grants 2 money every 1.4 s while a banner is loaded. It is started once in Start and keeps
+    /// checking, so a banner loaded later is paid too.
     /// </summary>
     IEnumerator MoneyAdd()
     {
-        while (Advertisement.Banner.isLoaded)
+        while (true)
         {
             yield return new WaitForSeconds(1.4f);
-            GameManager._instance.Moneychange(2);
+            if (Advertisement.Banner.isLoaded)
+                GameManager._instance.Moneychange(2);
         }
 
 

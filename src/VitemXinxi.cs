@@ -338,11 +338,10 @@ public class VitemXinxi : MonoBehaviour
         this.transform.GetChild(1).gameObject.SetActive(true);
 
         #region 上架情况
-        // Slots beyond the shop's goods count are hidden. Setactv checks only the first child for
-        // every count, so this count is either all children or none.
+        // Slots beyond the shop's goods count are hidden when more slots than goods are shown.
         if (Setactv(shangp_cos) > CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitem.id - 9].pos.Count)
         {
-            for (int i = CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitem.id - 9].pos.Count; i < Setactv(shangp_cos); i++)
+            for (int i = CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitem.id - 9].pos.Count; i < shangp_cos.childCount; i++)
             {
                 shangp_cos.GetChild(i).gameObject.SetActive(false);
             }
@@ -359,6 +358,10 @@ public class VitemXinxi : MonoBehaviour
         #endregion
 
         #region 雇用
+        for (int i = 0; i < yrtxt_cos_jz.childCount; i++)
+        {
+            yrtxt_cos_jz.GetChild(i).GetComponent<Text>().text = "";
+        }
         if (TudiBuju._in.vitem.yongrenid < 0)
         {
             txt_yongrenBtn_jz.text = "招聘";
@@ -429,11 +432,11 @@ public class VitemXinxi : MonoBehaviour
             {
                 ker_cos.GetChild(i).GetComponent<Image>().color = new Color(1, 1, 1, 1);
                 ker_cos.GetChild(i).GetChild(0).GetComponent<Text>().text = "x" + num;
-                // Every filled slot overwrites the same bar, so the bar ends up showing the time
-                // of the last filled slot, divided by xtime.
+                // Every slot of this type overwrites the same bar, so the bar ends up showing the
+                // time of the last slot of this type, divided by xtime.
                 for (int j = 0; j < GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].pos.Length; j++)
                 {
-                    if (GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].pos[j] > 0)
+                    if (GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].pos[j] == i + 1)
                     {
                         ker_cos.GetChild(i).GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = (float)GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].time[j] / (float)TudiBuju._in.vitem.xtime;
                     }
@@ -459,7 +462,8 @@ public class VitemXinxi : MonoBehaviour
     }
     /// <summary>
     /// Each goods slot is topped up from the bag to at most 100. For example, with 70 stocked and
-    /// 50 in the bag, 30 are moved. Goods missing from the bag leave FirstOrDefault null.
+    /// 50 in the bag, 30 are moved. Goods missing from the bag give the default BagClass, whose
+    /// num of 0 moves nothing.
     /// </summary>
     public void BuChong()
     {
@@ -498,11 +502,15 @@ public class VitemXinxi : MonoBehaviour
     /// </summary>
     public void Setshuxing(int _id)
     {
+        // Typed text that is not a number changes nothing.
+        if (_id < 4 && !int.TryParse(new[] { ifd_layer, ifd_rotate, ifd_sizeX, ifd_sizeY }[_id].text, out _))
+        {
+            return;
+        }
         if (_id == 0)
         {
             // Each _id selects one field: 0 is layer, 1 is the rotation typed in, 2 is width, 3 is
-            // depth, and 4 is the rotation from the slider. Text that is not a number makes
-            // int.Parse throw before anything is stored.
+            // depth, and 4 is the rotation from the slider.
             TudiBuju._in.vitem.Star2(int.Parse(ifd_layer.text), TudiBuju._in.vitem.rotate, TudiBuju._in.vitem.size);
             // Ids below 56 are stored in vitemlist, and the rest in garniturelist, both at
             // index_vitem.
@@ -595,7 +603,7 @@ public class VitemXinxi : MonoBehaviour
         int num = 0;
         for (int i = 0; i < trans.childCount; i++)
         {
-            if (trans.GetChild(0).gameObject.activeInHierarchy == _tr)
+            if (trans.GetChild(i).gameObject.activeInHierarchy == _tr)
             {
                 num++;
             }

@@ -62,6 +62,9 @@ public class MarketTests
         Assert.True(Mianban.ytlist[0].money > 0);
         // Served customers walk on (state 3) or wander (4); none is left standing at the stall.
         Assert.DoesNotContain(LomList._instance.Dialogcos.GetComponentsInChildren<Dialog>(), d => d.state == 2);
+        // A shopper that left, served or not, starts its next wait with full patience.
+        var patience = typeof(Dialog).GetField("time", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.All(LomList._instance.Dialogcos.GetComponentsInChildren<Dialog>().Where(d => d.state != 1), d => Assert.Equal(0f, (float)patience.GetValue(d)));
         Do("UiManager DealXinxiShow 1");
         Assert.Contains(sold + "、你于", World.Text("Game/world/DealXinxi/xinxi_txt"));
         Assert.Equal(((int)Gm.money).ToString(), World.Text("Game/world/GameManager/moneytxt"));
@@ -101,6 +104,14 @@ public class MarketTests
         Do("BagManager Kuorong");
         Assert.Equal("金币不足", World.Text(Msg));
         Assert.Equal(15, BagManager._in.baglist.Count);
+        // Under the "蔬菜" filter: a refresh keeps each shown slot on its own entry, a new cabbage takes
+        // the first shown empty slot, and the hidden shampoo sold to zero leaves an empty entry.
+        Do("Game/world/Bag/dn set_value 2", "BagManager BagShuaxin");
+        Assert.Equal(0, BagManager._in.bag_cos.GetChild(1).GetComponent<Item>().id);
+        Do("BagManager Bagnum 21 3");
+        Assert.Equal(21, BagManager._in.bag_cos.GetChild(1).GetComponent<Item>().id);
+        Do("BagManager Bagnum 5 -20");
+        Assert.Equal(0, BagManager._in.baglist[1].id);
     }
 
     /// <summary>Opens the buyer's dialog and gives the bag what it asks for, times k.</summary>
@@ -209,6 +220,13 @@ public class MarketTests
         Assert.Equal(0, Gm.chepiao);
         Assert.Equal(21, um.hours);
         Assert.False(um.Store.activeSelf);
+        // From 22:00 on the ticket leaves the clock where it is.
+        Gm.chepiao = 1;
+        um.hours = 22;
+        um.minutes = 30;
+        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/0 Choose", "ChooseManager Yes");
+        World.Wait(3);
+        Assert.InRange(um.hours * 60 + um.minutes, 22 * 60 + 30, 22 * 60 + 45);
     }
 
     static int MapItemState(int area)

@@ -104,5 +104,14 @@ public class NetworkTests
         World.Wait(5);
         log = Logged(() => World.Do("Client Send {\"name\":\"again\"}"), s => s.Contains("\"again\""));
         Assert.Contains("\"again\"", log);
+
+        // The server closes the link: the client stops receiving rather than spinning on empty reads.
+        var me = System.Diagnostics.Process.GetCurrentProcess();
+        Func<double> busy = () => { me.Refresh(); var t = me.TotalProcessorTime; Thread.Sleep(1000); me.Refresh(); return (me.TotalProcessorTime - t).TotalSeconds; };
+        double open = busy();
+        StandInJsonServer.Stop();
+        Scene.JsonPort = Client.port = 0;                              // the next scene starts a new server
+        double closed = busy();
+        Assert.True(closed < open + 0.4, "open " + open + " s, closed " + closed + " s");
     }
 }

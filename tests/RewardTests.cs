@@ -79,6 +79,18 @@ public class RewardTests
         Assert.Equal(1, Gm.mm.lvlist[1].pos[0]);
         World.Do("Renwuxinxi Jian 0");
         Assert.Equal("无法降级", Msg);
+        World.Do("Renwuxinxi Queren 0");                                // a second confirm charges nothing
+        Assert.Equal(6300, Gm.money);
+
+        r = Gm.mm.rdlist[0].renwuData[1]; r.ex = r.ex_max; Gm.mm.rdlist[0].renwuData[1] = r;   // lv 2, one stat level bought
+        World.Do("UiManager RenwuScShow 0"); World.Wait(1);
+        World.Do("UiManager RenwuScShow 1"); World.Wait(1);
+        World.Do("Game/world/RenwuSc/renwu1 Shengji");
+        World.Do("Game/world/RenwuSc/renwu1 Choose");
+        World.Do("Renwuxinxi Add 0");
+        string preview = Gm.mm.rx.txt_speed.text;
+        World.Do("Renwuxinxi Queren 0");
+        Assert.Equal(Gm.mm.rdlist[0].renwuData[1].speed.ToString(), preview);   // the preview is what is bought
     }
 
     [Fact]
@@ -211,6 +223,10 @@ public class RewardTests
         cy.dptimelist.RemoveAt(2);                                     // closed: Creat drops open shops at random
         World.Do("UiManager CityShow 1"); World.Wait(1);
         Assert.Equal(new[] { "面馆     营业中:1     建造中:1" }, rows());
+        cy.dptimelist.Clear();                                         // a night: each shop building counts down, also one after a shop that closed
+        for (int k = 0; k < 30; k++) cy.dptimelist.AddRange(new[] { new Tiaozhan { id = 0, money = 1 }, new Tiaozhan { id = 1, time = 3 } });
+        cy.Creat();
+        Assert.All(cy.dptimelist.Where(t => t.money == 0), t => Assert.Equal(2, t.time));
     }
 
     [Fact]
@@ -295,6 +311,10 @@ public class RewardTests
         Assert.Equal("日用品新手", UiManager._instance.chenhaotxt.text);
         Assert.Equal(0, Gm.kladd);
         Assert.Equal(new[] { "日用品新手" }, ch.chdd.options.Select(o => o.text));
+        World.Do("Game/world/ChenhaoManager Chenhaoadd 2 -1 false");  // the worn, only title taken away: its bonus goes too
+        Assert.Equal(daily, Gm.itemtypegailvlist1[0]);
+        Assert.Equal(10, Gm.kladd);
+        Assert.Equal("", UiManager._instance.chenhaotxt.text);
     }
 
     [Fact]
@@ -340,6 +360,15 @@ public class RewardTests
             Assert.False(Obj("Game/world/Choujiang/Jilu/cos/jl" + (9 - i)).transform.GetChild(1).gameObject.activeSelf);
         }
         Assert.All(cj.cjjllist, r => Assert.Equal(0, r.money));
+        do cj.ButtonDown1(1); while (cj.cjjllist.Last().gudong == "");  // the last draw leaves an amount ("*n" or ":n") behind
+        cj.cjjllist[0] = new ItemMoney { itemid = 117, num = 1, money = 1, gudong = "" };      // 客流+2
+        cj.cjjllist[1] = new ItemMoney { itemid = 125, num = 7, money = 1, gudong = ":7" };    // 幸运人流+1:7
+        int kl = Gm.kladd, rl = Gm.rladd;
+        World.Do("Choujiang Lingqu 0");
+        World.Do("Choujiang Lingqu 1");
+        World.Do("Choujiang Panduan 1");
+        Assert.Equal(kl + 2, Gm.kladd);
+        Assert.Equal(rl + 14, Gm.rladd);                               // the amount shown, each time
         int last = 0;                                                  // 7,000 draws: the last prize row (星箱) comes too
         for (int k = 0; k < 700; k++) { cj.ButtonDown1(10); last += cj.cjjllist.Count(r => r.itemid == 165); }
         Assert.True(last > 0);
@@ -362,6 +391,11 @@ public class RewardTests
         World.Do("Game/world/GuanggaoManager/obj/cos/报纸 NumAdd 1");
         World.Do("Game/world/GuanggaoManager/obj/cos/报纸 Toufang");
         Assert.Equal("当前地区已投放广告", Msg);
+        World.Do("Game/world/GuanggaoManager/obj/cos/报纸/InputField set_text \"\"");   // a cleared day field
+        World.Do("Game/world/GuanggaoManager/obj/cos/报纸 Toufang");
+        Assert.Equal("投放天数不正确,请重新输入", Msg);
+        World.Do("Game/world/GuanggaoManager/obj/cos/报纸 NumAdd 1");
+        Assert.Equal("500", World.Text("Game/world/GuanggaoManager/obj/cos/报纸/money"));
         Night();
         Assert.Equal("传单\n客流量+10\n1天", World.Text("Game/world/GuanggaoManager/txt_ads"));
         Assert.Equal(kl + 10, Gm.kladd);
@@ -369,6 +403,12 @@ public class RewardTests
         Assert.Equal("投放广告\n(增加客流量)", World.Text("Game/world/GuanggaoManager/txt_ads"));
         Assert.Equal(kl, Gm.kladd);
         Assert.Equal(800, Gm.money);
+        World.Do("BoothManager BoothCreat 0 1");                      // another area keeps its own ad
+        World.Do("Game/world/GuanggaoManager/obj SetActive 1");
+        World.Do("Game/world/GuanggaoManager/obj/cos/传单 Toufang");
+        Assert.Equal(600, Gm.money);
+        Night();
+        Assert.Equal("传单\n客流量+10\n1天", World.Text("Game/world/GuanggaoManager/txt_ads"));
     }
 
     [Fact]
@@ -405,6 +445,9 @@ public class RewardTests
             Assert.False(Obj("Game/world/RenwuSc/renwu3").GetComponent<RenwuDate>().suo.activeSelf);
             Advertisement.StandInResult = ShowResult.Skipped;
             World.Do("Shezhi GsDown");
+            Assert.Equal(2f, SaveGame._instance.sz.gsmax);
+            Advertisement.StandInResult = ShowResult.Finished;
+            World.Do("UnityAdsHelper ChayeShow");                        // an interstitial repeats no earlier reward
             Assert.Equal(2f, SaveGame._instance.sz.gsmax);
         }
         finally { Advertisement.StandInReady = false; Advertisement.StandInResult = ShowResult.Finished; }

@@ -39,7 +39,9 @@ public class SessionTests
         Assert.StartsWith("06: 1", T(Clock));
         Assert.False(Newbieguide._instance.gameObject.activeSelf);
 
-        World.Start(1);
+        var data = World.Build();
+        File.WriteAllText(data + "/Resources/cundang1.txt", "x");     // an unreadable challenge save
+        World.Start(1, data: data);
         Assert.Equal("挑战0:资金达到5000金币\n剩余时间:7", T(Goal));
         Assert.NotEmpty(Gm.sm.storelist);
         Assert.False(Cangku._in.gameObject.activeSelf);     // Yanchi ran to its end
@@ -78,6 +80,13 @@ public class SessionTests
         Assert.Single(TudiBuju._in.vitemlist);
         Assert.Equal(1, TudiBuju._in.tulist[3]);
         Assert.Equal(1, LomList._instance.vitemcos.childCount);
+        int rows = Gm.poslist.Count;
+        Do("SaveGame LoadGame 0");                                       // loading again replaces the rows
+        Assert.Equal(rows, Gm.poslist.Count);
+
+        File.WriteAllText(data + "/Resources/cundang0.txt", "x");       // an unreadable save
+        World.Start(0, true, data);
+        Assert.StartsWith("读档时出错:", T(Msg));
     }
 
     [Fact]

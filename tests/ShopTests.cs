@@ -42,6 +42,7 @@ public class ShopTests
     }
 
     static ItemMoney[] Row(Vitem v) => BoothManager._in.boothlist[0].bc[v.index_booth].Boothindex;
+    static float Bar(int i) => Vx.ker_cos.GetChild(i).GetChild(1).GetChild(0).GetComponent<UnityEngine.UI.Image>().fillAmount;
 
     [Fact]
     public void T7_StallLevelCapacityAndQueueUpgrades()
@@ -98,6 +99,11 @@ public class ShopTests
         Shop(150);
         Assert.Equal("100/100", Vx_("building/shangp_cos/sp0/num"));
         Assert.Equal(50, Bag(21));
+        // Each customer type's bar shows the time of its own queue slot.
+        var q = Gm.poslist[V(0).index_booth];
+        (q.pos[0], q.time[0], q.pos[1], q.time[1]) = (1, 12, 2, 3);
+        World.Do("VitemXinxi Show1_1");
+        Assert.Equal((12f / 15, 3f / 15), (Bar(0), Bar(1)));
         World.Wait(200);
         var v = V(0);
         Assert.True(v.money > 0);
@@ -126,6 +132,8 @@ public class ShopTests
         int sold = 100 - Row(V(0)).Sum(c => c.num);
         Assert.True(sold > 0);
         Assert.Equal(sold * 2.4f * (1 + veg * 0.05f), V(0).money, 2);
+        World.Do("VitemXinxi Guyon");
+        Assert.Equal("", Vx_("building/yrtxt_cos_jz/t0"));
     }
 
     [Fact]
@@ -178,6 +186,7 @@ public class ShopTests
         World.Wait(30);
         int made = FactoryManagerCitem().num;
         Assert.True(made > 0);
+        Assert.True(made >= 10, "made " + made);                       // a 2 s item at x1.2 over 30 one-second ticks
         World.Do(c + " Shouqu");
         Assert.Equal("收取了" + made + "个", Msg);
         Assert.Equal(made, Bag(21));
@@ -194,6 +203,14 @@ public class ShopTests
         Assert.Equal((0f, 20), (Gm.money, Gm.stars));
         Assert.Equal("等级:1", World.Text(f + "/txt_lv"));
         Assert.Equal(new chenhao1 { id = 1, time = 1 }, Fm.list_Myfactory.Single());
+
+        World.Do("GameManager Moneychange 50000");                      // a second factory, listed in another order than shown
+        World.Do("FactoryManager Jianzao 0");
+        World.Do("FactoryManager Show 1");
+        Fm.list_Myfactory.Reverse();
+        World.Do("FactoryManager Show 1");
+        var shown = Enumerable.Range(0, LomList._instance.factorycos.childCount).Select(i => LomList._instance.factorycos.GetChild(i).GetComponent<Factory>().id);
+        Assert.Equal(new[] { 0, 1 }, shown.OrderBy(x => x));
     }
 
     static FactoryManager Fm => Object.FindObjectOfType<FactoryManager>();
@@ -219,6 +236,16 @@ public class ShopTests
         Assert.Equal(6000 - 1000 - 20 * 2 - 5 * 12, Gm.money);
         Assert.Equal((20, 5), (Bag(21), Bag(5)));
         Assert.Contains("购买了20个白菜", World.Text("Game/world/Huolala/Huoche/xinxi"));
+
+        World.Do("GameManager Moneychange -4400");                      // 500 coins: no fee, no goods
+        World.Do("Huoche ShouHuo");
+        Assert.Equal((500f, 20, 5), (Gm.money, Bag(21), Bag(5)));
+        World.Do("GameManager Moneychange 4500");                       // a full bag: the cabbages are not charged
+        World.Do("BagManager Bagnum 21 -20");
+        foreach (var id in new[] { 1, 2, 3, 4, 6, 7, 8, 9, 10 }) World.Do("BagManager Bagnum " + id + " 1");
+        World.Do("Huoche ShouHuo");
+        Assert.Contains("仓库已满", World.Text("Game/world/Huolala/Huoche/xinxi"));
+        Assert.Equal((4000f, 0), (Gm.money, Bag(21)));
     }
 
     [Fact]

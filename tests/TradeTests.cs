@@ -98,6 +98,32 @@ public class TradeTests
         Market("我的摊位", 0);
         World.Do("BoothShichang Zuling");
         Assert.Empty(Bm.boothlist[0].bc);
+
+        World.Do("BoothManager BoothCreat 0 1");            // a 12-cell stall in district 1, listed first
+        Market("摊位市场", 1);
+        World.Do("BoothShichang Zuling");
+        World.Do("SpriteItemManager Quxiao");
+        World.Do("BoothManager BoothCreat 0 0");
+        Market("摊位市场", 0);
+        World.Do("BoothShichang Zuling");
+        World.Do("SpriteItemManager Quxiao");
+        Market("我的摊位", 0);                               // only this district's stalls are listed
+        Assert.Equal("规格:      6格", World.Text("Game/world/BoothSc/boothitemcos/0/voluemTxt"));
+        World.Do("BoothShichang Buy");
+        Market("我的摊位", 0);
+        World.Do("BoothShichang Zuling");                   // let out: the chosen stall changes
+        Assert.Equal(new[] { "2 1 1", "1 3 0" }, Bm.bs.Myboothlist.Select(s => s.id + " " + s.state + " " + s.type));
+
+        for (int i = 0; i < 8; i++)
+        {
+            Market("摊位市场", 0);
+            World.Do("BoothShichang Zuling");
+            World.Do("SpriteItemManager Quxiao");
+        }
+        Market("我的摊位", 1);
+        World.Do("BoothShichang Buy");                      // at the cap of 8 a rented stall bought takes no new place
+        Assert.Equal(new[] { 1, 3, 2, 1, 1, 1, 1, 1, 1, 1 }, Bm.bs.Myboothlist.Select(s => s.state));
+        Assert.Equal(8, Bm.boothlist[0].bc.Count);
     }
 
     [Fact]
@@ -190,6 +216,12 @@ public class TradeTests
         Assert.Equal(money + 2 * cell.pifa_money, Gm.money, 2);
         Assert.Equal(3, Bag(cell.id));
         Assert.Equal(stock + 2, cell.num);
+        // Dragged over a store cell and off it again, then dropped on empty space: no dialog opens.
+        World.Do("Game/world/Bag/bag_cos/0 OnBeginDrag");
+        World.Do("Game/world/Store/store_cos/3 OnPointerEnter");
+        World.Do("Game/world/Store/store_cos/3 OnPointerExit");
+        World.Do("Game/world/Bag/bag_cos/0 OnEndDrag");
+        Assert.False(Goumai_Panel._instance.gameObject.activeSelf);
     }
 
     [Fact]
