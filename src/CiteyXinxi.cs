@@ -41,9 +41,10 @@ public class CiteyXinxi : MonoBehaviour
             {
                 GameObject go = cos.GetChild(n - 1).gameObject;
                 go.SetActive(true);
-                // The shop id is stored in scale.z, and Btn reads it back from there. Listeners
-                // are added on every Show, so reused rows gain an extra one each time.
+                // The shop id is stored in scale.z, and Btn reads it back from there. A reused row's
+                // listener is taken off before it is added again.
                 go.transform.localScale = new Vector3(1, 1, dptimelist[i].id);
+                go.GetComponent<Button>().onClick.RemoveAllListeners();
                 go.GetComponent<Button>().onClick.AddListener(() =>
                 {
                   

@@ -254,9 +254,9 @@ public class Meirijiesuan : MonoBehaviour
                 }
                 else 
                 {
-                    // When money exceeds stars, Clamp raises the negative difference to 1, so the
-                    // result is 1 + 0.5 / max(stars, 1), e.g. about 1.0046 for 108 stars.
-                    cha = 1 - (Mathf.Clamp(cha,1,ShichangManager._in.itemAddDic1[keys[i]].stars*2.9f) / Mathf.Max(ShichangManager._in.itemAddDic1[keys[i]].stars, 1)) * -0.5f;
+                    // When money exceeds stars, the excess, clamped to 1 .. stars × 2.9, gives
+                    // 1 + 0.5 × excess / max(stars, 1), e.g. 1.25 for 162 against 108 stars.
+                    cha = 1 - (Mathf.Clamp(-cha,1,ShichangManager._in.itemAddDic1[keys[i]].stars*2.9f) / Mathf.Max(ShichangManager._in.itemAddDic1[keys[i]].stars, 1)) * -0.5f;
                 }
                 if (ShichangManager._in.itemAdditionDic.ContainsKey(keys[i]))
                 {

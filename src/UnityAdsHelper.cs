@@ -32,7 +32,10 @@ public class UnityAdsHelper : MonoBehaviour
         if (_bo)
           StartCoroutine("ShowBannerWhenReady");
         else
+        {
             StopCoroutine("ShowBannerWhenReady");
+            Advertisement.Banner.Hide();
+        }
     }
     RenwuDate rd;
     TaskItem ti;

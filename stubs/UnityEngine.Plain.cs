@@ -217,6 +217,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Calls = new List<Delegate>();
+        public void RemoveAllListeners() => m_Calls.Clear();
         // Instantiate: listeners that are a method of a component (as the inspector's persistent calls) are copied,
         // pointed at the clone's component where it was inside the cloned hierarchy; lambdas (runtime listeners) are not
         internal void CopyFrom(UnityEventBase src, Func<Object, Object> remap)

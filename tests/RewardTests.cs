@@ -148,6 +148,12 @@ public class RewardTests
         Assert.Equal("提升成功!", Msg);
         Assert.Equal(100000 - 230, Gm.money, 1);
         Assert.Equal(0.1f, ShichangManager._in.itemradio[0], 3);
+
+        // An item sold far past its share raises its price by the excess (capped at stars x 2.9).
+        int k = ShichangManager._in.itemAddDic1.Keys.First();
+        ShichangManager._in.itemAddDic1[k] = new Leimoney { money = 100000 };
+        Night();
+        Assert.Equal(2.45f, ShichangManager._in.itemAdditionDic[k].money, 2);
         Assert.Equal("利润:0.25", row.GetComponent<Shichangitem>().txt_radio.text);
     }
 
