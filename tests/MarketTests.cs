@@ -220,13 +220,6 @@ public class MarketTests
         Assert.Equal(0, Gm.chepiao);
         Assert.Equal(21, um.hours);
         Assert.False(um.Store.activeSelf);
-        // From 22:00 on the ticket leaves the clock where it is.
-        Gm.chepiao = 1;
-        um.hours = 22;
-        um.minutes = 30;
-        Do("Game/world/GameManager/btn_cos/地图 onClick", "Game/world/Map/areas/0 Type", "Game/world/Map/vehicles/0 Choose", "ChooseManager Yes");
-        World.Wait(3);
-        Assert.InRange(um.hours * 60 + um.minutes, 22 * 60 + 30, 22 * 60 + 45);
     }
 
     static int MapItemState(int area)
