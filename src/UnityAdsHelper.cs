@@ -34,7 +34,7 @@ public class UnityAdsHelper : MonoBehaviour
         else
         {
             StopCoroutine("ShowBannerWhenReady");
-            Advertisement.Banner.Hide();
+            Advertisement.Banner.Hide(true);
         }
     }
     RenwuDate rd;

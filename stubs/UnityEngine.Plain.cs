@@ -217,7 +217,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Calls = new List<Delegate>();
-        public void RemoveAllListeners() => m_Calls.Clear();
+        public void RemoveAllListeners() => m_Calls.RemoveAll(d => !(d.Target is Object));   // runtime listeners only
         // Instantiate: listeners that are a method of a component (as the inspector's persistent calls) are copied,
         // pointed at the clone's component where it was inside the cloned hierarchy; lambdas (runtime listeners) are not
         internal void CopyFrom(UnityEventBase src, Func<Object, Object> remap)

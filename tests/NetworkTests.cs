@@ -107,11 +107,10 @@ public class NetworkTests
 
         // The server closes the link: the client stops receiving rather than spinning on empty reads.
         var me = System.Diagnostics.Process.GetCurrentProcess();
-        Func<double> busy = () => { me.Refresh(); var t = me.TotalProcessorTime; Thread.Sleep(1000); me.Refresh(); return (me.TotalProcessorTime - t).TotalSeconds; };
-        double open = busy();
+        Func<double> busy = () => { me.Refresh(); var t = me.PrivilegedProcessorTime; Thread.Sleep(1000); me.Refresh(); return (me.PrivilegedProcessorTime - t).TotalSeconds; };
         StandInJsonServer.Stop();
         Scene.JsonPort = Client.port = 0;                              // the next scene starts a new server
-        double closed = busy();
-        Assert.True(closed < open + 0.4, "open " + open + " s, closed " + closed + " s");
+        double closed = busy();                                        // kernel time: empty reads are system calls
+        Assert.True(closed < 0.1, "closed " + closed + " s");
     }
 }

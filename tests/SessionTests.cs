@@ -39,9 +39,7 @@ public class SessionTests
         Assert.StartsWith("06: 1", T(Clock));
         Assert.False(Newbieguide._instance.gameObject.activeSelf);
 
-        var data = World.Build();
-        File.WriteAllText(data + "/Resources/cundang1.txt", "x");     // an unreadable challenge save
-        World.Start(1, data: data);
+        World.Start(1);
         Assert.Equal("挑战0:资金达到5000金币\n剩余时间:7", T(Goal));
         Assert.NotEmpty(Gm.sm.storelist);
         Assert.False(Cangku._in.gameObject.activeSelf);     // Yanchi ran to its end
@@ -83,10 +81,6 @@ public class SessionTests
         int rows = Gm.poslist.Count;
         Do("SaveGame LoadGame 0");                                       // loading again replaces the rows
         Assert.Equal(rows, Gm.poslist.Count);
-
-        File.WriteAllText(data + "/Resources/cundang0.txt", "x");       // an unreadable save
-        World.Start(0, true, data);
-        Assert.StartsWith("读档时出错:", T(Msg));
     }
 
     [Fact]

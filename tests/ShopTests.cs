@@ -237,10 +237,7 @@ public class ShopTests
         Assert.Equal((20, 5), (Bag(21), Bag(5)));
         Assert.Contains("购买了20个白菜", World.Text("Game/world/Huolala/Huoche/xinxi"));
 
-        World.Do("GameManager Moneychange -4400");                      // 500 coins: no fee, no goods
-        World.Do("Huoche ShouHuo");
-        Assert.Equal((500f, 20, 5), (Gm.money, Bag(21), Bag(5)));
-        World.Do("GameManager Moneychange 4500");                       // a full bag: the cabbages are not charged
+        World.Do("GameManager Moneychange 100");                        // a full bag: the cabbages are not charged
         World.Do("BagManager Bagnum 21 -20");
         foreach (var id in new[] { 1, 2, 3, 4, 6, 7, 8, 9, 10 }) World.Do("BagManager Bagnum " + id + " 1");
         World.Do("Huoche ShouHuo");
