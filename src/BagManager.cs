@@ -59,12 +59,11 @@ public class BagManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Walks the shown children with a separate counter that skips inactive ones, and each shown
-    /// slot is refreshed from the bag entry its own index names, since a filter shows only a subset.
+    /// Walks the shown children, and each shown slot is refreshed from the bag entry its own index
+    /// names, since a filter shows only a subset.
     /// </summary>
     public void BagShuaxin()
     {
-        int n = 0;
         for (int i = 0; i < bag_cos.childCount; i++)
         {
             if (bag_cos.GetChild(i).gameObject.activeInHierarchy)
@@ -72,11 +71,6 @@ public class BagManager : MonoBehaviour
                 Item it = bag_cos.GetChild(i).GetComponent<Item>();
                 it.Initialize(baglist[it.index].id, baglist[it.index].gudong,-1,it.index);
             }
-            else
-            {
-                n--;
-            }
-            n++;
         }
     }
     /// <summary>
