@@ -1,4 +1,4 @@
-// T5 trade, T6 bag, T15 merchant events, W3 travel: driven by typed commands as the player would.
+// Trade, the bag, merchant events and travel: driven by typed commands as the player would.
 using System.Linq;
 using Xunit;
 

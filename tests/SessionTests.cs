@@ -1,4 +1,4 @@
-// M1-M3, M7, M8 menu, saves, settings, sounds; W1 day cycle, W2 challenge/survival, W6 camera: typed commands.
+// Menu, saves, settings, sounds; the day cycle, challenge and survival, the camera: typed commands.
 using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;

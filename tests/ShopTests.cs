@@ -1,4 +1,4 @@
-// Jobs T7-T10, T13, T14: stall upgrades, staff, shops, decorations, factories, truck orders.
+// Stall upgrades, staff, shops, decorations, factories, truck orders.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,7 +45,7 @@ public class ShopTests
     static float Bar(int i) => Vx.ker_cos.GetChild(i).GetChild(1).GetChild(0).GetComponent<UnityEngine.UI.Image>().fillAmount;
 
     [Fact]
-    public void T7_StallLevelCapacityAndQueueUpgrades()
+    public void StallLevelCapacityAndQueueUpgrades()
     {
         World.Start(0);
         World.Do("GameManager Moneychange 10000");
@@ -67,7 +67,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void T8_HireThroughTheDispatchDialogAndFire()
+    public void HireThroughTheDispatchDialogAndFire()
     {
         World.Start(0);
         Build(1, 0, 0);
@@ -93,7 +93,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void T9_ShopRestocksServesAndPaysOut()
+    public void ShopRestocksServesAndPaysOut()
     {
         World.Start(0);
         Shop(150);
@@ -116,7 +116,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void T8_ShopStaffSkillRaisesEachSale()
+    public void ShopStaffSkillRaisesEachSale()
     {
         World.Start(0);
         Shop(100);
@@ -137,7 +137,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void T10_DecorationLayerRotationAndSizeAreKept()
+    public void DecorationLayerRotationAndSizeAreKept()
     {
         var data = World.Start(0);
         Build(3, 0, 3);
@@ -167,7 +167,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void T13_BuildEnterProduceCollectAndUpgradeAFactory()
+    public void BuildEnterProduceCollectAndUpgradeAFactory()
     {
         World.Start(0);
         World.Do("GameManager Moneychange 500000");
@@ -217,7 +217,7 @@ public class ShopTests
     static LeiCitem FactoryManagerCitem() => Fm.list_citem[0].citem[0];
 
     [Fact]
-    public void T14_TruckOrderIsPaidAndUnloadedIntoTheBag()
+    public void TruckOrderIsPaidAndUnloadedIntoTheBag()
     {
         World.Start(0);
         World.Do("GameManager Moneychange 5000");

@@ -1,4 +1,4 @@
-// Jobs T1-T4, W4, W5: stall market, store trade, stocking a stall, land and building.
+// Stall market, store trade, stocking a stall, land and building.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -48,7 +48,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T1_RentBuyLetOutReclaimSellAndCancelStalls()
+    public void RentBuyLetOutReclaimSellAndCancelStalls()
     {
         World.Start(0);
         RentAndPlace(0, 2);
@@ -127,7 +127,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T1_RefusalsChangeNothingAndOfferNoPlacement()
+    public void RefusalsChangeNothingAndOfferNoPlacement()
     {
         World.Start(0);
         Market("摊位市场", 0);
@@ -157,7 +157,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T2_BuyWholesaleFromTheStore()
+    public void BuyWholesaleFromTheStore()
     {
         World.Start(0);
         World.Do("UiManager Storeshow true");
@@ -189,7 +189,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T2_StoreRestocksEachMorning()
+    public void StoreRestocksEachMorning()
     {
         World.Start(0);
         BuyFromStore(0, 5);
@@ -201,7 +201,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T3_SellToTheStore()
+    public void SellToTheStore()
     {
         World.Start(0);
         BuyFromStore(0, 5);
@@ -225,7 +225,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T4_StockTakeBackUnloadAndSwitchStalls()
+    public void StockTakeBackUnloadAndSwitchStalls()
     {
         World.Start(0);
         RentAndPlace(0, 2);
@@ -278,7 +278,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void T4_OneClickShelvesWhatCustomersBuy()
+    public void OneClickShelvesWhatCustomersBuy()
     {
         World.Start(0);
         RentAndPlace(0, 2);
@@ -295,7 +295,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void W4_ExpandTheLand()
+    public void ExpandTheLand()
     {
         World.Start(0);
         World.Do("TudiBuju Kuozhang");
@@ -315,7 +315,7 @@ public class TradeTests
     }
 
     [Fact]
-    public void W5_BuildPlaceSelectAndMove()
+    public void BuildPlaceSelectAndMove()
     {
         World.Start(0);
         World.Do("UiManager CangkuShow true");
