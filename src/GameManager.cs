@@ -171,16 +171,16 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void YijianShangjia() {          //一键上架
         int boothcount = 0;           //空格子数量
-        int bagcount = -1;            //背包数量
+        int firstEmpty = -1;            //第一个空格子下标
         int bagsj = 0;               //空格子对应背包实际数量
         int bagnum = 0;               //背包物品体积
         int hasnum;
         for (var i = 0; i < bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex.Length; i++) {
             if (bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[i].itemid == 0) {
                 boothcount++;
-                if (bagcount == -1) {
-                    // bagcount ends up as the index of the first empty slot. The search for each good starts there.
-                    bagcount = i;
+                if (firstEmpty == -1) {
+                    // firstEmpty ends up as the index of the first empty slot. The search for each good starts there.
+                    firstEmpty = i;
                 }
             }
         }
@@ -194,7 +194,7 @@ public class GameManager : MonoBehaviour {
         hasnum = 0;
         for (int i = 0; i < bagnum; i++) {
             if (bg.baglist[i].id == 0) continue;
-            int k = bagcount;          //volume个连续空格子之后的下标
+            int k = firstEmpty;          //volume个连续空格子之后的下标
             for (hasnum = 0; hasnum < SetVolume(bg.baglist[i].id) && k < bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex.Length; k++) {
                 hasnum = bm.boothlist[bm.type].bc[bm.Boothindex].Boothindex[k].itemid == 0 ? hasnum + 1 : 0;
             }
@@ -415,40 +415,40 @@ public class GameManager : MonoBehaviour {
     /// matching entry in placed vitems with ids 9..26. Id 9 maps to Dianpuxinxi index 0.
     /// </summary>
     public int Xuqiulv(int _tid) {              //需求概率中，取出vitem物品对应需求概率
-        int a = 0;
+        int dianpuAdd = 0;
         for (int i = 0; i < TudiBuju._in.vitemlist.Count; i++) {
             if (TudiBuju._in.vitemlist[i].id > 8 && TudiBuju._in.vitemlist[i].id < 27) {
                 for (int j = 0; j < CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitemlist[i].id - 9].pos.Count; j++) {
                     if (CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitemlist[i].id - 9].pos[j].id == _tid) {
-                        a += CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitemlist[i].id - 9].pos[j].num;
+                        dianpuAdd += CiteyXinxi._in.Dianpuxinxi[TudiBuju._in.vitemlist[i].id - 9].pos[j].num;
                     }
                 }
             }
         }
-        return ItemTxtinfo._instance.IteminfoDict[_tid].gailv + (ShichangManager._in.itemAdditionDic.ContainsKey(_tid) ? ShichangManager._in.itemAdditionDic[_tid].num : 0) + a;
+        return ItemTxtinfo._instance.IteminfoDict[_tid].gailv + (ShichangManager._in.itemAdditionDic.ContainsKey(_tid) ? ShichangManager._in.itemAdditionDic[_tid].num : 0) + dianpuAdd;
     }
 
     IEnumerator GuokeCreat() {
         while (true) {
             yield return new WaitForSeconds(guoke_times);
-            GameObject a = LomList._instance.GuokePop();
-            a.transform.SetParent(guokecos, false);
-            a.GetComponent<Dialog>().Guoke();
-            a.transform.SetSiblingIndex(ListRandom(a.transform));
+            GameObject guoke = LomList._instance.GuokePop();
+            guoke.transform.SetParent(guokecos, false);
+            guoke.GetComponent<Dialog>().Guoke();
+            guoke.transform.SetSiblingIndex(SiblingIndexByY(guoke.transform));
         }
     }
 
     IEnumerator MaijiaCreat() {                 //顾客生成
-        int i = 0;                      //物品在摊位中，的编号
+        int row = 0;                      //物品在摊位中，的编号
         int tyid = 0;                   //物品id
         List<int> ib = new List<int>();
         while (true) {
             // The wait is gmspeed divided by the customer flow times the speed slider. Flow is
             // floored at 1, so the wait is at most gmspeed / slider. Example: gmspeed 10,
             // rlllist+rladd 2, kllist 1, klbs 0.5, kladd 0, slider 1 gives 10 / 3 = about 3.33 s.
-            yield return new WaitForSeconds(gmspeed / ((Mathf.Max(((um.rlllist + rladd) * (float)(kllist * (1 + klbs))) + kladd, 1) * Shezhi._in.gs_sd.value)));
+            yield return new WaitForSeconds(gmspeed / ((Mathf.Max(((um.rlllist + rladd) * (kllist * (1 + klbs))) + kladd, 1) * Shezhi._in.gs_sd.value)));
             if (tylist.Count > 0) {        //需求表里还得有商品
-                i = -1;
+                row = -1;
                 tyid = Gailv1(tylist);        //根据概率生成物品编号
                 // Scans the rows of booth type 0. The first row that holds the item and has a free
                 // customer slot gets the customer.
@@ -468,12 +468,12 @@ public class GameManager : MonoBehaviour {
                                 if (dialog.dmlist.Count != 0) {
                                     dialog.DimClear();
                                 }
-                                GameObject tl = LomList._instance.DemandPop();
-                                tl.transform.SetParent(dialog.dialog.transform, false);
-                                Demand demand = tl.GetComponent<Demand>();
+                                GameObject demandGo = LomList._instance.DemandPop();
+                                demandGo.transform.SetParent(dialog.dialog.transform, false);
+                                Demand demand = demandGo.GetComponent<Demand>();
                                 demand.Initialize(tyid, new Vector2(j, y), dialog.id, LomList._instance.vitemcos.GetChild(ib[0]).GetComponent<Vitem>());
-                                i = j;
-                                dialog.Star(i, ib.Count > 0, demand);
+                                row = j;
+                                dialog.Star(row, ib.Count > 0, demand);
                                 // The slot stores dialog id + 1 so that dialog 0 is not confused
                                 // with an empty slot (0). The sign marks whether the vitem id is
                                 // below 9.
@@ -486,10 +486,10 @@ public class GameManager : MonoBehaviour {
                                 break;
                             }
                         }
-                        if (i != -1) break;
+                        if (row != -1) break;
                     }
                 }
-                i = -1;
+                row = -1;
             }
         }
     }
@@ -548,9 +548,9 @@ public class GameManager : MonoBehaviour {
         poslist[i].pos[posy] = 0;  //顾客位置消除
 
     }
-    public void suiji(float b) {
-        int a = Random.Range(0, 1001);
-        if (a < b) {
+    public void suiji(float threshold) {
+        int rd = Random.Range(0, 1001);
+        if (rd < threshold) {
             Starschange(1);
         }
     }
@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour {
     /// Children with a higher y sort first, so they get a lower sibling index and are drawn behind
     /// lower ones.
     /// </summary>
-    private int ListRandom(Transform tf) {          //按纵坐标排序，取得层级
+    private int SiblingIndexByY(Transform tf) {          //按纵坐标排序，取得层级
         List<Transform> tflist = new List<Transform>();
         for (int i = 0; i < guokecos.childCount; i++) {
             tflist.Add(guokecos.GetChild(i).transform);

@@ -259,25 +259,25 @@ public class LomList : MonoBehaviour
     /// </summary>
     public GameObject DialogPop(int _type,int _id=-1)
     {
-        int _z = -1;
+        int _dialogId = -1;
         if (_id == -1)
         {
             List<Gai> gai = YonrenScManager._in.Gailv1(mm.rwgllist[_type].pos);
             // Random.Range with ints excludes its upper bound, so the roll runs from 0 to the last
             // entry's scope_max minus 1. Each entry's range is inclusive at both ends.
-            _z = UnityEngine.Random.Range(0, gai[gai.Count - 1].scope_max);
+            _dialogId = UnityEngine.Random.Range(0, gai[gai.Count - 1].scope_max);
             for (int i = 0; i < gai.Count; i++)
             {
-                if (gai[i].scope_min <= _z && gai[i].scope_max >= _z)
+                if (gai[i].scope_min <= _dialogId && gai[i].scope_max >= _dialogId)
                 {
-                    _z = gai[i].id;
+                    _dialogId = gai[i].id;
                     break;
                 }
             }
         }
         else 
         {
-            _z = _id;
+            _dialogId = _id;
         }
 
         // Only a parked dialog with the same id is reused. A matching entry that is still active
@@ -286,7 +286,7 @@ public class LomList : MonoBehaviour
         {
             for (int i = 0; i < dialoglist.Count; i++)
             {
-                if (dialoglist[i].GetComponent<Dialog>().id == _z)
+                if (dialoglist[i].GetComponent<Dialog>().id == _dialogId)
                 {
                     if (!dialoglist[i].activeInHierarchy)
                     {
@@ -306,10 +306,10 @@ public class LomList : MonoBehaviour
             }
         }
         {
-            GameObject _order = Instantiate(Dialog[_z]);
+            GameObject _order = Instantiate(Dialog[_dialogId]);
             // Stamp the id so that this instance can be matched by id when it is pooled and the
             // same dialog is asked for again.
-            _order.GetComponent<Dialog>().id = _z;
+            _order.GetComponent<Dialog>().id = _dialogId;
             _order.transform.SetParent(Dialogcos, false);
             _order.SetActive(true);
             return _order;

@@ -345,27 +345,27 @@ public class UiManager : MonoBehaviour
     public void CameraMove()
     {
 
-        int d = camerastate;
+        int edge = camerastate;
 
-        if (d == 1)//鼠标位置在屏幕左边
+        if (edge == 1)//鼠标位置在屏幕左边
         {
             Vector3 screenPos = Camera.main.WorldToScreenPoint(TudiBuju._in.tu_cos.GetChild(0).position);
-            bool containNo = screenRect.Contains(screenPos);
+            bool inView = screenRect.Contains(screenPos);
 
-            if (!containNo)
+            if (!inView)
             {
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x - 0.2f, Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
 
         }
 
-        if (d == 2)//鼠标位置在屏幕右边
+        if (edge == 2)//鼠标位置在屏幕右边
         {
 
             Vector3 screenPos = Camera.main.WorldToScreenPoint(TudiBuju._in.tu_cos.GetChild(TudiBuju._in.tu_cos.childCount - 1).position);
-            bool containNo = screenRect.Contains(screenPos);
+            bool inView = screenRect.Contains(screenPos);
 
-            if (!containNo)
+            if (!inView)
             {
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x + 0.2f, Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
@@ -427,10 +427,10 @@ public class UiManager : MonoBehaviour
     /// Game start: background, optional starter title and tutorial, money and weekday text, and
     /// normal time scale.
     /// </summary>
-    public void Star(bool star)
+    public void Star(bool newGame)
     {
         BackGroundManager._in.Star();
-        if (star)
+        if (newGame)
         {
             ChenhaoManager._in.Chenhaoadd(1, 3, true);
             ChenhaoManager._in.ChenhaoShow(1, false);
@@ -584,7 +584,7 @@ public class UiManager : MonoBehaviour
             }
             for (int i = _type ? 0 : 1; i < down.childCount; i++)
             {
-                UIMove(down.GetChild(i).gameObject, down.TransformPoint(new Vector2(140 - (_type ? 40 : 0) - 70 * i, 40)), (float)(i + 1) * 0.25f);
+                UIMove(down.GetChild(i).gameObject, down.TransformPoint(new Vector2(140 - (_type ? 40 : 0) - 70 * i, 40)), (i + 1) * 0.25f);
             }
 
 
@@ -593,7 +593,7 @@ public class UiManager : MonoBehaviour
         {
             for (int i = 0; i < down.childCount; i++)
             {
-                UIMove(down.GetChild(i).gameObject, down.TransformPoint(new Vector2(140 - 70 * i, -200)), (float)(i + 1) * 0.25f);
+                UIMove(down.GetChild(i).gameObject, down.TransformPoint(new Vector2(140 - 70 * i, -200)), (i + 1) * 0.25f);
             }
             StartCoroutine(ObjSetActive(down.GetChild(1).gameObject));
         }
@@ -672,10 +672,10 @@ public class UiManager : MonoBehaviour
     }
 
     public Transform btn_cos;
-    public void BtnShow(bool a)
+    public void BtnShow(bool bo)
     {
 
-        if (a)
+        if (bo)
         {
             for (int i = 0; i < btn_cos.childCount; i++)
             {
