@@ -47,24 +47,24 @@ public class Choujiang : MonoBehaviour
     {
         // Table lines are "id,name,weight". A line starting with "/" is skipped. An empty line
         // throws on Substring, so the file must not end with a bare "\n".
-        string[] rVALUE = ChoujiangitemText.text.Split('\n');
+        string[] lines = ChoujiangitemText.text.Split('\n');
         IteminfoDict.Clear();
-        for (int i = 0; i < rVALUE.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            string strLine = rVALUE[i];
+            string strLine = lines[i];
             if (strLine.Substring(0, 1) == "/" || strLine == "\r")
             {
                 continue;
             }
-            string[] temp = strLine.Split(',');
+            string[] cols = strLine.Split(',');
             ItemMoney item = new ItemMoney();
-            item.itemid = int.Parse(temp[0]);
+            item.itemid = int.Parse(cols[0]);
             // If the name or weight column is missing or unparsable, the id is logged and the row
             // is dropped rather than stopping the load.
             try
             {
-                item.gudong = temp[1];
-                item.money = float.Parse(temp[2]);
+                item.gudong = cols[1];
+                item.money = float.Parse(cols[2]);
                 IteminfoDict.Add(item.itemid, item);
             }
             catch

@@ -346,22 +346,22 @@ public class Dialog : MonoBehaviour
         if (hit2D && !hit)
         {
             this.index = -1;
-            int num = 0;
+            int itemid = 0;
             Vector2 v2 = new Vector2(0, 0);
-            int index = hit2D.collider.gameObject.GetComponent<Vitem>().index_booth;
-            num = gm.Gailv1(gm.tylist);
+            int index_booth = hit2D.collider.gameObject.GetComponent<Vitem>().index_booth;
+            itemid = gm.Gailv1(gm.tylist);
             //是
-            if (gm.Panduan(index, num, 0).Count > 0)
+            if (gm.Panduan(index_booth, itemid, 0).Count > 0)
             {
                 // Claims the first free slot (0) on that booth; a booth with no free slot leaves
                 // this.index at -1, so nothing is bought.
-                for (int i = 0; i < gm.poslist[index].pos.Length; i++)
+                for (int i = 0; i < gm.poslist[index_booth].pos.Length; i++)
                 {
-                    if (gm.poslist[index].pos[i] == 0)
+                    if (gm.poslist[index_booth].pos[i] == 0)
                     {
-                        gm.poslist[index].pos[i] = 1;
-                        this.index = index;
-                        v2 = new Vector2(index, i);
+                        gm.poslist[index_booth].pos[i] = 1;
+                        this.index = index_booth;
+                        v2 = new Vector2(index_booth, i);
                         break;
                     }
                 }
@@ -373,7 +373,7 @@ public class Dialog : MonoBehaviour
                 if (GetComponent<iTween>()) iTween.Stop(gameObject);
                 GameObject _demand = LomList._instance.DemandPop();
                 _demand.transform.SetParent(dialog.transform, false);
-                _demand.GetComponent<Demand>().Initialize(num, v2, id, hit2D.collider.GetComponent<Vitem>());
+                _demand.GetComponent<Demand>().Initialize(itemid, v2, id, hit2D.collider.GetComponent<Vitem>());
                 DimAdd(_demand.GetComponent<Demand>());
                 OnMoveEnd();
             }
@@ -398,12 +398,12 @@ public class Dialog : MonoBehaviour
     //商品购买
     bool Goumai()
     {
-        int index = 0;
-        int num = GameManager._instance.Gailv1(GameManager._instance.tylist);
+        int index_booth = 0;
+        int itemid = GameManager._instance.Gailv1(GameManager._instance.tylist);
         for (int i = 0; i < GameManager._instance.bm.boothlist[0].bc.Count; i++)
         {
             {
-                List<int> _c = GameManager._instance.Panduan(i, num, 0);
+                List<int> _c = GameManager._instance.Panduan(i, itemid, 0);
                 //是
                 if (_c.Count > 0)
                 {
@@ -416,11 +416,11 @@ public class Dialog : MonoBehaviour
                             GameObject _demand = LomList._instance.DemandPop();
                             _demand.transform.SetParent(dialog.transform, false);
                             Demand _demand1 = _demand.GetComponent<Demand>();
-                            _demand1.Initialize(num, new Vector2(i, r), id, LomList._instance.vitemcos.GetChild(_c[0]).GetComponent<Vitem>());
-                            index = i;
+                            _demand1.Initialize(itemid, new Vector2(i, r), id, LomList._instance.vitemcos.GetChild(_c[0]).GetComponent<Vitem>());
+                            index_booth = i;
                             // _c.Count is always above 0 here, so the shopper gets the 20-second
                             // patience.
-                            Star(index, _c.Count > 0, _demand1);
+                            Star(index_booth, _c.Count > 0, _demand1);
                             if (_demand1.vitem.id < 9)
                             {
                                 GameManager._instance.poslist[i].pos[r] = id + 1;
@@ -447,8 +447,7 @@ public class Dialog : MonoBehaviour
     {
         while (true)
         {
-            float t = UnityEngine.Random.Range(2f, 5f);
-            yield return new WaitForSeconds(t);
+            yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 5f));
             if (!Goumai())
             {
                 int xl = 9;

@@ -438,7 +438,7 @@ public class VitemXinxi : MonoBehaviour
                 {
                     if (GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].pos[j] == i + 1)
                     {
-                        ker_cos.GetChild(i).GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = (float)GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].time[j] / (float)TudiBuju._in.vitem.xtime;
+                        ker_cos.GetChild(i).GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = (float)GameManager._instance.poslist[TudiBuju._in.vitem.index_booth].time[j] / TudiBuju._in.vitem.xtime;
                     }
                 }
             }
