@@ -58,7 +58,7 @@ public class BoothManager : MonoBehaviour
     public void Chongzhi()
     {
         List<int> bdvt = new List<int>();
-        List<int> iii = new List<int>();
+        List<int> unmatched = new List<int>();
         for (int i = 0; i < bs.Myboothlist.Count; i++)
         {
             if(bs.Myboothlist[i].type == type && bs.Myboothlist[i].state != 3)
@@ -89,18 +89,18 @@ public class BoothManager : MonoBehaviour
                 }
                 else
                 {
-                    iii.Add(i);
+                    unmatched.Add(i);
                 }
             }
-            if (iii.Count != 0)
+            if (unmatched.Count != 0)
             {
-                BoothClass bb = boothlist[type].bc[iii[0]];
-                for (int i = 0; i < iii.Count; i++)
+                BoothClass bb = boothlist[type].bc[unmatched[0]];
+                for (int i = 0; i < unmatched.Count; i++)
                 {
-                    bb = boothlist[type].bc[iii[i]];
+                    bb = boothlist[type].bc[unmatched[i]];
                     // Unmatched layouts are replaced in order by the leftover sizes. The counts
                     // are equal, so leftovers and unmatched indices have the same length.
-                    boothlist[type].bc[iii[i]] = new BoothClass
+                    boothlist[type].bc[unmatched[i]] = new BoothClass
                     {
                         Boothindex = new ItemMoney[bdvt[i]]
                     };
@@ -121,19 +121,19 @@ public class BoothManager : MonoBehaviour
             {
                 Boothindex = 0;
             }
-            List<A> temp = new List<A>();
+            List<A> copy = new List<A>();
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = 
                     new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 bf.Serialize(ms, boothlist);
                 ms.Position = 0;
-                temp = (List<A>)bf.Deserialize(ms);
+                copy = (List<A>)bf.Deserialize(ms);
             }
             // Shuaxin1 runs before Shuaxin2 so the head cells of large items are cleared from the
             // copy first.
-            Shuaxin1(temp);
-            Shuaxin2(temp);
+            Shuaxin1(copy);
+            Shuaxin2(copy);
             BoothCreat(Boothindex + 1, type);
 
         }
@@ -153,8 +153,8 @@ public class BoothManager : MonoBehaviour
         {
             itid = 0;
             itnum = 0;
-            bool bud = true;
-            int ivv = -1;
+            bool orphan = true;
+            int markIndex = -1;
             for (int i = n; i < list[type].bc[Boothindex].Boothindex.Length; i++)
             {
                 n = i + 1;
@@ -162,7 +162,7 @@ public class BoothManager : MonoBehaviour
                 {
                     itid = list[type].bc[Boothindex].Boothindex[i].itemid;
                     itnum = list[type].bc[Boothindex].Boothindex[i].num;
-                    ivv = i;
+                    markIndex = i;
                     list[type].bc[Boothindex].Boothindex[i].itemid = 0;
                     break;
                 }
@@ -173,16 +173,16 @@ public class BoothManager : MonoBehaviour
                 {
                     if (list[type].bc[Boothindex].Boothindex[i].itemid == -itid && list[type].bc[Boothindex].Boothindex[i].num == itnum)
                     {
-                        bud = false;
+                        orphan = false;
                         break;
                     }
                 }
-                if (bud)
+                if (orphan)
                 {
-                    boothlist[type].bc[Boothindex].Boothindex[ivv].num = 0;
-                    boothlist[type].bc[Boothindex].Boothindex[ivv].itemid = 0;
-                    boothlist[type].bc[Boothindex].Boothindex[ivv].money = 0;
-                    boothlist[type].bc[Boothindex].Boothindex[ivv].gudong = "";
+                    boothlist[type].bc[Boothindex].Boothindex[markIndex].num = 0;
+                    boothlist[type].bc[Boothindex].Boothindex[markIndex].itemid = 0;
+                    boothlist[type].bc[Boothindex].Boothindex[markIndex].money = 0;
+                    boothlist[type].bc[Boothindex].Boothindex[markIndex].gudong = "";
                 }
             }
         }
@@ -198,7 +198,7 @@ public class BoothManager : MonoBehaviour
         while (n != list[type].bc[Boothindex].Boothindex.Length)
         {
             itid = 0;
-            int ivv = -1;
+            int headIndex = -1;
             for (int i = n; i < list[type].bc[Boothindex].Boothindex.Length; i++)
             {
                 n = i + 1;
@@ -206,7 +206,7 @@ public class BoothManager : MonoBehaviour
                 {
                     itid = list[type].bc[Boothindex].Boothindex[i].itemid;
                     ItemMoney tmpe = list[type].bc[Boothindex].Boothindex[i];
-                    ivv = i;
+                    headIndex = i;
                     list[type].bc[Boothindex].Boothindex[i].itemid = 0;
                     break;
                 }
@@ -220,7 +220,7 @@ public class BoothManager : MonoBehaviour
                         if (list[type].bc[Boothindex].Boothindex[j].itemid == -itid)
                         {
                             list[type].bc[Boothindex].Boothindex[j].itemid = 0; 
-                            boothlist[type].bc[Boothindex].Boothindex[j].num = boothlist[type].bc[Boothindex].Boothindex[ivv].num;
+                            boothlist[type].bc[Boothindex].Boothindex[j].num = boothlist[type].bc[Boothindex].Boothindex[headIndex].num;
                             break; 
                         }
                     }
@@ -242,8 +242,8 @@ public class BoothManager : MonoBehaviour
     public void Booth_zhihuan()
     {
         // The pressed button's first child text holds the one-based booth number.
-        Text go = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform.GetChild(0).GetComponent<Text>();
-        BoothCreat(int.Parse(go.text), type);
+        Text btnTxt = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.transform.GetChild(0).GetComponent<Text>();
+        BoothCreat(int.Parse(btnTxt.text), type);
         Shuaxin();
     }
     public void Boothposnum()
@@ -251,12 +251,12 @@ public class BoothManager : MonoBehaviour
         
     }
     //展示摊位物质
-    public void BoothCreat(int num = 0,int ty = 0)
+    public void BoothCreat(int boothNo = 0,int ty = 0)
     {
-        // num 0 keeps the current index; any other num selects index num-1.
-        if (num != 0)
+        // boothNo 0 keeps the current index; any other boothNo selects index boothNo-1.
+        if (boothNo != 0)
         {
-            Boothindex = num - 1;
+            Boothindex = boothNo - 1;
         }
         // The name comes from the layout entry at this index, and Single throws if that index
         // appears more than once.

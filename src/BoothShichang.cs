@@ -38,9 +38,9 @@ public class BoothShichang : MonoBehaviour
                 }
                 for (int i = 0; i < boothlist.Count; i++)
                 {
-                    GameObject bb = LomList._instance.BoothitemPop();
-                    bb.GetComponent<BoothItem>().Setid(boothlist[i]);
-                    bb.transform.SetParent(boothitemcos, false);
+                    GameObject row = LomList._instance.BoothitemPop();
+                    row.GetComponent<BoothItem>().Setid(boothlist[i]);
+                    row.transform.SetParent(boothitemcos, false);
                 }
                 typetxt.text = "摊位市场";
                 txt.text = "已购买/租赁";
@@ -56,9 +56,9 @@ public class BoothShichang : MonoBehaviour
                     // Only stalls in the current district are listed in this branch.
                     if (Myboothlist[i].type == bm.type)
                     {
-                        GameObject bb = LomList._instance.BoothitemPop();
-                        bb.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
-                        bb.transform.SetParent(boothitemcos, false);
+                        GameObject row = LomList._instance.BoothitemPop();
+                        row.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
+                        row.transform.SetParent(boothitemcos, false);
                     }
                 }
                 typetxt.text = "我的摊位";
@@ -76,9 +76,9 @@ public class BoothShichang : MonoBehaviour
                 }
                 for (int i = 0; i < boothlist.Count; i++)
                 {
-                    GameObject bb = LomList._instance.BoothitemPop();
-                    bb.GetComponent<BoothItem>().Setid(boothlist[i]);
-                    bb.transform.SetParent(boothitemcos, false);
+                    GameObject row = LomList._instance.BoothitemPop();
+                    row.GetComponent<BoothItem>().Setid(boothlist[i]);
+                    row.transform.SetParent(boothitemcos, false);
                 }
                 typetxt.text = "摊位市场";
                 txt.text = "已购买/租赁";
@@ -93,9 +93,9 @@ public class BoothShichang : MonoBehaviour
                 {
                     if (Myboothlist[i].type == bm.type)
                     {
-                        GameObject bb = LomList._instance.BoothitemPop();
-                        bb.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
-                        bb.transform.SetParent(boothitemcos, false);
+                        GameObject row = LomList._instance.BoothitemPop();
+                        row.GetComponent<BoothItem>().Setid(Myboothlist[i].id, Myboothlist[i].state);
+                        row.transform.SetParent(boothitemcos, false);
                     }
                 }
                 typetxt.text = "我的摊位";

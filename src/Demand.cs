@@ -204,7 +204,7 @@ public class Demand : MonoBehaviour
             {
                 ItemMoney item = BoothManager._in.boothlist[BoothManager._in.type].bc[vitem.index_booth].Boothindex[j];
                 yritem itemyr = YonrenScManager._in.Setshux(vitem.yongrenid);
-                if (((Renderer)transform.GetComponent<SpriteRenderer>()).enabled)
+                if (transform.GetComponent<SpriteRenderer>().enabled)
                 {
                     SoundManager._in.Play("出售");
                     tm.taskxiechen(SetType(id));
@@ -224,7 +224,7 @@ public class Demand : MonoBehaviour
                 }
                 // Stores the modified record back into the list.
                 mm.rdlist[0].renwuData[dialog] = renwu;
-                // Range(0, 101) yields 0 to 100, so a star appears with chance b out of 101.
+                // Range(0, 101) yields 0 to 100, so a star appears with chance gailv out of 101.
                 int star = suiji(mm.rdlist[0].renwuData[dialog].stars_gl);//星星出现概率
                 if (ShichangManager._in.itemAddDic.ContainsKey(id))
                 {
@@ -234,27 +234,27 @@ public class Demand : MonoBehaviour
                 {
                     ShichangManager._in.itemAddDic1[id] = new Leimoney { money = ShichangManager._in.itemAddDic1[id].money + 1, stars = ShichangManager._in.itemAddDic1[id].stars };
                 }
-                float numold;
+                float saleMoney;
                 if (itemyr.id >= 0)
                 {
                     // The helper's ability for this item type adds 5% per point. Example: money
                     // 20, ability 4, multiple 1.5, add 2 gives 20*1.2*1.5+2 = 38.
-                    numold = bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].money * (1 + itemyr.nengli[SetType(id) - 1] * 0.05f) * mm.rdlist[0].renwuData[dialog].money_multiple + mm.rdlist[0].renwuData[dialog].money_add;
-                    DealXinxi._in.Show(id.ToString(), numold.ToString());
+                    saleMoney = bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].money * (1 + itemyr.nengli[SetType(id) - 1] * 0.05f) * mm.rdlist[0].renwuData[dialog].money_multiple + mm.rdlist[0].renwuData[dialog].money_add;
+                    DealXinxi._in.Show(id.ToString(), saleMoney.ToString());
                 }
                 else
                 {
-                    numold = bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].money * mm.rdlist[0].renwuData[dialog].money_multiple + mm.rdlist[0].renwuData[dialog].money_add;
-                    DealXinxi._in.Show(id.ToString(), numold.ToString());
+                    saleMoney = bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].money * mm.rdlist[0].renwuData[dialog].money_multiple + mm.rdlist[0].renwuData[dialog].money_add;
+                    DealXinxi._in.Show(id.ToString(), saleMoney.ToString());
                 }
-                GameManager._instance.Moneychange(numold, false);
+                GameManager._instance.Moneychange(saleMoney, false);
                 GameManager._instance.Starschange(star);
                 Gailv yl = mb.yinlielist[mb.yinlielist.Count - 1];
-                yl.id += (int)numold;
+                yl.id += (int)saleMoney;
                 yl.num++;
                 mb.yinlielist[mb.yinlielist.Count - 1] = yl;
                 // Profit is the sale amount minus the wholesale price of the item.
-                Mianban.ytlist[0] = new Yltype { money = Mianban.ytlist[0].money + numold - GameManager._instance.SetPifajia(bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].itemid), num = Mianban.ytlist[0].num + 1 };
+                Mianban.ytlist[0] = new Yltype { money = Mianban.ytlist[0].money + saleMoney - GameManager._instance.SetPifajia(bm.boothlist[0].bc[vitem.index_booth].Boothindex[j].itemid), num = Mianban.ytlist[0].num + 1 };
                 ItemMoney itemm = bm.boothlist[0].bc[vitem.index_booth].Boothindex[j];
                 itemm.num--;
                 // An emptied slot is refilled from the bag with at most 30 of the same id and
@@ -262,18 +262,18 @@ public class Demand : MonoBehaviour
                 // no match, the slot is cleared.
                 if (itemm.num <= 0)
                 {
-                    bool havevalue = true;
+                    bool notInBag = true;
                     for (int i = 0; i < bg.baglist.Count; i++)
                     {
                         if (bg.baglist[i].id == itemm.itemid && bg.baglist[i].gudong == itemm.gudong)
                         {
                             itemm.num += bg.baglist[i].num >= 30 ? 30 : bg.baglist[i].num;
                             bg.Bagnum(itemm.itemid, -itemm.num, itemm.gudong);
-                            havevalue = false;
+                            notInBag = false;
                             break;
                         }
                     }
-                    if (havevalue)
+                    if (notInBag)
                     {
                         itemm.itemid = 0;
                         itemm.money = 0;
@@ -290,16 +290,16 @@ public class Demand : MonoBehaviour
                     {
                         if (bm.boothlist[0].bc[vitem.index_booth].Boothindex[z].itemid == -id)
                         {
-                            ItemMoney item1 = bm.boothlist[0].bc[vitem.index_booth].Boothindex[z];
-                            item1.num--;
-                            if (item1.num <= 0)
+                            ItemMoney marker = bm.boothlist[0].bc[vitem.index_booth].Boothindex[z];
+                            marker.num--;
+                            if (marker.num <= 0)
                             {
-                                item1.itemid = 0;
-                                item1.money = 0;
-                                item1.gudong = "";
-                                item1.num = 0;
+                                marker.itemid = 0;
+                                marker.money = 0;
+                                marker.gudong = "";
+                                marker.num = 0;
                             }
-                            bm.boothlist[0].bc[vitem.index_booth].Boothindex[z] = item1;
+                            bm.boothlist[0].bc[vitem.index_booth].Boothindex[z] = marker;
                             k++;
                         }
                     }
@@ -317,10 +317,10 @@ public class Demand : MonoBehaviour
     }
 
     /// <summary>按概率随机返回1或0</summary> 
-    public int suiji(float b)
+    public int suiji(float gailv)
     {
-        int a = Random.Range(0, 101);
-        if (a >= 0 && a < b)
+        int roll = Random.Range(0, 101);
+        if (roll >= 0 && roll < gailv)
         {
             return 1;
         }

@@ -121,32 +121,32 @@ public class FactoryManager : MonoBehaviour
             if (fy)
             {
                 btnlist[_id].color = new Color32(48, 31, 14, 255);
-                int _xid = 0;
+                int itemtype = 0;
                 int num = 0;
                 // Maps factory type to item type: 0→1, 1→2, 2→5, 3→6, 4→3. Keep this in step with
                 // GotoGongchang.
                 switch (fy.id)
                 {
                     case 0:
-                        _xid = 1;
+                        itemtype = 1;
                         break;
                     case 1:
-                        _xid = 2;
+                        itemtype = 2;
                         break;
                     case 2:
-                        _xid = 5;
+                        itemtype = 5;
                         break;
                     case 3:
-                        _xid = 6;
+                        itemtype = 6;
                         break;
                     case 4:
-                        _xid = 3;
+                        itemtype = 3;
                         break;
                 }
                 // Assumes IteminfoDict keys run 1..Count with no gaps.
                 for (int i = 1; i <= ItemTxtinfo._instance.IteminfoDict.Count; i++)
                 {
-                    if (ItemTxtinfo._instance.IteminfoDict[i].itemtype == _xid)
+                    if (ItemTxtinfo._instance.IteminfoDict[i].itemtype == itemtype)
                     {
                         // Existing Citem children are reused in order; new ones are popped only
                         // when short.
@@ -191,29 +191,29 @@ public class FactoryManager : MonoBehaviour
         obj_myfactory.SetActive(true);
 
         fy = _fy;
-        int _id = 0;
+        int itemtype = 0;
         int num = 0;
         switch (fy.id)
         {
             case 0:
-                _id = 1;
+                itemtype = 1;
                 break;
             case 1:
-                _id = 2;
+                itemtype = 2;
                 break;
             case 2:
-                _id = 5;
+                itemtype = 5;
                 break;
             case 3:
-                _id = 6;
+                itemtype = 6;
                 break;
             case 4:
-                _id = 3;
+                itemtype = 3;
                 break;
         }
         for (int i = 1; i <= ItemTxtinfo._instance.IteminfoDict.Count; i++)
         {
-            if (ItemTxtinfo._instance.IteminfoDict[i].itemtype == _id)
+            if (ItemTxtinfo._instance.IteminfoDict[i].itemtype == itemtype)
             {
                 if (LomList._instance.citemcos.childCount > num)
                 {
@@ -258,22 +258,22 @@ public class FactoryManager : MonoBehaviour
                     {
                         if (list_citem[i].citem[j].time[0] < Settime(list_citem[i].citem[j].id))
                         {
-                            LeiCitem newlist = list_citem[i].citem[j];
+                            LeiCitem citem = list_citem[i].citem[j];
                             // The level bonus is 1 + (lv+1)×0.2, so lv 0 gives ×1.2 and lv 3 gives
                             // ×1.8. The value is also scaled by gs_sd.
-                            newlist.time[0] += 2 * Shezhi._in.gs_sd.value * (1 + (list_Myfactory[i].time + 1) * 0.2f);
+                            citem.time[0] += 2 * Shezhi._in.gs_sd.value * (1 + (list_Myfactory[i].time + 1) * 0.2f);
                             // Written back through the indexer so the change holds whether
                             // LeiCitem is a value or reference type.
-                            list_citem[i].citem[j] = newlist;
+                            list_citem[i].citem[j] = citem;
                         }
                         else
                         {
-                            LeiCitem newlist = list_citem[i].citem[j];
-                            newlist.num++;
+                            LeiCitem citem = list_citem[i].citem[j];
+                            citem.num++;
                             // When a unit is finished, the timer restarts from 0 and any overshoot
                             // is dropped.
-                            newlist.time[0] = 0;
-                            list_citem[i].citem[j] = newlist;
+                            citem.time[0] = 0;
+                            list_citem[i].citem[j] = citem;
                         }
                     }
                 }
@@ -291,6 +291,6 @@ public class FactoryManager : MonoBehaviour
         {
             return 0;
         }
-        return Mathf.Max((float)iteminfo.pifa_money / 5, 2);//每分金币为工厂生产基础，最少2秒生产一个
+        return Mathf.Max(iteminfo.pifa_money / 5, 2);//每分金币为工厂生产基础，最少2秒生产一个
     }
 }

@@ -14,12 +14,12 @@ public class GameCamera : MonoBehaviour
             return;
         }
         float orthographicSize = GetComponent<Camera>().orthographicSize;
-        float screenWidth = Screen.width * 1f / Screen.height;
+        float aspect = Screen.width * 1f / Screen.height;
         // Visible width is 2×size×aspect. If it is under 6.4, size grows to fit exactly; aspect
         // 0.5 gives size 6.4. The size is never shrunk, and this runs only at Start.
-        if ((orthographicSize * 2) * screenWidth < devWidth)
+        if ((orthographicSize * 2) * aspect < devWidth)
         {
-            orthographicSize = devWidth / (2 * screenWidth);
+            orthographicSize = devWidth / (2 * aspect);
             GetComponent<Camera>().orthographicSize = orthographicSize;
         }
     }

@@ -58,43 +58,43 @@ public class Item : MonoBehaviour
         cardimg();
         Dingjia();
     }
-    public void SetValue(ItemMoney _lis,int _storeindex)
+    public void SetValue(ItemMoney _entry,int _storeindex)
     {
         storeindex = _storeindex;
-        num = _lis.num;
-        pifa_money = _lis.money;
+        num = _entry.num;
+        pifa_money = _entry.money;
         moneytxt.text = num.ToString();
         // storeindex1 is found by value equality, so if two entries in the list are equal this
         // gives the first one, which may not be the entry passed in.
-        storeindex1 = SaveGame._instance.stm.storelist[storeindex].FindIndex(c => c.Equals(_lis));
+        storeindex1 = SaveGame._instance.stm.storelist[storeindex].FindIndex(c => c.Equals(_entry));
     }
     public void Numadd(int _num)
     {
-        ItemMoney _bb;
+        ItemMoney entry;
         // Items under the event container write back to ShijianManager's list, and all others
         // write to the saved store list. ItemMoney is copied, so each branch reads, changes and
         // stores the element back.
         if (transform.parent != ShijianManager._in.cos)
         {
-            _bb = SaveGame._instance.stm.storelist[storeindex][storeindex1];
-            _bb.num += _num;
-            SaveGame._instance.stm.storelist[storeindex][storeindex1] = _bb;
-            Dingjia(_bb.num);
+            entry = SaveGame._instance.stm.storelist[storeindex][storeindex1];
+            entry.num += _num;
+            SaveGame._instance.stm.storelist[storeindex][storeindex1] = entry;
+            Dingjia(entry.num);
         }
         else
         {
-            var _bb1 = ShijianManager._in.stolist[storeindex].itemmoney[storeindex1];
-            _bb1.num += _num;
-            ShijianManager._in.stolist[storeindex].itemmoney[storeindex1] = _bb1;
-            Dingjia(_bb1.num);
+            var eventEntry = ShijianManager._in.stolist[storeindex].itemmoney[storeindex1];
+            eventEntry.num += _num;
+            ShijianManager._in.stolist[storeindex].itemmoney[storeindex1] = eventEntry;
+            Dingjia(eventEntry.num);
         }
     }
     public void Numadd1(int _num)
     {
-        ItemMoney _bb = SaveGame._instance.stm.storelist[storeindex][storeindex1];
-        _bb.num += _num;
-        SaveGame._instance.stm.storelist[storeindex][storeindex1] = _bb;
-        Dingjia(_bb.num);
+        ItemMoney entry = SaveGame._instance.stm.storelist[storeindex][storeindex1];
+        entry.num += _num;
+        SaveGame._instance.stm.storelist[storeindex][storeindex1] = entry;
+        Dingjia(entry.num);
     }
     /// <summary>
     /// For shop and storage slots the value passed in is also truncated into num. Numadd passes the

@@ -168,18 +168,18 @@ public class Vitem : MonoBehaviour
     /// </summary>
     public void DengOpen()
     {
-        ParticleSystem.EmissionModule df;
+        ParticleSystem.EmissionModule emission;
         if (id == 120 || id == 99)  //路灯
         {
-            df = GetComponent<ParticleSystem>().emission;
+            emission = GetComponent<ParticleSystem>().emission;
             if (UiManager._instance.hours >= 19)
             {
-                df.enabled = true;
+                emission.enabled = true;
                 light.enabled = true;
             }
             else
             {
-                df.enabled = false;
+                emission.enabled = false;
                 light.enabled = false;
             }
             deng.SetActive(false);
@@ -187,16 +187,16 @@ public class Vitem : MonoBehaviour
         }
         else if (id == 121)  //火把
         {
-            df = GetComponent<ParticleSystem>().emission;
+            emission = GetComponent<ParticleSystem>().emission;
             if (UiManager._instance.hours >= 19)
             {
-                df.enabled = false;
+                emission.enabled = false;
                 light.enabled = false;
                 huo.SetActive(true);
             }
             else
             {
-                df.enabled = false;
+                emission.enabled = false;
                 light.enabled = false;
                 huo.SetActive(false);
             }
@@ -204,8 +204,8 @@ public class Vitem : MonoBehaviour
         }
         else if (id > 8 && id < 27)  //饭摊
         {
-            df = GetComponent<ParticleSystem>().emission;
-            df.enabled = false;
+            emission = GetComponent<ParticleSystem>().emission;
+            emission.enabled = false;
             light.enabled = false;
             huo.SetActive(false);
             if (UiManager._instance.hours >= 19)
@@ -221,8 +221,8 @@ public class Vitem : MonoBehaviour
         {
             deng.SetActive(false);
             huo.SetActive(false);
-            df = GetComponent<ParticleSystem>().emission;
-            df.enabled = false;
+            emission = GetComponent<ParticleSystem>().emission;
+            emission.enabled = false;
             light.enabled = false;
         }
     }
@@ -267,10 +267,10 @@ public class Vitem : MonoBehaviour
     #endregion
 
     #region ueui
-    public int suiji(float b)
+    public int suiji(float gailv)
     {
-        int a = UnityEngine.Random.Range(0, 101);
-        if (a >= 0 && a < b)
+        int roll = UnityEngine.Random.Range(0, 101);
+        if (roll >= 0 && roll < gailv)
         {
             return 1;
         }
@@ -286,10 +286,10 @@ public class Vitem : MonoBehaviour
         GameManager._instance.Moneychange(money);
         GameManager._instance.Starschange(stars);
         Xinxi_ui._instance.TextShow("摊位收益:" + "(" + money + ")" + "金币|" + "(" + stars + ")" + "蓝星", 3);
-        Vitemx a = TudiBuju._in.vitemlist[index_vitem];
-        money = a.money = 0;
-        stars = a.stars = 0;
-        TudiBuju._in.vitemlist[index_vitem] = a;
+        Vitemx vitemx = TudiBuju._in.vitemlist[index_vitem];
+        money = vitemx.money = 0;
+        stars = vitemx.stars = 0;
+        TudiBuju._in.vitemlist[index_vitem] = vitemx;
         ShouShow();
     }
     #endregion
@@ -315,19 +315,19 @@ public class Vitem : MonoBehaviour
                         // cs is the number of goods bought, 1 to the stall's pos count inclusive.
                         // id 9..26 maps to entries 0..17.
                         int cs = UnityEngine.Random.Range(1, CiteyXinxi._in.Dianpuxinxi[id - 9].pos.Count + 1);
-                        Dialog d56 = LomList._instance.DialogPop(0, Mathf.Abs(GameManager._instance.poslist[index_booth].pos[i] - 1)).GetComponent<Dialog>();
-                        d56.pos = new Vector2(TudiBuju._in.tu_cos.GetChild(TudiBuju._in.tu_cos.childCount - 1).position.x, 0.6f);
-                        d56.Star1(new Vector2(transform.position.x + 1, 0.6f));
+                        Dialog dialog = LomList._instance.DialogPop(0, Mathf.Abs(GameManager._instance.poslist[index_booth].pos[i] - 1)).GetComponent<Dialog>();
+                        dialog.pos = new Vector2(TudiBuju._in.tu_cos.GetChild(TudiBuju._in.tu_cos.childCount - 1).position.x, 0.6f);
+                        dialog.Star1(new Vector2(transform.position.x + 1, 0.6f));
 
                         // Frees the slot once the customer is served.
                         GameManager._instance.poslist[index_booth].pos[i] = 0;
-                        renwuData a = GameManager._instance.mm.rdlist[0].renwuData[d56.id];
-                        a.ex++;
-                        GameManager._instance.mm.rdlist[0].renwuData[d56.id] = a;
+                        renwuData renwu = GameManager._instance.mm.rdlist[0].renwuData[dialog.id];
+                        renwu.ex++;
+                        GameManager._instance.mm.rdlist[0].renwuData[dialog.id] = renwu;
                         // suiji gives 0 or 1, so one sale yields either no stars or exactly cs
                         // stars.
-                        int s = suiji(GameManager._instance.mm.rdlist[0].renwuData[d56.id].stars_gl) * cs;
-                        int q = 0;
+                        int star = suiji(GameManager._instance.mm.rdlist[0].renwuData[dialog.id].stars_gl) * cs;
+                        int pick = 0;
                         // wj holds a copy of the slot counts taken once per customer. It is
                         // lowered as units are taken in the loop below.
                         List<ItemMoney> wj = new List<ItemMoney>();
@@ -337,25 +337,25 @@ public class Vitem : MonoBehaviour
                         }
                         for (int k = 0; k < cs; k++)
                         {
-                            q = UnityEngine.Random.Range(0, wj.Count);
+                            pick = UnityEngine.Random.Range(0, wj.Count);
                             int itemid = 0;
                             // Empty slots are dropped until a stocked one is found. If none
                             // remain, Range(0, 0) returns 0, the loop ends, itemid stays 0 and
                             // the customer buys nothing more.
                             while (itemid == 0 && wj.Count > 0)
                             {
-                                if (wj[q].num > 0)
+                                if (wj[pick].num > 0)
                                 {
-                                    itemid = wj[q].itemid;
+                                    itemid = wj[pick].itemid;
                                 }
                                 else
                                 {
-                                    wj.RemoveAt(q);
-                                    q = UnityEngine.Random.Range(0, wj.Count);
+                                    wj.RemoveAt(pick);
+                                    pick = UnityEngine.Random.Range(0, wj.Count);
                                 }
                             }
                             if (itemid == 0) break;
-                            wj[q] = new ItemMoney { itemid = itemid, num = wj[q].num - 1 };
+                            wj[pick] = new ItemMoney { itemid = itemid, num = wj[pick].num - 1 };
                             if (ShichangManager._in.itemAddDic.ContainsKey(itemid))
                             {
                                 ShichangManager._in.SetValue(itemid, 1);
@@ -371,9 +371,9 @@ public class Vitem : MonoBehaviour
                             }
 
                             float ams;
-                            yritem d55 = YonrenScManager._in.Setshux(yongrenid);
-                            Items d53 = ItemTxtinfo._instance.GetItemInfoById(itemid);
-                            float scfpj = 0; int leixing = d53.itemtype;
+                            yritem yr = YonrenScManager._in.Setshux(yongrenid);
+                            Items info = ItemTxtinfo._instance.GetItemInfoById(itemid);
+                            float scfpj = 0; int leixing = info.itemtype;
                             switch (leixing)
                             {
                                 case 1:
@@ -399,21 +399,21 @@ public class Vitem : MonoBehaviour
                             // rounded to 2 places. The factor halves the market deviation: m = 1.4
                             // gives 1.2. With pifa 10, m 1.4, itemtype 3 (0.35) and ratio 0.05,
                             // that is 10 × 1.2 × 1.4 = 16.8.
-                            float dpxpj = (float)System.Math.Round(d53.pifa_money * (ShichangManager._in.itemAdditionDic.ContainsKey(itemid) ? (ShichangManager._in.itemAdditionDic[itemid].money - 1) / 2 + 1 : 1) * (1 + (scfpj + d53.ratio)), 2);
-                            if (d55.id >= 0)
+                            float dpxpj = (float)System.Math.Round(info.pifa_money * (ShichangManager._in.itemAdditionDic.ContainsKey(itemid) ? (ShichangManager._in.itemAdditionDic[itemid].money - 1) / 2 + 1 : 1) * (1 + (scfpj + info.ratio)), 2);
+                            if (yr.id >= 0)
                             {
-                                // With staff assigned (d55.id >= 0), each ability point for the
+                                // With staff assigned (yr.id >= 0), each ability point for the
                                 // item's category adds 5% before the customer multiplier and flat
                                 // bonus.
-                                ams = dpxpj * (1 + d55.nengli[GameManager._instance.SetType(itemid) - 1] * 0.05f) * GameManager._instance.mm.rdlist[0].renwuData[d56.id].money_multiple + GameManager._instance.mm.rdlist[0].renwuData[d56.id].money_add;
+                                ams = dpxpj * (1 + yr.nengli[GameManager._instance.SetType(itemid) - 1] * 0.05f) * GameManager._instance.mm.rdlist[0].renwuData[dialog.id].money_multiple + GameManager._instance.mm.rdlist[0].renwuData[dialog.id].money_add;
                             }
                             else
                             {
-                                ams = dpxpj * GameManager._instance.mm.rdlist[0].renwuData[d56.id].money_multiple + GameManager._instance.mm.rdlist[0].renwuData[d56.id].money_add;
+                                ams = dpxpj * GameManager._instance.mm.rdlist[0].renwuData[dialog.id].money_multiple + GameManager._instance.mm.rdlist[0].renwuData[dialog.id].money_add;
                             }
                             money += ams;
 
-                            stars += s;
+                            stars += star;
 
                             // The running totals are written back into the stored list entry so
                             // saved data matches the fields.
@@ -470,9 +470,9 @@ public class Vitem : MonoBehaviour
         {
             PointerEventData eventData = new PointerEventData(EventSystem.current);
             eventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-            List<RaycastResult> list = new List<RaycastResult>();
-            EventSystem.current.RaycastAll(eventData, list);
-            return list.Count;
+            List<RaycastResult> results = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(eventData, results);
+            return results.Count;
         }
         return 0;
     }
