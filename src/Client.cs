@@ -163,12 +163,12 @@ public class Client
                 byte[] bt = new byte[length];
                 System.Buffer.BlockCopy(readBuffer, usedByte + 4, bt, 0, length);
 
-                string s = System.Text.Encoding.UTF8.GetString(bt);
+                string json = System.Text.Encoding.UTF8.GetString(bt);
                 try
                 {
                     // A frame that fails to parse is still consumed, because usedByte advances
                     // below either way.
-                    Debug.Log( JsonMapper.ToObject(s)["name"].ToJson());
+                    Debug.Log( JsonMapper.ToObject(json)["name"].ToJson());
                 }
                 catch (System.Exception e)
                 {
@@ -228,15 +228,15 @@ public class Client
         lengthbt = System.BitConverter.GetBytes(length);
 
         //声明新的数据流
-        byte[] temp = new byte[lengthbt.Length + bt.Length];
+        byte[] packet = new byte[lengthbt.Length + bt.Length];
         //将包头的四个字节放到消息所有字符的最前面
-        System.Buffer.BlockCopy(lengthbt, 0, temp, 0, 4);
-        //将消息接着放到temp包头后面
-        System.Buffer.BlockCopy(bt, 0, temp, 4, length);
+        System.Buffer.BlockCopy(lengthbt, 0, packet, 0, 4);
+        //将消息接着放到packet包头后面
+        System.Buffer.BlockCopy(bt, 0, packet, 4, length);
 
         // Uses the same header format that dispose reads, so a 5-byte JSON body goes out as 9
         // bytes.
-        client.Send(temp);
+        client.Send(packet);
 
 
     }

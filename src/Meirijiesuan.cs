@@ -34,12 +34,12 @@ public class Meirijiesuan : MonoBehaviour
     /// </summary>
     private int state = 0;
     /// <summary>
-    /// a = 0 settles the day. 1 and 2 blank the summary lines and show a challenge win or loss.
+    /// _state = 0 settles the day. 1 and 2 blank the summary lines and show a challenge win or loss.
     /// </summary>
-    public void Show(int a =0)
+    public void Show(int _state =0)
     {
         gameObject.SetActive(true);
-        if (a == 0)
+        if (_state == 0)
         {
             btn.SetActive(false);
             yinli = 0;
@@ -101,13 +101,13 @@ public class Meirijiesuan : MonoBehaviour
             boothtxt.text = "";
             myboothtxt.text = "";
             yrmoenytxt.text = "";
-            if (a == 1)
+            if (_state == 1)
             {
                 Titiletxt.text = "挑战成功！";
                 btntxt.text = "继续挑战";
                 state = 1;
             }
-            else if (a == 2)
+            else if (_state == 2)
             {
                 Titiletxt.text = "挑战失败！";
                 btntxt.text = "重新挑战";
@@ -239,7 +239,7 @@ public class Meirijiesuan : MonoBehaviour
             {
                 // stars = this item's share of zongshu × Zongliuliang × 9, truncated, e.g. weight
                 // 3 of 10 with a flow of 40 gives (int)(0.3 × 40 × 9) = 108.
-                ShichangManager._in.itemAddDic1[keys[i]] = new Leimoney() { money = ShichangManager._in.itemAddDic1[keys[i]].money, stars = (int)(((float)(ItemTxtinfo._instance.GetItemInfoById(keys[i]).gailv + (ShichangManager._in.itemAdditionDic.ContainsKey(keys[i]) ? ShichangManager._in.itemAdditionDic[keys[i]].num : 0)) / (float)zongshu) * (float)Zongliuliang(GameManager._instance.SetType(keys[i])) * 9) };
+                ShichangManager._in.itemAddDic1[keys[i]] = new Leimoney() { money = ShichangManager._in.itemAddDic1[keys[i]].money, stars = (int)(((float)(ItemTxtinfo._instance.GetItemInfoById(keys[i]).gailv + (ShichangManager._in.itemAdditionDic.ContainsKey(keys[i]) ? ShichangManager._in.itemAdditionDic[keys[i]].num : 0)) / zongshu) * Zongliuliang(GameManager._instance.SetType(keys[i])) * 9) };
 
                 float cha = ShichangManager._in.itemAddDic1[keys[i]].stars - ShichangManager._in.itemAddDic1[keys[i]].money;
                 // Stars above money gives (stars − money) / stars × 2, e.g. 108 against 54 gives
@@ -285,11 +285,11 @@ public class Meirijiesuan : MonoBehaviour
     /// </summary>
     private float Kliu(int _bmtype)
     {
-        float a = 0;
+        float sum = 0;
         for (int i = 0; i < GameManager._instance.itemtypegailvlist1.Length; i++)
         {
-            a += GameManager._instance.itemtypegailvlist1[i];
+            sum += GameManager._instance.itemtypegailvlist1[i];
         }
-        return a;
+        return sum;
     }
 }

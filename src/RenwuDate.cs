@@ -48,9 +48,7 @@ public class RenwuDate : MonoBehaviour
         {
             obj_shengji.SetActive(false);
         }
-        // If ex and ex_max are integer types, the division truncates before the cast, so the bar
-        // reads 0 until the cap is reached.
-        img_jinyan.fillAmount = (float)(mm.rdlist[BoothManager._in.type].renwuData[id].ex / mm.rdlist[BoothManager._in.type].renwuData[id].ex_max);
+        img_jinyan.fillAmount = mm.rdlist[BoothManager._in.type].renwuData[id].ex / mm.rdlist[BoothManager._in.type].renwuData[id].ex_max;
         txt_dengji.text = "Lv." + mm.rdlist[BoothManager._in.type].renwuData[id].lv.ToString();
         // A region level below id keeps the slot locked and stops here, so the price branches
         // below never run.
@@ -90,7 +88,7 @@ public class RenwuDate : MonoBehaviour
     private void Update()
     {
         // Refreshed every frame because experience changes elsewhere while this slot is visible.
-        img_jinyan.fillAmount = (float)(mm.rdlist[BoothManager._in.type].renwuData[id].ex / mm.rdlist[BoothManager._in.type].renwuData[id].ex_max);
+        img_jinyan.fillAmount = mm.rdlist[BoothManager._in.type].renwuData[id].ex / mm.rdlist[BoothManager._in.type].renwuData[id].ex_max;
     }
 
     public void BtnDown_Money()

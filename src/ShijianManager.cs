@@ -72,68 +72,68 @@ public class ShijianManager : MonoBehaviour
     }
     public void Creat(int _id)
     {
-        GameObject obj;
-        obj = LomList._instance.SitemPop();
-        int money = UnityEngine.Random.Range(70, 121);
+        GameObject sitemObj;
+        sitemObj = LomList._instance.SitemPop();
+        int percent = UnityEngine.Random.Range(70, 121);
         anim.SetBool("Jihuo", true);
         // Money is the buy percentage only for the wholesale buyer (70 to 120); the other events
         // store 1 so that Sitem's countdown still runs, because it only ticks while money is above
         // zero.
-        sjlist.Add(new Tiaozhan { id = _id, time = 180,money = _id==2?money:1});
+        sjlist.Add(new Tiaozhan { id = _id, time = 180,money = _id==2?percent:1});
         if (_id == 0)
         {
-            obj.GetComponent<Sitem>().Star( _id, sjlist.Count-1, "古董商人","3");
+            sitemObj.GetComponent<Sitem>().Star( _id, sjlist.Count-1, "古董商人","3");
             // Random.Range with ints excludes the upper bound, so this gives 1 to 5 distinct
             // items, each with a stock of 1 to 20.
             int num = UnityEngine.Random.Range(1, 6);
-            int a = 0;
-            int num1=0;
+            int count = 0;
+            int pickid=0;
             stolist.Add(new ItemMoney1 { id= sjlist.Count - 1, itemmoney = new List<ItemMoney>() });
             for (int i =0; i<num;i++)
             {
                 // Seven possible ids (109 to 115), so at most 5 distinct picks always leave a free
                 // id and the retry loop ends.
-                num1 = UnityEngine.Random.Range(109, 116);
-                a = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == num1)).Count();
-                while (a > 0)
+                pickid = UnityEngine.Random.Range(109, 116);
+                count = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == pickid)).Count();
+                while (count > 0)
                 {
-                    num1 = UnityEngine.Random.Range(109, 116);
-                    a = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == num1)).Count();
+                    pickid = UnityEngine.Random.Range(109, 116);
+                    count = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == pickid)).Count();
                 }
-                int num2 = UnityEngine.Random.Range(1, 21);
-                stolist[stolist.Count - 1].itemmoney.Add(new ItemMoney { itemid = ItemTxtinfo._instance.IteminfoDict[num1].id, gudong = "", money = GameManager._instance.SetPifajia(ItemTxtinfo._instance.IteminfoDict[num1].id), num = num2 });
+                int stock = UnityEngine.Random.Range(1, 21);
+                stolist[stolist.Count - 1].itemmoney.Add(new ItemMoney { itemid = ItemTxtinfo._instance.IteminfoDict[pickid].id, gudong = "", money = GameManager._instance.SetPifajia(ItemTxtinfo._instance.IteminfoDict[pickid].id), num = stock });
 
             }
 
         }
         else if (_id == 1)
         {
-            obj.GetComponent<Sitem>().Star( _id, sjlist.Count-1, "奢侈品商人","3");
+            sitemObj.GetComponent<Sitem>().Star( _id, sjlist.Count-1, "奢侈品商人","3");
             int num = UnityEngine.Random.Range(1, 6);
 
-            int a = 0;
-            int num1=0;
+            int count = 0;
+            int pickid=0;
             //这24个是奢侈品类型
             stolist.Add(new ItemMoney1 { id = sjlist.Count - 1, itemmoney = new List<ItemMoney>() });
             for (int i=0; i<num;i++)
             {
                 // Ids 63 to 86 cover 24 luxury items; there are enough for 5 distinct picks.
-                num1 = UnityEngine.Random.Range(63,87);
-                a = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == num1)).Count();
-                while(a>0)
+                pickid = UnityEngine.Random.Range(63,87);
+                count = stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == pickid)).Count();
+                while(count>0)
                 {
-                    num1 = UnityEngine.Random.Range(63, 87);
-                    a= stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == num1)).Count();
+                    pickid = UnityEngine.Random.Range(63, 87);
+                    count= stolist[stolist.Count - 1].itemmoney.Where(c => (c.itemid == pickid)).Count();
                 }
 
-                int num2 = UnityEngine.Random.Range(1, 21);
-                stolist[stolist.Count - 1].itemmoney.Add(new ItemMoney { itemid = ItemTxtinfo._instance.IteminfoDict[num1].id, gudong = "", money =GameManager._instance.SetPifajia(ItemTxtinfo._instance.IteminfoDict[num1].id), num = num2 });
+                int stock = UnityEngine.Random.Range(1, 21);
+                stolist[stolist.Count - 1].itemmoney.Add(new ItemMoney { itemid = ItemTxtinfo._instance.IteminfoDict[pickid].id, gudong = "", money =GameManager._instance.SetPifajia(ItemTxtinfo._instance.IteminfoDict[pickid].id), num = stock });
 
             }
         }
         else if (_id == 2)
         {
-            obj.GetComponent<Sitem>().Star(_id, sjlist.Count-1, "批发商人","3");
+            sitemObj.GetComponent<Sitem>().Star(_id, sjlist.Count-1, "批发商人","3");
         }
         BtnTxtUpdate();
     }

@@ -75,9 +75,9 @@ public class TaskItem : UnityEngine.MonoBehaviour
 		else if (this.id == 1 || this.id == 2 || this.id == 15 || this.id == 16)
 		{
 			this.btn.SetActive(true);
-			task t2 = this.tm.tasklist[this.id];
-			t2.state = -1;
-			this.tm.tasklist[this.id] = t2;
+			task t = this.tm.tasklist[this.id];
+			t.state = -1;
+			this.tm.tasklist[this.id] = t;
 			this.btnTxt.text = "观看";
 		}
 		else
@@ -194,7 +194,7 @@ public class TaskItem : UnityEngine.MonoBehaviour
 					{
 						typeid = Choujiang.IteminfoDict[i].itemid,
 						min = min,
-						max = (int)((float)min + Choujiang.IteminfoDict[i].money * 10f)
+						max = (int)(min + Choujiang.IteminfoDict[i].money * 10f)
 					});
 					min += (int)(Choujiang.IteminfoDict[i].money * 10f);
 				}
@@ -211,9 +211,9 @@ public class TaskItem : UnityEngine.MonoBehaviour
 			}
 			// The star count is taken from the digits left in the item's gudong text once all
 			// other characters are stripped.
-			string text = System.Text.RegularExpressions.Regex.Replace(Choujiang.IteminfoDict[min].gudong, "[^0-9]+", "");
-			GameManager._instance.Starschange(int.Parse(text));
-			Xinxi_ui._instance.TextShow("获得" + text + "个蓝星", 3f);
+			string stars = System.Text.RegularExpressions.Regex.Replace(Choujiang.IteminfoDict[min].gudong, "[^0-9]+", "");
+			GameManager._instance.Starschange(int.Parse(stars));
+			Xinxi_ui._instance.TextShow("获得" + stars + "个蓝星", 3f);
 		}
 	}
 

@@ -15,10 +15,10 @@ public class TaskManager : MonoBehaviour
 	{
 		for (int i = 0; i < this.tasklist.Count; i++)
 		{
-			TaskItem component = UnityEngine.Object.Instantiate<GameObject>(this.taskitem).GetComponent<TaskItem>();
-			component.transform.SetParent(this.taskcos, false);
-			component.gameObject.SetActive(true);
-			component.Show(this.tasklist[i].id);
+			TaskItem item = UnityEngine.Object.Instantiate<GameObject>(this.taskitem).GetComponent<TaskItem>();
+			item.transform.SetParent(this.taskcos, false);
+			item.gameObject.SetActive(true);
+			item.Show(this.tasklist[i].id);
 		}
 	}
 
@@ -36,10 +36,10 @@ public class TaskManager : MonoBehaviour
 	/// </summary>
 	public void StateShow()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
+		int claimNum = 0;
+		int adNum = 0;
+		int openNum = 0;
+		int doneNum = 0;
 		// With one child or none, nothing is reordered.
 		if (this.taskcos.childCount > 1)
 		{
@@ -47,35 +47,35 @@ public class TaskManager : MonoBehaviour
 			{
 				if (this.tasklist[i].state == 1)
 				{
-					this.taskcos.GetChild(num).GetComponent<TaskItem>().Show(this.tasklist[i].id);
-					num++;
+					this.taskcos.GetChild(claimNum).GetComponent<TaskItem>().Show(this.tasklist[i].id);
+					claimNum++;
 				}
 			}
 			for (int j = 0; j < this.tasklist.Count; j++)
 			{
 				if (this.tasklist[j].state == -1)
 				{
-					this.taskcos.GetChild(num + num2).GetComponent<TaskItem>().Show(this.tasklist[j].id);
-					num2++;
+					this.taskcos.GetChild(claimNum + adNum).GetComponent<TaskItem>().Show(this.tasklist[j].id);
+					adNum++;
 				}
 			}
-			// num2 becomes the start index of the next group.
-			num2 += num;
+			// adNum becomes the start index of the next group.
+			adNum += claimNum;
 			for (int k = 0; k < this.tasklist.Count; k++)
 			{
 				if (this.tasklist[k].state == 0)
 				{
-					this.taskcos.GetChild(num2 + num3).GetComponent<TaskItem>().Show(this.tasklist[k].id);
-					num3++;
+					this.taskcos.GetChild(adNum + openNum).GetComponent<TaskItem>().Show(this.tasklist[k].id);
+					openNum++;
 				}
 			}
-			num3 = num2 + num3;
+			openNum = adNum + openNum;
 			for (int l = 0; l < this.tasklist.Count; l++)
 			{
 				if (this.tasklist[l].state == 2)
 				{
-					this.taskcos.GetChild(num3 + num4).GetComponent<TaskItem>().Show(this.tasklist[l].id);
-					num4++;
+					this.taskcos.GetChild(openNum + doneNum).GetComponent<TaskItem>().Show(this.tasklist[l].id);
+					doneNum++;
 				}
 			}
 		}

@@ -19,7 +19,7 @@ public class TudiBuju : MonoBehaviour
 		for (int i = 0; i < this.tu_cos.childCount; i++)
 		{
 			// Plot i sits at the container's x plus i, with y fixed at 0.
-			this.tu_cos.GetChild(i).position = new Vector2(this.tu_cos.position.x + (float)i, 0f);
+			this.tu_cos.GetChild(i).position = new Vector2(this.tu_cos.position.x + i, 0f);
 			if (this.tulist.Count > i)
 			{
 				if (i >= this.tu_cos.childCount - 2)
@@ -37,7 +37,7 @@ public class TudiBuju : MonoBehaviour
 			}
 		}
 		// The signpost starts at x 7.9 for 18 plots and moves one unit for each extra plot.
-		this.mupai.transform.position = new Vector3(7.9f, 0.5f, 0f) + new Vector3((float)(this.tu_cos.childCount - 18), 0f, 0f);
+		this.mupai.transform.position = new Vector3(7.9f, 0.5f, 0f) + new Vector3(this.tu_cos.childCount - 18, 0f, 0f);
 	}
 
 	public void StarBuju()
@@ -47,7 +47,7 @@ public class TudiBuju : MonoBehaviour
 			// Clears tulist before the layout, so tulist must already hold at least as many
 			// entries as there are children.
 			this.tulist[i] = 0;
-			this.tu_cos.GetChild(i).position = new Vector2(this.tu_cos.position.x + (float)i, 0f);
+			this.tu_cos.GetChild(i).position = new Vector2(this.tu_cos.position.x + i, 0f);
 			if (this.tulist.Count > i)
 			{
 				if (i >= this.tu_cos.childCount - 2)
@@ -64,7 +64,7 @@ public class TudiBuju : MonoBehaviour
 				this.tulist.Add(0);
 			}
 		}
-		this.mupai.transform.position = new Vector3(7.9f, 0.5f, 0f) + new Vector3((float)(this.tu_cos.childCount - 18), 0f, 0f);
+		this.mupai.transform.position = new Vector3(7.9f, 0.5f, 0f) + new Vector3(this.tu_cos.childCount - 18, 0f, 0f);
 	}
 
 	/// <summary>
@@ -94,7 +94,7 @@ public class TudiBuju : MonoBehaviour
 		}
 		this.Buju();
 		this.Mupaihuanweizhi(33);
-		UiManager._instance.UIMove(Camera.main.gameObject, new Vector3(Camera.main.transform.position.x + (float)_num, Camera.main.transform.position.y, Camera.main.transform.position.z), 1f, true);
+		UiManager._instance.UIMove(Camera.main.gameObject, new Vector3(Camera.main.transform.position.x + _num, Camera.main.transform.position.y, Camera.main.transform.position.z), 1f, true);
 	}
 
 	private void Mupaihuanweizhi(int _id)
@@ -126,9 +126,9 @@ public class TudiBuju : MonoBehaviour
 		this.StarBuju();
 		for (int j = 0; j < this.vitemlist.Count; j++)
 		{
-			Vitem component = LomList._instance.VitemPop().GetComponent<Vitem>();
-			component.Star(this.vitemlist[j].id, j, this.vitemlist[j].index, this.vitemlist[j].v4, this.vitemlist[j].lv, this.vitemlist[j].gridnum, this.vitemlist[j].Linenum, this.vitemlist[j].yongrenid, this.vitemlist[j].money, this.vitemlist[j].stars, this.vitemlist[j].krid);
-			component.Star2(this.vitemlist[j].layer, this.vitemlist[j].rotate, this.vitemlist[j].size);
+			Vitem item = LomList._instance.VitemPop().GetComponent<Vitem>();
+			item.Star(this.vitemlist[j].id, j, this.vitemlist[j].index, this.vitemlist[j].v4, this.vitemlist[j].lv, this.vitemlist[j].gridnum, this.vitemlist[j].Linenum, this.vitemlist[j].yongrenid, this.vitemlist[j].money, this.vitemlist[j].stars, this.vitemlist[j].krid);
+			item.Star2(this.vitemlist[j].layer, this.vitemlist[j].rotate, this.vitemlist[j].size);
 			// Each cell an item covers is marked in tulist with that item's id.
 			for (int k = 0; k < this.vitemlist[j].v4.Length; k++)
 			{
@@ -137,11 +137,11 @@ public class TudiBuju : MonoBehaviour
 		}
 		for (int l = 0; l < this.garniturelist.Count; l++)
 		{
-			Vitem component2 = LomList._instance.VitemPop().GetComponent<Vitem>();
+			Vitem garniture = LomList._instance.VitemPop().GetComponent<Vitem>();
 			// Decorations reuse Vitem with zeroed level, money and stars, no yongrenid (-1) and an
 			// empty ten-slot array.
-			component2.Star(this.garniturelist[l].id, l, this.garniturelist[l].index, this.garniturelist[l].v4, 0, 0, 0, -1, 0f, 0, new int[10]);
-			component2.Star2(this.garniturelist[l].layer, this.garniturelist[l].rotate, this.garniturelist[l].size);
+			garniture.Star(this.garniturelist[l].id, l, this.garniturelist[l].index, this.garniturelist[l].v4, 0, 0, 0, -1, 0f, 0, new int[10]);
+			garniture.Star2(this.garniturelist[l].layer, this.garniturelist[l].rotate, this.garniturelist[l].size);
 		}
 	}
 
@@ -154,11 +154,11 @@ public class TudiBuju : MonoBehaviour
 			{
 				if (this.vitem)
 				{
-					UiManager._instance.DownMove(0, (_vitem.id < 9) ? true : false);
+					UiManager._instance.DownMove(0, _vitem.id < 9);
 				}
 				else
 				{
-					UiManager._instance.DownMove(3, (_vitem.id < 9) ? true : false);
+					UiManager._instance.DownMove(3, _vitem.id < 9);
 				}
 			}
 			else if (this.vitem)
@@ -168,7 +168,7 @@ public class TudiBuju : MonoBehaviour
 		}
 		else if (_vitem)
 		{
-			UiManager._instance.DownMove(0, (_vitem.id < 9) ? true : false);
+			UiManager._instance.DownMove(0, _vitem.id < 9);
 		}
 		else
 		{
