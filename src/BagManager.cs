@@ -88,15 +88,15 @@ public class BagManager : MonoBehaviour
         // to id 0.
         for (int i = 0; i < bag_cos.childCount; i++)
         {
-            Item get = bag_cos.GetChild(i).GetComponent<Item>();
-            if (baglist[get.index].id == itemid && baglist[get.index].gudong == _gd)
+            Item it = bag_cos.GetChild(i).GetComponent<Item>();
+            if (baglist[it.index].id == itemid && baglist[it.index].gudong == _gd)
             {
                 adde = false;
-                baglist[get.index] = baglist[get.index].SetValue(baglist[get.index].id, baglist[get.index].gudong, baglist[get.index].num + num);
-                bag_cos.GetChild(i).GetComponent<Item>().moneytxt.text = baglist[get.index].num.ToString();
-                if (baglist[get.index].num <= 0)
+                baglist[it.index] = baglist[it.index].SetValue(baglist[it.index].id, baglist[it.index].gudong, baglist[it.index].num + num);
+                bag_cos.GetChild(i).GetComponent<Item>().moneytxt.text = baglist[it.index].num.ToString();
+                if (baglist[it.index].num <= 0)
                 {
-                    baglist[get.index] = baglist[get.index].SetValue(0, "", 0);
+                    baglist[it.index] = baglist[it.index].SetValue(0, "", 0);
                     bag_cos.GetChild(i).GetComponent< Item> ().Initialize(0, "", -1, -1);
                 }
             }

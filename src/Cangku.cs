@@ -116,10 +116,10 @@ public class Cangku : MonoBehaviour
                 }
                 else
                 {
-                    GameObject a = Instantiate(item);
-                    a.transform.SetParent(cos, false);
-                    a.GetComponent<Aitem>().Star(key, cangkuDict[key].money, cangkuDict[key].name);
-                    myAction += a.GetComponent<Aitem>().Yingcang;
+                    GameObject go = Instantiate(item);
+                    go.transform.SetParent(cos, false);
+                    go.GetComponent<Aitem>().Star(key, cangkuDict[key].money, cangkuDict[key].name);
+                    myAction += go.GetComponent<Aitem>().Yingcang;
                 }
                 if (cangkuDict[key].lv > SaveGame._instance.mb.lv)
                 {

@@ -34,8 +34,8 @@ public class CiteyXinxi : MonoBehaviour
             // Shows each shop id only once, at its first position in dptimelist.
             if (i > 0)
             {
-                List<int> intlist = dptimelist.GetRange(0, i).Select(t => t.id).ToList();
-                if (intlist.Contains(dptimelist[i].id)) continue;
+                List<int> idlist = dptimelist.GetRange(0, i).Select(t => t.id).ToList();
+                if (idlist.Contains(dptimelist[i].id)) continue;
             }
             if (cos.childCount > n++)
             {

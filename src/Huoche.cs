@@ -77,9 +77,9 @@ public class Huoche : MonoBehaviour
 
                         // The list holds structs, so the element is copied, changed, and written
                         // back.
-                        var tv = hl.list_huoche[index].huowu[i];
-                        tv.money = 0;
-                        hl.list_huoche[index].huowu[i] = tv;
+                        var huowu = hl.list_huoche[index].huowu[i];
+                        huowu.money = 0;
+                        hl.list_huoche[index].huowu[i] = huowu;
                     }
                     else
                     {

@@ -30,16 +30,16 @@ public class ShichangManager : MonoBehaviour {
     }
     private void Show() {
         int num = -1;
-        foreach (int item in itemAdditionDic.Keys) {
+        foreach (int id in itemAdditionDic.Keys) {
 
             if (cos.childCount > num + 1) {
-                cos.GetChild(num + 1).GetComponent<Shichangitem>().Star(item);
+                cos.GetChild(num + 1).GetComponent<Shichangitem>().Star(id);
                 cos.GetChild(num + 1).gameObject.SetActive(true);
             } else {
                 GameObject go = Instantiate(scitem);
                 go.SetActive(true);
                 go.transform.SetParent(cos, false);
-                go.GetComponent<Shichangitem>().Star(item);
+                go.GetComponent<Shichangitem>().Star(id);
             }
 
             num++;
@@ -49,14 +49,14 @@ public class ShichangManager : MonoBehaviour {
     /// 记录物品数据初始化
     /// </summary>
     private void Star() {
-        foreach (string item in ItemTxtinfo._instance.itemInfoText.text.Split('\n')) {
-            if (item.Length > 0 && item.Substring(0, 1) != "/" && item != "\r") {
-                string[] str = item.Split(',');
+        foreach (string line in ItemTxtinfo._instance.itemInfoText.text.Split('\n')) {
+            if (line.Length > 0 && line.Substring(0, 1) != "/" && line != "\r") {
+                string[] fields = line.Split(',');
                 try {
-                    itemAddDic.Add(int.Parse(str[0]), 0);
+                    itemAddDic.Add(int.Parse(fields[0]), 0);
                 }
                 catch {
-                    Debug.Log(str[0]);
+                    Debug.Log(fields[0]);
                 }
             }
         }

@@ -28,7 +28,7 @@ public class VehicleItem : MonoBehaviour
     {
         // Minutes = distance / speed * 60, truncated. For example, pos 5 at speed 20 gives 15
         // minutes.
-        time =(int)((float)pos / (float)speed * 60f);
+        time =(int)(pos / speed * 60f);
 
         timetxt.text = time.ToString() + "分";
 
@@ -90,15 +90,15 @@ public class VehicleItem : MonoBehaviour
         
     }
     /// <summary>
-    /// a true (a plane ticket) skips the lateness check. Otherwise the trip is refused if arrival,
+    /// ticket true (a plane ticket) skips the lateness check. Otherwise the trip is refused if arrival,
     /// with minutes of 50 or more rounded up to the next hour, would reach 22:00.
     /// </summary>
-    public void Choose1(bool a=false)
+    public void Choose1(bool ticket=false)
     {
         int h = um.hours + (int)time / 60;
         int m = um.minutes + time % 60 >= 50 ? 1 : 0;
 
-        if (h + m< 22 || a)
+        if (h + m< 22 || ticket)
         {
             SoundManager._in.Play("点击");
             // Only ids 0 and 1 charge a fare, and nothing is deducted when money is short.

@@ -54,9 +54,9 @@ public class YonrenScManager : MonoBehaviour
     }
     public float Gongzi(yritem _yr)
     {
-        float a = 0;
-        for (int i = 0; i < _yr.nengli.Count; i++) a += _yr.nengli[i];
-        return a * gongzi;
+        float sum = 0;
+        for (int i = 0; i < _yr.nengli.Count; i++) sum += _yr.nengli[i];
+        return sum * gongzi;
     }
     public string Nengli(yritem _yr)
     {
