@@ -49,15 +49,15 @@ public class ChooseManager : MonoBehaviour
                 // The ticket makes the trip take no time and skips the lateness check; it is used
                 // only when the trip starts (Choose1 refuses a fare that cannot be paid).
                 VehicleItem vi1 = (VehicleItem)target;
-                float t1 = vi1.time;
+                float oldTime = vi1.time;
                 vi1.time = 0;
                 vi1.Choose1(true);
-                if (Loading._in.gameObject.activeSelf) gm.chepiao--; else vi1.time = t1;
+                if (Loading._in.gameObject.activeSelf) gm.chepiao--; else vi1.time = oldTime;
                 break;
             case 3:
                 MapItem mi = (MapItem)target;
                 MapXinxi mx = mi.mm.list_mapxx[mi.type];
-                if (mx.stars == 0 ? !gm.Moneychange(-mx.money) : !gm.Starschange(-(int)mx.stars))
+                if (mx.stars == 0 ? !gm.Moneychange(-mx.money) : !gm.Starschange(-mx.stars))
                 {
                     Xinxi_ui._instance.TextShow(mx.stars == 0 ? "金币不足" : "蓝星不足", 3);
                     return;
@@ -67,13 +67,13 @@ public class ChooseManager : MonoBehaviour
                 if (mi.obj_suo) mi.obj_suo.SetActive(false);
                 break;
             case 4:
-                int n = (int)target;
-                if (!gm.Moneychange(-1000 * n))
+                int num = (int)target;
+                if (!gm.Moneychange(-1000 * num))
                 {
                     Xinxi_ui._instance.TextShow("金币不足", 3);
                     return;
                 }
-                SaveGame._instance.cj.cjjuan += n;
+                SaveGame._instance.cj.cjjuan += num;
                 break;
             case 5:
                 BoothManager bm = (BoothManager)target;
@@ -84,9 +84,9 @@ public class ChooseManager : MonoBehaviour
             case 6:
                 // Same prices as the text TudiBuju.Kuozhang shows.
                 TudiBuju tb = (TudiBuju)target;
-                int c = tb.tu_cos.childCount;
-                bool jinbi = (c - 15) / 3 < 15;
-                if (!(jinbi ? gm.Moneychange(-(c - 15) / 3 * 500) : gm.Starschange(-(c - 60) / 3 * 40)))
+                int count = tb.tu_cos.childCount;
+                bool jinbi = (count - 15) / 3 < 15;
+                if (!(jinbi ? gm.Moneychange(-(count - 15) / 3 * 500) : gm.Starschange(-(count - 60) / 3 * 40)))
                 {
                     Xinxi_ui._instance.TextShow(jinbi ? "金币不足" : "蓝星不足", 3);
                     return;

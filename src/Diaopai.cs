@@ -38,14 +38,14 @@ public class Diaopai : MonoBehaviour
         {
             // Every non-digit is stripped from the title, so "500份物资给哪个地区" gives 500. The amount
             // must be the only digits in _txt.
-            string ret = Regex.Replace(title.text, "[^0-9]+", "");
-            GameManager._instance.kladd += int.Parse(ret);
+            string digits = Regex.Replace(title.text, "[^0-9]+", "");
+            GameManager._instance.kladd += int.Parse(digits);
             state =  1;
         }
         else if (id == 2)
         {
-            string ret = Regex.Replace(title.text, "[^0-9]+", "");
-            GameManager._instance.rladd += int.Parse(ret);
+            string digits = Regex.Replace(title.text, "[^0-9]+", "");
+            GameManager._instance.rladd += int.Parse(digits);
             state = 1;
         }
         gameObject.SetActive(false);

@@ -53,15 +53,15 @@ public class GuanggaoItem : MonoBehaviour
 
     public void NumAdd(int _num)
     {
-        int.TryParse(infd.text, out int n);
-        infd.text = (n + _num).ToString();
+        int.TryParse(infd.text, out int days);
+        infd.text = (days + _num).ToString();
     }
 
     public void Num()
     {
-        int.TryParse(infd.text, out int n);
-        txt_money.text = (n * money).ToString();
-        txt_stars.text = (n * stars).ToString();
+        int.TryParse(infd.text, out int days);
+        txt_money.text = (days * money).ToString();
+        txt_stars.text = (days * stars).ToString();
     }
 
     public void Toufang()

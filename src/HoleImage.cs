@@ -20,11 +20,11 @@ using UnityEngine;
             //做处理前，保证其父级（除最顶层父级外）不带mask 和 rectmask2D
             //一个能显示自己图片（子集）的父级  的组件：mask   rectmask2D
             //一个父级，至少只有一个带mask或者rectmask2D的组件
-            var m = GetComponent<Mask>();
+            var mask = GetComponent<Mask>();
             if (m_StencilValue > 0)
             {
                 //如果当前的组件被激活了
-                if (m == null || !m.IsActive())
+                if (mask == null || !mask.IsActive())
                 {
                     // With NotEqual and no write, pixels draw only where the stencil does not
                     // match the parent mask depth, cutting a hole. For depth 2 the reference and

@@ -34,16 +34,16 @@ public class ItemTxtinfo : MonoBehaviour
     private void InitItemInfoDict() //将isItemInfoText中的物品信息储存至字典
     {
         string[] datasArr = itemInfoText.text.Split('\n'); // 将文本按行分割，存储到一个字符串数组中
-        foreach (string str in datasArr) // 遍历这个数组
+        foreach (string line in datasArr) // 遍历这个数组
         {
             // Lines that are empty, start with "/", or consist only of a carriage return left by a
             // CRLF split are skipped as comments or blanks.
-            if (str.Length == 0 || str.Substring(0, 1) == "/" || str == "\r" ) // 如果当前行的第一个字符是 "/""空白行"，则跳过它
+            if (line.Length == 0 || line.Substring(0, 1) == "/" || line == "\r" ) // 如果当前行的第一个字符是 "/""空白行"，则跳过它
             {
                 continue;
             }
  
-            string[] info = str.Split(',');//按逗号分割 存入数组
+            string[] info = line.Split(',');//按逗号分割 存入数组
             
             Items item = new Items();
             // The id is parsed outside the try, so a bad id throws out of Awake. Errors in the

@@ -24,8 +24,8 @@ public class LiuYun : MonoBehaviour
         // so each gives 0 or 1, and the list for every state needs at least two sprites.
         spr.sprite = sprtypelist[BackGroundManager._in.state].spr[UnityEngine.Random.Range(0,2)];
         state = UnityEngine.Random.Range(0,2);
-        float p = UnityEngine.Random.Range(0.2f, 0.8f);
-        transform.localScale = new Vector2(p,p);
+        float scale = UnityEngine.Random.Range(0.2f, 0.8f);
+        transform.localScale = new Vector2(scale,scale);
         if (state == 0)
         {
             transform.position = new Vector2(BackGroundManager._in.tb.tu_cos.GetChild(0).position.x - 6, UnityEngine.Random.Range(5, 10));

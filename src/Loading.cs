@@ -13,7 +13,7 @@ public class Loading : MonoBehaviour
     public static Loading _in;//单例模式
     public Image img;//用来渐变黑屏的图片
     public int state; //0渐入（黑屏） 1执行动作 2渐出
-    private int a;
+    private int alpha;
     public Action myAction;
 
     void Awake()
@@ -24,7 +24,7 @@ public class Loading : MonoBehaviour
     private void OnEnable()
     {
         // Every activation starts from transparent, so myAction must be set before enabling.
-        a = 0;
+        alpha = 0;
         state = 0;
     }
 
@@ -35,8 +35,8 @@ public class Loading : MonoBehaviour
     {
         if (state == 2)//渐隐代码
         {
-            a-=5;
-            if (a <= 0)
+            alpha-=5;
+            if (alpha <= 0)
             {
                 gameObject.SetActive(false);
             }
@@ -45,8 +45,8 @@ public class Loading : MonoBehaviour
         {
             // A step of 5 per FixedUpdate takes 51 ticks to reach 255, about 1 s at the default
             // 0.02 s step.
-            a+=5;
-            if (a >= 255)
+            alpha+=5;
+            if (alpha >= 255)
             {
                 state = 1;
                 StartCoroutine(Chixing());
@@ -54,7 +54,7 @@ public class Loading : MonoBehaviour
             }
         }
         //颜色的变化
-        img.color = new Color(0, 0, 0, a/255f);
+        img.color = new Color(0, 0, 0, alpha/255f);
     }
 
 

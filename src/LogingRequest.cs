@@ -19,20 +19,20 @@ public class LogingRequest : Request
 
     public override void DefaultRequset()
     {
-        Dictionary<byte, object> ht = new Dictionary<byte, object>();
+        Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         // Parameter keys must match the server: 0 account, 1 password, 2 nickname (sent only when
         // registering).
-        ht.Add(0, zhanghao.text);
+        parameters.Add(0, zhanghao.text);
 
-        ht.Add(1, mima.text);
+        parameters.Add(1, mima.text);
 
         if (Opcode == OperationCode.Register)
         {
-            ht.Add(2, nicheng.text);
+            parameters.Add(2, nicheng.text);
         }
 
         // Sent as a reliable operation. The reply arrives through OnOperationResponse.
-        PhotonEngine.Peer.OpCustom((byte)Opcode, ht, true);
+        PhotonEngine.Peer.OpCustom((byte)Opcode, parameters, true);
     }
 
     public override void OnOperationResponse(OperationResponse operationResponse)

@@ -40,39 +40,39 @@ public class Mianban : MonoBehaviour
         lvtxt.text = "小镇等级:LV." + lv + (lv < lvmoney.Count ? "\n累计盈利:" + Zongyinli() + "/" + lvmoney[lv] : "");
         jinritxt.text = "今日盈利:" + jr.money + "\n今日售出:" + jr.num + "\n今日营业额:" + yinlielist[yinlielist.Count - 1].id
             + "\n员工工资:" + Gongzi() + "/天";
-        string s = "";
+        string lishi = "";
         for (int i = System.Math.Max(0, lsjllist.Count - 7); i < lsjllist.Count; i++)
         {
-            s += "第" + (i + 1) + "天  盈利:" + lsjllist[i][0] + "  售出:" + lsjllist[i][1] + "  工资:" + lsjllist[i][2] + "\n";
+            lishi += "第" + (i + 1) + "天  盈利:" + lsjllist[i][0] + "  售出:" + lsjllist[i][1] + "  工资:" + lsjllist[i][2] + "\n";
         }
-        lishitxt.text = s;
+        lishitxt.text = lishi;
     }
     /// <summary>各地区今日盈利与售出数之和</summary>
     Yltype Jinri()
     {
-        Yltype a = new Yltype();
+        Yltype sum = new Yltype();
         for (int i = 0; i < ytlist.Count; i++)
         {
-            a.money += ytlist[i].money;
-            a.num += ytlist[i].num;
+            sum.money += ytlist[i].money;
+            sum.num += ytlist[i].num;
         }
-        return a;
+        return sum;
     }
     float Zongyinli()
     {
-        float a = 0;
-        for (int i = 0; i < yinlilist.Count; i++) a += yinlilist[i].id;
-        return a;
+        float sum = 0;
+        for (int i = 0; i < yinlilist.Count; i++) sum += yinlilist[i].id;
+        return sum;
     }
     float Gongzi()
     {
-        float a = 0;
+        float sum = 0;
         YonrenScManager ym = YonrenScManager._in;
         for (int i = 0; i < ym.myyrlist.Count; i++)
         {
-            if (ym.myyrlist[i].id >= 0) a += ym.Gongzi(ym.myyrlist[i]);
+            if (ym.myyrlist[i].id >= 0) sum += ym.Gongzi(ym.myyrlist[i]);
         }
-        return a;
+        return sum;
     }
     /// <summary>
     /// 每日结算: 返回{今日盈利, 售出数, 员工工资, 营业额, 营业笔数}, 付工资, 存档这一天, 开始新的营业额, 检查小镇升级

@@ -18,10 +18,10 @@ public class Newbieguide : MonoBehaviour
     }
     void Update()
     {
-        int b = state < 0 ? bzcos.childCount - 1 : state;
+        int shown = state < 0 ? bzcos.childCount - 1 : state;
         for (int i = 0; i < bzcos.childCount; i++)
         {
-            bzcos.GetChild(i).gameObject.SetActive(i == b);
+            bzcos.GetChild(i).gameObject.SetActive(i == shown);
         }
     }
     /// <summary>下一步</summary>

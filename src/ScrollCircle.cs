@@ -9,11 +9,11 @@ public class ScrollCircle : ScrollRect
     public GameObject hero;//人物，自己定义
     public float x;
     public float y;
-    Vector3 v2;
+    Vector3 dragPos;
     protected override void Start()
     {
         base.Start();
-        mradius = content.sizeDelta.x * .5f;
+        mradius = content.sizeDelta.x * dis;
         hero = this.transform.parent.GetChild(0).gameObject;
         Vector3 ve = Camera.main.WorldToScreenPoint(hero.transform.position) - new Vector3(Screen.width / 3 + 80, Screen.height / 12 - 200, 0);
     }
@@ -39,9 +39,9 @@ public class ScrollCircle : ScrollRect
             contentPosition = contentPosition.normalized * mradius;
             SetContentAnchoredPosition(contentPosition);
         }
-        v2 = content.anchoredPosition;
-        x = v2.x;
-        y = v2.y;
+        dragPos = content.anchoredPosition;
+        x = dragPos.x;
+        y = dragPos.y;
     }
  
     public override void OnEndDrag(PointerEventData eventData)

@@ -22,9 +22,9 @@ public class Shouqian : MonoBehaviour {
         {
             PointerEventData eventData = new PointerEventData(EventSystem.current);
             eventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-            List<RaycastResult> result = new List<RaycastResult>();
-            EventSystem.current.RaycastAll(eventData, result);
-            return result.Count;
+            List<RaycastResult> hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(eventData, hits);
+            return hits.Count;
         }
         return 0;
     }

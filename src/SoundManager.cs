@@ -17,33 +17,33 @@ public class SoundManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        foreach (var c in audioClipArray)
+        foreach (var clip in audioClipArray)
         {
             // Dictionary.Add throws on a duplicate key, so two clips in audioClipArray with the
             // same name stop Start partway and leave later clips unregistered.
-            audioDict.Add(c.name, c);
+            audioDict.Add(clip.name, clip);
         }
     }
     public void Play(string audioName = "点击")
     {
         if (isQuiet) return;
-        AudioClip a;
+        AudioClip clip;
         // Unknown names are ignored silently rather than throwing.
-        if (audioDict.TryGetValue(audioName, out a))
+        if (audioDict.TryGetValue(audioName, out clip))
         {
-            audioSource.PlayOneShot(a);
+            audioSource.PlayOneShot(clip);
             audioSource.spatialBlend = 0;
         }
     }
     public void Play1(string audioName = "点击")
     {
         if (isQuiet) return;
-        AudioClip a;
-        if (audioDict.TryGetValue(audioName,out a))
+        AudioClip clip;
+        if (audioDict.TryGetValue(audioName,out clip))
         {
             // This sets the clip on the first AudioSource on this GameObject, which is only the
             // audioSource field if that field points to it.
-            gameObject.GetComponent<AudioSource>().clip = a;
+            gameObject.GetComponent<AudioSource>().clip = clip;
             audioSource.Play();
             audioSource.spatialBlend = 0;
             audioSource.loop = true;
