@@ -532,8 +532,7 @@ public class GameManager : MonoBehaviour {
             }
             // Profit is recorded as the sale amount minus the wholesale price.
             Mianban.ytlist[bmtype] = new Yltype{money = Mianban.ytlist[bmtype].money + chuShouret - SetPifajia(bm.boothlist[bmtype].bc[i].Boothindex[n].itemid), num= Mianban.ytlist[bmtype].num + 1 };
-            ItemMoney im = new ItemMoney();
-            im = bm.boothlist[bmtype].bc[i].Boothindex[n];
+            ItemMoney im = bm.boothlist[bmtype].bc[i].Boothindex[n];
             im.num--;
             // When the stock reaches zero, the slot is reset to the empty state (itemid 0) that
             // other methods test for.

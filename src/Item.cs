@@ -100,7 +100,7 @@ public class Item : MonoBehaviour
     /// For shop and storage slots the value passed in is also truncated into num. Numadd passes the
     /// new count here, so the label shows the count, not a price.
     /// </summary>
-    public void Dingjia(float mon = 00)
+    public void Dingjia(float mon = 0)
     {
         dingjia_money = mon;
         if(itempar == 2 || itempar == 0)

@@ -277,7 +277,7 @@ public class Meirijiesuan : MonoBehaviour
     /// </summary>
     private float Zongliuliang(int _type)
     {
-        return 0 + (int)(UiManager._instance.rlllist * GameManager._instance.kllist * (GameManager._instance.itemtypegailvlist1[_type - 1] / Kliu(0)));
+        return (int)(UiManager._instance.rlllist * GameManager._instance.kllist * (GameManager._instance.itemtypegailvlist1[_type - 1] / Kliu(0)));
     }
 
     /// <summary>
